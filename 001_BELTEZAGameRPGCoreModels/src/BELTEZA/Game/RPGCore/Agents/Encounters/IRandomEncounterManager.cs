@@ -1,0 +1,15 @@
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.DataManagement.States;
+using BELTEZA.Game.RPGCore.Models.Enemies;
+using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Models.Resources;
+
+namespace BELTEZA.Game.RPGCore.Agents.Encounters
+{
+    /// <summary>
+    /// Random encounter manager agent; it declares no members beyond ICoreInterface.
+    /// </summary>
+    public interface IRandomEncounterManager : ICoreInterface
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using BELTEZA.Game.Shared.Models.Database;
+using BELTEZA.Game.Shared.Models.Natives;
+
+namespace BELTEZA.Game.RPGCore.Models.Database.Characters
+{
+    /// <summary>
+    /// Defines a list of portrait expressions in the characters configuration database.
+    /// </summary>
+    /// <seealso cref="BELTEZA.Game.Shared.Models.Database.ObservableDatabaseSet{BELTEZA.Game.Shared.Models.Natives.CharacterModelAnimation}" />
+    public class PortraitExpressionDatabase : ObservableDatabaseSet<CharacterModelAnimation>
+    {
+    }
+}

@@ -1,0 +1,47 @@
+using BELTEZA.Game.Shared.Attributes;
+using BELTEZA.Game.Shared.Models.Natives;
+using System;
+
+namespace BELTEZA.Game.Shared.Models.Animations.ParticleEffects;
+
+/// <summary>
+/// Moves ColorMask from Start toward End by a fixed step on each update while the effect is active.
+/// </summary>
+[JsonTypeRegistry(typeof(ColorEffect), typeof(ParticleEffect))]
+public class ColorEffect : ParticleEffect
+{
+    private Color end = Color.White;
+
+    private Color start = Color.White;
+
+    private Color ColorStep { get; set; }
+
+    public Color End { get => end; set { if (UpdateProperty(ref end, value)) { UpdateColorStep(); } } }
+
+    public Color Start { get => start; set { if (UpdateProperty(ref start, value)) { UpdateColorStep(); } } }
+
+    public override string Name => "Color";
+
+    public override void Apply(Particle particle) => particle.ColorMask = Start;
+
+    public override void Update(Particle particle, TimeSpan interval, TimeSpan total)
+    {
+        if (!IsEffectActive(particle))
+        {
+            return;
+        }
+
+        // The step is counted per update, not per millisecond, so the colour only reaches End if
+        // there is about one update per millisecond.
+        particle.ColorMask = particle.ColorMask.Add(ColorStep.Red, ColorStep.Green, ColorStep.Blue, ColorStep.Alpha); ;
+    }
+
+    protected override void OnDurationUpdated() => UpdateColorStep();
+
+    private void UpdateColorStep()
+    {
+        // A Duration of zero or less is treated as 1 ms so the division never divides by zero.
+        var duration = Duration.TotalMilliseconds > 0 ? Duration.TotalMilliseconds : 1;
+        ColorStep = new Color((float)((end.Red - start.Red) / duration), (float)((end.Green - start.Green) / duration), (float)((end.Blue - start.Blue) / duration), (float)((end.Alpha - start.Alpha) / duration));
+    }
+}
