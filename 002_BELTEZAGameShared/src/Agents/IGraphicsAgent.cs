@@ -185,7 +185,8 @@ namespace BELTEZA.Game.Shared.Agents
 		/// Begins a streamed rendering cycle.
 		/// </summary>
 		/// <param name="isDeferred">An optional, also streamed, deferred mode request.</param>
-		void Begin(bool isDeferred = false);
+		/// <param name="samplerStateIsPointClamp">Whether textures are sampled with point clamping.</param>
+		void Begin(bool isDeferred = false, bool samplerStateIsPointClamp = false);
 
 		/// <summary>
 		/// Clears the graphics device buffers to default.

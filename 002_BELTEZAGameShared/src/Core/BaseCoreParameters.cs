@@ -7,7 +7,7 @@ namespace BELTEZA.Game.Shared.Core
     /// <summary>
     /// The base game core parameters.
     /// </summary>
-    public abstract class BaseCoreParameters : Observable
+    public abstract class BaseCoreParameters : Observable, ICoreParameters
     {
         #region Game Parameters
 

@@ -117,7 +117,7 @@ public static class JsonExtensions {
     SerializationSettings.Converters.Add(new Vector3DJsonConverter());
   }
 
-  public static void RegisterType(Type type, Type baseType) => DerivedTypeInfoResolver.Instance.RegisterType(type, baseType);
+  public static void RegisterType(this Type type, Type baseType) => DerivedTypeInfoResolver.Instance.RegisterType(type, baseType);
 
   /// <summary>
   /// Serializes as the runtime type rather than the static type, so subtype members are written.

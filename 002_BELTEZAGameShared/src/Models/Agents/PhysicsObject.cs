@@ -104,6 +104,8 @@ namespace BELTEZA.Game.Shared.Models.Agents
 
         public bool IsProjectionCollidable { get; set; }
 
+        public string Metadata { get; set; }
+
         public bool IsPushable
         {
             get => !IsStatic;

@@ -118,19 +118,19 @@ namespace BELTEZA.Game.Shared.Models.Controls
             {
                 if (gridXDelta > 0)
                 {
-                    GameAgent.Input.RegisterInputCooldown(InputButton.Left);
+                    GameAgent.Input.RegisterInputCooldown(IInputAgent.RightGameCommand);
                 }
                 else if (gridXDelta < 0)
                 {
-                    GameAgent.Input.RegisterInputCooldown(InputButton.Left);
+                    GameAgent.Input.RegisterInputCooldown(IInputAgent.LeftGameCommand);
                 }
                 if (gridYDelta > 0)
                 {
-                    GameAgent.Input.RegisterInputCooldown(InputButton.Down);
+                    GameAgent.Input.RegisterInputCooldown(IInputAgent.DownGameCommand);
                 }
                 else if (gridYDelta < 0)
                 {
-                    GameAgent.Input.RegisterInputCooldown(InputButton.Up);
+                    GameAgent.Input.RegisterInputCooldown(IInputAgent.UpGameCommand);
                 }
             }
 
@@ -174,14 +174,14 @@ namespace BELTEZA.Game.Shared.Models.Controls
             // CardinalDirection values before mapping to the grid.
             return (itemIndex - 1/*Index*/) switch
             {
-                (int)CardinalDirection.NorthWest => 1,
+                (int)CardinalDirection.Northwest => 1,
                 (int)CardinalDirection.North => 2,
-                (int)CardinalDirection.NorthEast => 3,
+                (int)CardinalDirection.Northeast => 3,
                 (int)CardinalDirection.West => 4,
                 (int)CardinalDirection.East => 6,
-                (int)CardinalDirection.SouthWest => 7,
+                (int)CardinalDirection.Southwest => 7,
                 (int)CardinalDirection.South => 8,
-                (int)CardinalDirection.SouthEast => 9,
+                (int)CardinalDirection.Southeast => 9,
                 _ => 5,
             };
         }
@@ -196,14 +196,14 @@ namespace BELTEZA.Game.Shared.Models.Controls
             // Grid cell 5 and any out-of-range cell map back to item 0, the centre.
             return gridIndex switch
             {
-                1 => (int)CardinalDirection.NorthWest + 1,
+                1 => (int)CardinalDirection.Northwest + 1,
                 2 => (int)CardinalDirection.North + 1,
-                3 => (int)CardinalDirection.NorthEast + 1,
+                3 => (int)CardinalDirection.Northeast + 1,
                 4 => (int)CardinalDirection.West + 1,
                 6 => (int)CardinalDirection.East + 1,
-                7 => (int)CardinalDirection.SouthWest + 1,
+                7 => (int)CardinalDirection.Southwest + 1,
                 8 => (int)CardinalDirection.South + 1,
-                9 => (int)CardinalDirection.SouthEast + 1,
+                9 => (int)CardinalDirection.Southeast + 1,
                 _ => 0,
             };
         }

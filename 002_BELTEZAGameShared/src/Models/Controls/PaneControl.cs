@@ -3,11 +3,9 @@ using System.ComponentModel;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Core;
 using BELTEZA.Game.Shared.Extensions;
-using BELTEZA.Game.Shared.JobTimers;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Resources;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
-using BELTEZA.Game.Shared.Plugins.Skinning;
 
 namespace BELTEZA.Game.Shared.Models.Controls;
 

@@ -346,13 +346,13 @@ namespace BELTEZA.Game.Shared.Models.Controls
             }
 
             MessageSpans = GameAgent.SceneEngine.Current.MessageSpanBuilder.GenerateMessageSpans(
-                container: Container,
+                localDataSource: Container,
                 font: Font,
-                bounds: new Rectangle2D(X, Y, Width, Height),
+                region: new Rectangle2D(X, Y, Width, Height),
                 wordWrap: WordWrap,
-                sound: CharacterSound,
+                characterSound: CharacterSound,
                 characterDelay: CharacterDelay,
-                input: text
+                text: text
             );
 
             if (MessageSpans?.Count > 0)

@@ -56,11 +56,11 @@ namespace BELTEZA.Game.Shared.Models.DataSources
         /// <inheritdoc/>
         public override void SetSwitch(ref bool @switch, ILocalDataSource? localDataSource = null)
         {
-            // Only UserHasInput is handled; any other flag value leaves the switch holding
+            // Only IsMovement is handled; any other flag value leaves the switch holding
             // whatever value the caller passed in.
             switch (InputFlag)
             {
-                case InputFlag.UserHasInput:
+                case InputFlag.IsMovement:
                     // True when any one of the four directions is held, so a single direction is
                     // enough to count as input.
                     @switch = GameAgent.Input.IsInputtingDown ||

@@ -22,25 +22,25 @@ public abstract class GameDatabase
 
 	#region Properties
 
-	public AnimationDatabase Animations { get; set; } = [];
+	public AnimationDatabase Animations { get; set; } = new();
 
-	public FontFamilyDatabase FontFamilies { get; set; } = [];
+	public FontFamilyDatabase FontFamilies { get; set; } = new();
 
-	public FunctionDatabase Functions { get; set; } = [];
+	public FunctionDatabase Functions { get; set; } = new();
 
 	/// <summary>
 	/// Gets storage pertaining to global game variables.
 	/// </summary>
 	public Data Globals { get; set; } = new();
 
-	public ProjectionDatabase Projections { get; set; } = [];
+	public ProjectionDatabase Projections { get; set; } = new();
 
-	public ScriptDatabase Scripts { get; set; } = [];
+	public ScriptDatabase Scripts { get; set; } = new();
 
 	public SpriteLayerDatabase SpriteLayers { get; set; } = new();
 
-	public UserInterfaceDatabase UserInterfaces { get; set; } = [];
-	public VirtualKeyMappingDatabase VirtualKeyMapping { get; set; } = [];
+	public UserInterfaceDatabase UserInterfaces { get; set; } = new();
+	public VirtualKeyMappingDatabase VirtualKeyMapping { get; set; } = new();
 
 	#endregion
 

@@ -104,7 +104,7 @@ namespace BELTEZA.Game.Shared.Models.Natives
             {
                 Model = new ModelResource(characterModel.Name)
                 {
-                    BackfaceCullingMethod = characterModel.BackfaceCullingMethod
+                    BackfaceCullingMethod = (CullingMethod)characterModel.BackfaceCullingMethod
                 };
 
                 // The animation's own model animation is used only if the model defines it;

@@ -120,7 +120,7 @@ namespace BELTEZA.Game.Shared.Models.Scenes
 		{
 			if (music != null && !string.IsNullOrEmpty(music.Name))
 			{
-				IAudibleInstance backgroundMusic = GameAgent.Audio.Music;
+				var backgroundMusic = GameAgent.Audio.Music;
 				// Restarting is skipped when the requested track is already the current source, so
 				// re-entering a scene with the same music does not cut it off.
 				if (backgroundMusic?.Source != music.Name)

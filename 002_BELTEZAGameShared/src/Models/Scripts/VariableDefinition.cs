@@ -1,5 +1,4 @@
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Collections;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.Shared.Models.Scripts

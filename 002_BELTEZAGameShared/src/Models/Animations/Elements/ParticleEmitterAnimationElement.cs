@@ -4,7 +4,6 @@ using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Animations.ParticleEffects;
-using BELTEZA.Game.Shared.Models.Cameras;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Resources;
 using Newtonsoft.Json;

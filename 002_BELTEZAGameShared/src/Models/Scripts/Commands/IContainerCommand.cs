@@ -7,10 +7,10 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands
     public interface IContainerCommand
     {
         /// <summary>
-        /// Children are excluded from both Newtonsoft and System.Text.Json serialization.
+        /// Children are excluded from both Newtonsoft and global::System.Text.Json serialization.
         /// </summary>
         [Newtonsoft.Json.JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         IEnumerable<Command> Children { get; }
         Command CurrentCommand { get; }
         Command NextCommand { get; }

@@ -1,4 +1,3 @@
-using BELTEZA.Game.Shared.Collections;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Conditions

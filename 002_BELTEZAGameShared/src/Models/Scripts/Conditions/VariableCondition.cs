@@ -1,6 +1,5 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Collections;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;

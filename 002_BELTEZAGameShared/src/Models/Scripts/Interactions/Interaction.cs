@@ -1,5 +1,4 @@
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Collections;
 using BELTEZA.Game.Shared.Models.Scripts.Conditions;
 using Newtonsoft.Json;
 

@@ -44,7 +44,7 @@ public class FadeInSceneTransition : BaseSceneTransition
             // A new 1x1 texture is made each frame and the old one disposed; the ratio runs 0 to
             // 1, going from Color to transparent.
             Pixel = GameAgent.Resources.GenerateTexture(1, 1, new Color[] { this.Color.Interpolate(TransparentColor, (float)(Elapsed.TotalSeconds / Duration.TotalSeconds)) });
-            GameAgent.Graphics.Draw(Pixel, new(0, 0, GameAgent.Graphics.Width, GameAgent.Graphics.Height));
+            GameAgent.Graphics.Draw(Pixel, new Rectangle2D(0, 0, GameAgent.Graphics.Width, GameAgent.Graphics.Height));
         }
     }
 }

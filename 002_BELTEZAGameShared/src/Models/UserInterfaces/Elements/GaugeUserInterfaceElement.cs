@@ -3,7 +3,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Controls;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Serialization.Context;
 using Newtonsoft.Json;
 using System.Text.Json.Serialization;
 

@@ -38,9 +38,9 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces.Transitions
             if (Elapsed < Duration)
             {
                 // The progress fraction is Elapsed over Duration; for example 0.25 s of a 1 s fade
-                // gives 0.25. This draws to the Interface target, while fade out draws to
+                // gives 0.25. This draws to the UserInterface target, while fade out draws to
                 // Temporary.
-                GameAgent.Graphics.Draw(RenderTarget.Interface, new Rectangle2D(0, 0, GameAgent.Graphics.Width, GameAgent.Graphics.Height), Color.Interpolate(Color.White, (float)(Elapsed.TotalSeconds / Duration.TotalSeconds)));
+                GameAgent.Graphics.Draw(RenderTarget.UserInterface, new Rectangle2D(0, 0, GameAgent.Graphics.Width, GameAgent.Graphics.Height), Color.Interpolate(Color.White, (float)(Elapsed.TotalSeconds / Duration.TotalSeconds)));
             }
         }
     }

@@ -34,11 +34,11 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Category => AudioGroup;
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int GroupOrder => AudioGroupOrder;
 
         #endregion
@@ -54,7 +54,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override Color EditorColor { get; } = new Color(234, 128, 252);
 
         #endregion

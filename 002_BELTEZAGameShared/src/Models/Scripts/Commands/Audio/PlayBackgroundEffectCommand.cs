@@ -6,7 +6,6 @@ using BELTEZA.Game.Shared.Models.Resources;
 using Newtonsoft.Json;
 
 using System;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -43,7 +42,7 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
     /// IsValue is only the inverse of IsVariable and is not serialized, so the two can never
     /// disagree and IsVariable alone decides the mode after reload.
     /// </summary>
-    [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsValue
     {
         get => !IsVariable;
@@ -144,9 +143,9 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
         set => this.UpdateProperty(ref variableVolume, value);
     }
 
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Play Background Effect"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Play Background Effect"; }
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 2; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Play Background Effect"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Play Background Effect"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 2; }
 
     /// <summary>
     /// Preloads the fixed sound's audio ahead of playback; with no Value there is nothing to
@@ -178,8 +177,8 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
         {
             soundEffect = GameAgent.Audio.PlayBackgroundEffect(
                 new SoundEffectResource(Value),
-                fadeInDuration: default,
-                atTimeOffset: TimeSpan.FromMilliseconds(Offset.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables)),
+                fadeIn: default,
+                offset: TimeSpan.FromMilliseconds(Offset.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables)),
                 volume: Value.Volume,
                 pitch: Value.Pitch,
                 pan: Value.Pan);
@@ -212,9 +211,9 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
                 {
                     Name = VariableName?.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables)
                 }),
-                fadeInDuration:
+                fadeIn:
                     TimeSpan.FromMilliseconds(VariableFadeIn.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables)),
-                atTimeOffset:
+                offset:
                     TimeSpan.FromMilliseconds(Offset.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables)),
                 volume:
                     VariableVolume.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables),

@@ -5,7 +5,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
 using System;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -29,7 +28,7 @@ public class PlayMusicCommand : AudioCommand, ISystemCommand
     /// <summary>
     /// Derived from IsVariable and not serialized; only IsVariable is persisted.
     /// </summary>
-    [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsValue
     {
         get => !IsVariable;
@@ -102,9 +101,9 @@ public class PlayMusicCommand : AudioCommand, ISystemCommand
         set => this.UpdateProperty(ref variableVolume, value);
     }
 
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Play Music"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Play Music"; }
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 1; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Play Music"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Play Music"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 1; }
 
     /// <summary>
     /// Only fixed mode can preload, since a variable name is known only at execution.

@@ -3,7 +3,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 
 using Newtonsoft.Json;
 
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -18,7 +17,7 @@ public class SetMasterVolumeCommand : AudioCommand, ISystemCommand
     /// <summary>
     /// Inverse view of IsMusic, not serialized.
     /// </summary>
-    [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsSoundEffect
     {
         get => !IsMusic;
@@ -35,10 +34,10 @@ public class SetMasterVolumeCommand : AudioCommand, ISystemCommand
         get => volume;
         set => this.UpdateProperty(ref volume, value);
     }
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Set Master Volume"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Set Master Volume"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Set Master Volume"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Set Master Volume"; }
 
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 10; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 10; }
 
     public override void Execute(object parameter)
     {

@@ -5,7 +5,6 @@ using BELTEZA.Game.Shared.Models.Resources;
 
 using Newtonsoft.Json;
 
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -23,7 +22,7 @@ public class SoundEffectCommand : AudioCommand, ISystemCommand
     private VariableOrValue variablePitch = new();
     private VariableOrValue variableVolume = new();
 
-    [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsValue
     {
         get => !IsVariable;
@@ -64,9 +63,9 @@ public class SoundEffectCommand : AudioCommand, ISystemCommand
         set => this.UpdateProperty(ref variableVolume, value);
     }
 
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Play Sound Effect"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Play Sound Effect"; }
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 0; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Play Sound Effect"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Play Sound Effect"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 0; }
 
     /// <summary>
     /// Only fixed mode preloads; a variable name is resolved at execution.

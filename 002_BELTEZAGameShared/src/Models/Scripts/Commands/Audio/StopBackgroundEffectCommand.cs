@@ -4,7 +4,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
 using System;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -16,7 +15,7 @@ public class StopBackgroundEffectCommand : AudioCommand, ISystemCommand
     /// </summary>
     private bool isAll = true;
     private VariableOrValue value = new();
-    [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsByUniqueID
     {
         get => !IsAll;
@@ -34,9 +33,9 @@ public class StopBackgroundEffectCommand : AudioCommand, ISystemCommand
         set => this.UpdateProperty(ref this.value, value);
     }
 
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Stop Background Effects"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Stop Background Effects"; }
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 4; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Stop Background Effects"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Stop Background Effects"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 4; }
 
     public override void Execute(object parameter)
     {

@@ -4,7 +4,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
 using System;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -25,9 +24,9 @@ public class StopMusicCommand : AudioCommand, ISystemCommand
     [Obsolete]
     public TimeSpan FadeOut { set => FadeOutDuration = (int)value.TotalMilliseconds; }
 
-    public override string HelpTopic { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Commands/Stop Music"; }
-    public override string Name { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => "Stop Music"; }
-    public override int SortOrder { [JsonIgnore, System.Text.Json.Serialization.JsonIgnore] get => 3; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string HelpTopic { get => "Commands/Stop Music"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override string Name { get => "Stop Music"; }
+    [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore] public override int SortOrder { get => 3; }
 
     public override void Execute(object parameter)
     {

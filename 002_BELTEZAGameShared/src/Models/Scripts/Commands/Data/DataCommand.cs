@@ -3,7 +3,6 @@
 using System;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
@@ -56,7 +55,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         /// flips the other.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public bool IsGlobal
         {
             get => !IsLocal;
@@ -72,7 +71,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         public bool IsReference { get => isReference; set => UpdateProperty(ref isReference, value); }
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public bool IsReferenceGlobal
         {
             get => !IsReferenceLocal;
@@ -93,11 +92,11 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Category => DataGroup;
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int GroupOrder => DataGroupOrder;
 
         #endregion
@@ -151,7 +150,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override BELTEZA.Game.Shared.Models.Natives.Color EditorColor { get; } = new Color(255, 138, 128);
 
         #endregion

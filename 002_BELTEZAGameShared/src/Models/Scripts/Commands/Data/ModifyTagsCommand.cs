@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.TagContextProviders;
 using Newtonsoft.Json;
@@ -43,15 +42,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Modify Tags";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Modify Tags";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => ModifyTagsOrder;
 
         #endregion

@@ -1,7 +1,6 @@
 #nullable enable
 
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
@@ -12,15 +11,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Save Unique ID";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Save Unique ID";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => SaveUniqueIDOrder;
 
         #endregion

@@ -2,7 +2,6 @@
 
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using BELTEZA.Game.Shared.Models.DataSources;
 using Newtonsoft.Json;
 
@@ -27,7 +26,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         public bool IsSwitch { get => isSwitch; set => UpdateProperty(ref isSwitch, value, nameof(IsSwitch), nameof(IsVariable)); }
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public bool IsVariable
         {
             get => !IsSwitch;
@@ -41,15 +40,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Save Value";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Save Value";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => SaveValueOrder;
 
         #endregion

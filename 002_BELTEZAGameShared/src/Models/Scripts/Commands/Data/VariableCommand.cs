@@ -3,7 +3,6 @@
 using System;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
@@ -76,11 +75,11 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         /// Parse caches, rebuilt on each Value change. At most one of them is non-null.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public float? ValueAsFloatingPoint { get; private set; } = null;
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public int? ValueAsInteger { get; private set; } = null;
 
         #endregion
@@ -88,15 +87,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Change Variable";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Change Variable";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => VariableOrder;
 
         #endregion

@@ -3,7 +3,6 @@
 using System;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces.Models.Scripts;
 using BELTEZA.Game.Shared.Models.DataManipulation;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
@@ -39,15 +38,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         #region Overriden properties
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Variable Manipulation";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Variable Manipulation";
 
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => VariableManipulationOrder;
 
         #endregion

@@ -13,19 +13,19 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow;
 public class BreakCommand : FlowCommand, ISystemCommand
 {
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Break";
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Name => "Break";
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int SortOrder => 20;
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string SubCategory => "Looping";
 
     public override void Execute(object parameter)

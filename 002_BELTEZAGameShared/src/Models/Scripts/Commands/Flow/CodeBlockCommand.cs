@@ -27,7 +27,7 @@ public class CodeBlockCommand : FlowCommand, IContainerCommand, ISystemCommand
     private Command priorCommand;
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public IEnumerable<Command> Children
     {
         // Returns a flat list: direct children first, then all nested descendants. It is rebuilt
@@ -60,7 +60,7 @@ public class CodeBlockCommand : FlowCommand, IContainerCommand, ISystemCommand
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public Command CurrentCommand
     {
         get => currentCommand;
@@ -85,15 +85,15 @@ public class CodeBlockCommand : FlowCommand, IContainerCommand, ISystemCommand
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override bool Blocking => CurrentCommand != null;
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Code Block";
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public Command NextCommand
     {
         // When the current child is itself a container with a next command, that inner command is
@@ -108,7 +108,7 @@ public class CodeBlockCommand : FlowCommand, IContainerCommand, ISystemCommand
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public Command PriorCommand
     {
         get

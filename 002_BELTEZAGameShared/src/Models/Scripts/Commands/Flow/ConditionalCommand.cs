@@ -29,7 +29,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// Returns every command this container owns.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public IEnumerable<Command> Children
         {
             get
@@ -69,7 +69,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The current command that is executing.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command CurrentCommand
         {
             get => this.currentCommand;
@@ -97,7 +97,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The next command to be executed if any.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command NextCommand
         {
             // When the running child is itself a container, its own next command is reported, so
@@ -109,7 +109,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The prior command which was executed.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command PriorCommand
         {
             get => (this.CurrentCommand is IContainerCommand containerCommand && containerCommand.PriorCommand != null) ? containerCommand.PriorCommand : this.priorCommand;
@@ -130,7 +130,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
 
         #region Overrides 
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool Blocking
         {
             // Stays blocking while any child is in progress, so the parent script does not advance
@@ -138,16 +138,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
             get => this.CurrentCommand != null;
         }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Conditional";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool IsEditorStandalone => true;
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Conditional (If/Then/Else)";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 0;
 
         #endregion Overrides

@@ -1,6 +1,5 @@
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Scripts.Input;
 using Newtonsoft.Json;
 using System;
 
@@ -15,16 +14,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
     {
         #region Properties
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool Blocking => true;
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Exit Script";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Exit Script";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 21;
 
         #endregion Properties

@@ -1,10 +1,5 @@
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Scripts.Controls;
-using BELTEZA.Game.Shared.Models.Scripts.Filters;
-using BELTEZA.Game.Shared.Models.Scripts.Trans;
-using BELTEZA.Game.Shared.Resources;
-using BELTEZA.Game.Shared.Texts;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
@@ -37,13 +32,13 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
 
         #region Properties
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Category { get => FlowGroup; }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int GroupOrder { get => FlowGroupOrder; }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override Color EditorColor { get; } = new Color(102, 187, 106);
 
         #endregion

@@ -34,7 +34,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// Returns every command this container owns.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public IEnumerable<Command> Children
         {
             get
@@ -69,7 +69,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The current command that is executing.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command CurrentCommand
         {
             get => this.currentCommand;
@@ -86,7 +86,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The prior command which was executed.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command PriorCommand
         {
             get => (this.CurrentCommand is IContainerCommand containerCommand && containerCommand.PriorCommand != null) ? containerCommand.PriorCommand : this.priorCommand;
@@ -96,7 +96,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The next command to be executed if any.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command NextCommand
         {
             get => (this.CurrentCommand is IContainerCommand containerCommand && containerCommand.NextCommand != null) ? containerCommand.NextCommand : this.nextCommand;
@@ -133,23 +133,23 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
 
         #region Overrides 
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool Blocking
         {
             // The loop holds its parent until the last iteration finishes or a break is reached.
             get => this.CurrentCommand != null;
         }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Fixed Loop";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Fixed Loop";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 10;
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string SubCategory => "Looping";
 
         #endregion Overrides

@@ -1,7 +1,6 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Scripts.Input;
 using Newtonsoft.Json;
 using System;
 
@@ -60,16 +59,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
 
         #region Overrides
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool Blocking { get => this.Blocked; }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Wait";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Wait";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 3;
 
         #endregion Overrides

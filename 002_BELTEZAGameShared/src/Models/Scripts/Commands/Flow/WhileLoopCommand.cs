@@ -31,7 +31,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// Returns every command this container owns.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public IEnumerable<Command> Children
         {
             get
@@ -75,7 +75,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The current command that is executing.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command CurrentCommand
         {
             get => this.currentCommand;
@@ -92,7 +92,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The next command to be executed if any.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command NextCommand
         {
             get => (this.CurrentCommand is IContainerCommand containerCommand && containerCommand.NextCommand != null) ? containerCommand.NextCommand : this.nextCommand;
@@ -102,7 +102,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         /// <summary>
         /// The prior command which was executed.
         /// </summary>
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public Command PriorCommand
         {
             get => (this.CurrentCommand is IContainerCommand containerCommand && containerCommand.PriorCommand != null) ? containerCommand.PriorCommand : this.priorCommand;
@@ -112,22 +112,22 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
 
         #region Overrides 
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override bool Blocking
         {
             get => this.CurrentCommand != null;
         }
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Conditional Loop";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Conditional Loop";
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 11;
 
-        [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string SubCategory => "Looping";
 
         #endregion Overrides

@@ -40,6 +40,35 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Message
         public IEnumerable<Command> Children => Options.SelectMany(i => i.Commands).Concat(Options.SelectMany(i => i.Commands).OfType<IContainerCommand>().SelectMany(i => i.Children));
         [JsonIgnore] public List<Command> CurrentCommands { get; private set; }
 
+        private Command nextCommand;
+        private Command priorCommand;
+
+        /// <summary>
+        /// When the current child is itself a container with a next command, that inner command is
+        /// returned, so navigation follows the innermost active block.
+        /// </summary>
+        [JsonIgnore]
+        public Command NextCommand
+        {
+            get => CurrentCommand is IContainerCommand nestedContainer && nestedContainer.NextCommand != null ? nestedContainer.NextCommand : nextCommand;
+            set => nextCommand = value;
+        }
+
+        [JsonIgnore]
+        public Command PriorCommand
+        {
+            get => CurrentCommand is IContainerCommand nestedContainer && nestedContainer.PriorCommand != null ? nestedContainer.PriorCommand : priorCommand;
+            set => priorCommand = value;
+        }
+
+        public void Reset()
+        {
+            (CurrentCommand as IContainerCommand)?.Reset();
+            CurrentCommand = null;
+            NextCommand = null;
+            PriorCommand = null;
+        }
+
         /// <summary>
         /// Resets all per-run state so the same command object can be executed again; a stale
         /// Response or CurrentCommands would otherwise skip the dialogue on replay.

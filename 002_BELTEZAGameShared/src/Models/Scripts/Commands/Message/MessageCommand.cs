@@ -30,7 +30,7 @@ public abstract class MessageCommand : Command
     private Guid userInterfaceID;
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override Color EditorColor { get; } = new Color(255, 23, 68);
 
     public bool IsCancelable
@@ -46,11 +46,11 @@ public abstract class MessageCommand : Command
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public bool IsResponseRegistered { get; set; }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public ILocalDataSource LocalDataSource { get; protected set; }
 
     public Point2D Offset
@@ -64,7 +64,7 @@ public abstract class MessageCommand : Command
     /// Offset is serialised.
     /// </summary>
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public int OffsetX
     {
         get => Offset.X;
@@ -72,7 +72,7 @@ public abstract class MessageCommand : Command
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public int OffsetY
     {
         get => Offset.Y;
@@ -86,7 +86,7 @@ public abstract class MessageCommand : Command
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public int? Response { get; set; }
 
     public bool IsBlockingInput
@@ -102,19 +102,19 @@ public abstract class MessageCommand : Command
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public IDialogueInstance DialogueInstance { get; set; }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public IMessageBoxInstance MessageInstance { get; set; }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Category => MessageGroup;
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int GroupOrder => MessageGroupOrder;
 
     /// <summary>
@@ -122,7 +122,7 @@ public abstract class MessageCommand : Command
     /// this command until the instance is cleared.
     /// </summary>
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override bool Blocking => MessageInstance != null;
 
     /// <summary>

@@ -241,23 +241,23 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Picture
     /// It turns false only after a later update adds a positive interval.
     /// </summary>
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override bool Blocking => Elapsed <= ActualDuration;
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Change Picture";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override bool IsAsynchronous => isAsynchronousOperation;
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Name => "Change Picture";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int SortOrder => ChangePictureOrder;
 
     private TimeSpan ActualDuration { get; set; }

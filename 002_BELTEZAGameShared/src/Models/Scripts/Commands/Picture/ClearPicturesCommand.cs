@@ -23,15 +23,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Picture
     }
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Clear Pictures";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Name => "Clear Pictures";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int SortOrder => ClearPicturesOrder;
 
     #region Methods

@@ -16,15 +16,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Picture
     #region Properties
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Hide Picture";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Name => "Hide Picture";
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int SortOrder => HidePictureOrder;
 
     #endregion Properties

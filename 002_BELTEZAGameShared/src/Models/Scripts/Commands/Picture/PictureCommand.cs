@@ -30,15 +30,15 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Picture
     }
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Category => PictureGroup;
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int GroupOrder => PictureGroupOrder;
 
     [JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override Color EditorColor { get; } = new Color(0xAE, 0xEA, 0x00);
 
     protected int GetID(Variable[] localVariables) => ID.EvaluateInteger(localVariables, GameAgent.GlobalData.Variables);

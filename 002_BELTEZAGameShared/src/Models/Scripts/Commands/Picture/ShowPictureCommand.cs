@@ -125,15 +125,15 @@ public class ShowPictureCommand : PictureCommand, ISystemCommand
     }
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string HelpTopic => "Commands/Show Picture";
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override string Name => "Show Picture";
 
     [Newtonsoft.Json.JsonIgnore]
-    [System.Text.Json.Serialization.JsonIgnore]
+    [global::System.Text.Json.Serialization.JsonIgnore]
     public override int SortOrder => 0;
 
     /// <summary>

@@ -12,14 +12,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.StateData
         protected const int StateDataGroupOrder = 5;
 
         [Newtonsoft.Json.JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Category => StateDataGroup;
         [Newtonsoft.Json.JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int GroupOrder => StateDataGroupOrder;
 
         [Newtonsoft.Json.JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override Natives.Color EditorColor { get; } = new(255, 82, 82);
     }
 }

@@ -242,7 +242,7 @@ public class CallFunctionCommand : SystemCommand, ISystemCommand
 			}
 
 			// Skip everything after 100 (function local switches)
-			if ((i + 100) > function.Switches?.Length)
+			if ((i + 100) >= function.Switches?.Length)
 			{
 				// Output i reads function slot i + 100; for example, output 2 reads slot 102.
 				// Every later i is larger, so the loop ends here rather than skipping.
@@ -281,7 +281,7 @@ public class CallFunctionCommand : SystemCommand, ISystemCommand
 			}
 
 			// Skip everything after 100 (function local variables)
-			if ((i + 100) > function.Variables?.Length)
+			if ((i + 100) >= function.Variables?.Length)
 			{
 				// Same slot rule as the switches: output i reads variable slot i + 100.
 				break;

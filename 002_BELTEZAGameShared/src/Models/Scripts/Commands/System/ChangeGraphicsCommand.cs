@@ -1,10 +1,6 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Interfaces;
-using BELTEZA.Game.Shared.Models.Displays;
-using BELTEZA.Game.Shared.Models.Folder;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.ViewModels;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.System
 {

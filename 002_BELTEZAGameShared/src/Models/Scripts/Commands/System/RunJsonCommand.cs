@@ -1,9 +1,7 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
-using BELTEZA.Game.Shared.Interfaces;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.ViewModels;
 using System;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.System

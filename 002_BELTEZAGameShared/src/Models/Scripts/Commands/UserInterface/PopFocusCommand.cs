@@ -16,14 +16,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.UserInterface
         /// Gets the help topic from another assembly when a command-specific help topic is requested.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Pop Focus";
 
         /// <summary>
         /// Gets the name to display to users to identify this command to the end user.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Pop Focus";
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.UserInterface
         /// </summary>
         /// <value>The sort order.</value>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 11;
 
         #endregion Properties

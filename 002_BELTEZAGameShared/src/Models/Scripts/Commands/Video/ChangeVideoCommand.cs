@@ -1,7 +1,6 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Scripts.Events;
 using System;
 using System.Text.Json.Serialization;
 
@@ -427,7 +426,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
                 (
                     videoID,
                     default,
-                    destination: destination,
+                    screenRectangle: destination,
                     colorMask: videoDetails.ColorMask.Add(deltaColorMaskR * (float)interval.TotalMilliseconds, deltaColorMaskG * (float)interval.TotalMilliseconds, deltaColorMaskB * (float)interval.TotalMilliseconds, deltaColorMaskA * (float)interval.TotalMilliseconds),
                     hueShift: videoDetails.HueShift + (deltaHueShift * (float)interval.TotalMilliseconds),
                     opacity: videoDetails.Opacity + (deltaOpacity * (float)interval.TotalMilliseconds),

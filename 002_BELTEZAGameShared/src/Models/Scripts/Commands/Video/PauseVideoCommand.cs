@@ -31,14 +31,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// Gets the help topic from another assembly when a command-specific help topic is requested.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Pause Video";
 
         /// <summary>
         /// Gets the name to display to users to identify this command to the end user.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Pause Video";
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// </summary>
         /// <returns>The <see cref="int" /> sort value.</returns>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 1; // in the middle
 
         #endregion Properties

@@ -110,14 +110,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// Gets the help topic from another assembly when a command-specific help topic is requested.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string HelpTopic => "Commands/Play Video";
 
         /// <summary>
         /// Gets the name to display to users to identify this command to the end user.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Name => "Play Video";
 
         /// <summary>
@@ -125,7 +125,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// </summary>
         /// <returns>The <see cref="int" /> sort value.</returns>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int SortOrder => 0; // first in group
 
         #endregion Properties

@@ -71,14 +71,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// exist it will not be shown.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override string Category => VideoGroup;
 
         /// <summary>
         /// Gets the color of the command in the script editor.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override Color EditorColor { get; } = new Color(132, 255, 255);
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// which sorts against the main menu.
         /// </summary>
         [JsonIgnore]
-        [System.Text.Json.Serialization.JsonIgnore]
+        [global::System.Text.Json.Serialization.JsonIgnore]
         public override int GroupOrder => VideoGroupOrder;
 
         #endregion Properties
