@@ -11,7 +11,6 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
     using BELTEZA.Game.Shared.Models.Resources;
     using BELTEZA.Game.RPGCore.Agents;
     using BELTEZA.Game.RPGCore.Agents.Maps;
-    using BELTEZA.Game.RPGCore.Models.Battle;
     using BELTEZA.Game.RPGCore.Models.Database;
     using BELTEZA.Game.RPGCore.Models.Database.System.Scenes;
     using BELTEZA.Game.RPGCore.Models.Maps;
@@ -616,7 +615,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                     }
                     else
                     {
-                        this.MovementTracker.UpdatePathTarget(movementOccurred: true);
+                        this.MovementTracker.UpdatePathTarget(success: true);
                     }
 
                     this.IntendedMovement = Vector3D.Zero;

@@ -1,7 +1,6 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Agents;
 using BELTEZA.Game.RPGCore.Models.Characters;
-using BELTEZA.Game.RPGCore.Models.Characters.Traits;
 using BELTEZA.Game.RPGCore.Models.DataManagement.States;
 using BELTEZA.Game.RPGCore.Models.Enemies;
 using BELTEZA.Game.RPGCore.Models.Items;
@@ -12,6 +11,7 @@ using BELTEZA.Game.RPGCore.Models.Statistics.Providers;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Natives;
+using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -147,6 +147,21 @@ public class Hero : Actor, IHero
     /// Gets or sets the statistics.
     /// </summary>
     public new StatisticsContainer Statistics { get; set; } = null;
+
+    /// <summary>
+    /// Gets the statistics, as the hero's local data source exposes them.
+    /// </summary>
+    public StatisticsContainer StatisticsContainer => Statistics;
+
+    /// <summary>
+    /// Gets or sets the hero's local switches; a hero holds none of its own.
+    /// </summary>
+    public bool[] Switches { get; set; } = [];
+
+    /// <summary>
+    /// Gets or sets the hero's local variables; a hero holds none of its own.
+    /// </summary>
+    public Variable[] Variables { get; set; } = [];
 
     /// <summary>
     /// Gets the scale of the model used for Battler rendering purposes.

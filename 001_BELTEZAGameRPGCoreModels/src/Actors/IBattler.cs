@@ -1,7 +1,9 @@
 using BELTEZA.Game.RPGCore.Agents.Battle;
 using BELTEZA.Game.RPGCore.Models.Battles;
 using BELTEZA.Game.RPGCore.Models.Enemies;
+using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Natives;
 using System;
@@ -12,7 +14,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors;
 /// <summary>
 /// An interface for an object in battle.
 /// </summary>
-public interface IBattler : IActor
+public interface IBattler : IActor, IStatisticsContainer, ITagsContainer
 {
     /// <summary>
     /// Gets or sets the sequence that represents this battler's acting sequence.

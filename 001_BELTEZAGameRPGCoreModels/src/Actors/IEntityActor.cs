@@ -34,6 +34,8 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
         /// </summary>
         bool IsEntityAnimating { get; }
 
+        Vector3D Shake { get; set; }
+
         /// <summary>
         /// Sets up the actor for a given enemy and map.
         /// </summary>

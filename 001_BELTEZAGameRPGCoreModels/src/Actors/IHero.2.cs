@@ -8,7 +8,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
     /// <summary>
     /// Hero as a local data source exposing its statistics container.
     /// </summary>
-    public interface IHero : ILocalDataSource
+    public partial interface IHero : ILocalDataSource
     {
         StatisticsContainer StatisticsContainer { get; }
     }

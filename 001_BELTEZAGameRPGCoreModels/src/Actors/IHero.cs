@@ -5,6 +5,7 @@ using BELTEZA.Game.RPGCore.Models.Items;
 using BELTEZA.Game.RPGCore.Models.Skills;
 using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Extensions;
+using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 using System;
@@ -17,7 +18,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors;
 /// <summary>
 /// An interface for an object that represents a playable RPG Hero.
 /// </summary>
-public interface IHero : IActor
+public partial interface IHero : IActor, IStatisticsContainer, ITagsContainer
 {
     /// <summary>
     /// Gets or sets the character model.

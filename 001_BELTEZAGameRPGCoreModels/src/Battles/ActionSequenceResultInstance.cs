@@ -3,6 +3,7 @@ using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Annotations;
 using System;
 using System.Collections.Generic;
+using BELTEZA.Game.Shared.Models.Annotations.AnnotationEffects;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles
 {
@@ -91,7 +92,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles
                 for (int i = 0; i < ActionSequenceResult.Effects.Count; i++)
                 {
                     // Get the effect and figure out its total duration; if it's longer than Total thus far, update Total
-                    AnnotationEffects.AnnotationEffect effect = ActionSequenceResult.Effects[i];
+                    AnnotationEffect effect = ActionSequenceResult.Effects[i];
                     TimeSpan duration = effect.Duration + effect.Start;
                     if (duration > Total)
                     {

@@ -1,10 +1,7 @@
 using BELTEZA.Game.RPGCore.Agents.Battle;
-using BELTEZA.Game.RPGCore.Agents.Data;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Battles.BattleConditions;
 using BELTEZA.Game.RPGCore.Models.Battles.BattleProgramElements;
-using BELTEZA.Game.RPGCore.Models.Battles.BattleScripts.Compile;
-using BELTEZA.Game.RPGCore.Models.Scripts.Compile;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Annotations;
 using BELTEZA.Game.Shared.Models.Natives;

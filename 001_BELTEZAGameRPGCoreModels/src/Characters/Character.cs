@@ -42,7 +42,7 @@ namespace BELTEZA.Game.RPGCore.Models.Characters
 		private CharacterModel portraitModel = new CharacterModel()
 		{
 			SpriteFrames = 1,
-			SpriteOrientation = DirectionOrientation.LeftRight
+			SpriteOrientation = DirectionOrientation.Sideways
 		};
 		private List<int> skillTypes = [];
 		private StatisticsTable statisticsTable = new StatisticsTable();

@@ -21,7 +21,7 @@ namespace BELTEZA.Game.RPGCore.Models.Characters
 		private CharacterModel portraitModel = new CharacterModel()
 		{
 			SpriteFrames = 1,
-			SpriteOrientation = DirectionOrientation.LeftRight
+			SpriteOrientation = DirectionOrientation.Sideways
 		};
 		private StatisticsTable statisticsTable = new StatisticsTable();
 		private Tags tags = new Tags();

@@ -1,4 +1,3 @@
-using BELTEZA.Game.Shared.Containers;
 using BELTEZA.Game.Shared.Models.Scripts;
 using System;
 using System.ComponentModel;

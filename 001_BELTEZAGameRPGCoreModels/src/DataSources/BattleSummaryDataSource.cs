@@ -5,7 +5,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.DataSources;
-using BELTEZA.Game.Shared.Models.Graphics;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
@@ -20,7 +19,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources;
 /// Each member's Enumerator attribute carries the label shown to script authors; the number matches
 /// whether the member reads ParameterIndex (1) or ignores it (0).
 /// </summary>
-public enum BattleSummaryProperty
+public enum BattleSummaryPropertyEnumerator
 {
     [Enumerator("Money", 0)] Money,
     [Enumerator("Equipment Count", 0)] EquipmentCount,

@@ -3,7 +3,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.DataSources;
-using BELTEZA.Game.Shared.Models.Graphics;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
 
@@ -14,7 +13,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources;
 /// <summary>
 /// Choices for the boolean switch read by CameraDataSource.SetSwitch.
 /// </summary>
-public enum CameraFlag
+public enum CameraFlagEnumerator
 {
     [Enumerator("Camera Is Orthographic")] CameraIsOrthographic,
     [Enumerator("Camera Is Perspective")] CameraIsPerspective,
@@ -27,7 +26,7 @@ public enum CameraFlag
 /// Choices for the numeric variable read by CameraDataSource.SetVariable. Every member has
 /// Enumerator number 0, so none uses a parameter.
 /// </summary>
-public enum CameraProperty
+public enum CameraPropertyEnumerator
 {
     [Enumerator("Camera Off Set X", 0)] CameraOffsetX,
     [Enumerator("Camera Off Set Y", 0)] CameraOffsetY,

@@ -8,7 +8,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.DataSources;
-using BELTEZA.Game.Shared.Models.Graphics;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
@@ -31,7 +30,7 @@ public enum ClassFlag
 /// Members with Enumerator number 1 read ParameterIndex: by-index cases treat it as an integer,
 /// while by-name and Tag cases treat it as a string.
 /// </summary>
-public enum ClassProperty
+public enum ClassPropertyEnumerator
 {
     [Enumerator("Name", 0)] Name,
     [Enumerator("Statistics Count", 0)] StatisticsCount,

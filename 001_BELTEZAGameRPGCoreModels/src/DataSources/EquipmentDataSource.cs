@@ -6,7 +6,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.DataSources;
-using BELTEZA.Game.Shared.Models.Graphics;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
@@ -20,7 +19,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources;
 /// Flags for the boolean switch. Both carry Enumerator number 1, although SetSwitch never reads
 /// ParameterIndex.
 /// </summary>
-public enum EquipmentFlag
+public enum EquipmentFlagEnumerator
 {
     [Enumerator("Equipment Cannot Be Removed", 1)] CannotBeRemoved,
     [Enumerator("Equipment Is Instanced", 1)] IsInstanced
@@ -31,7 +30,7 @@ public enum EquipmentFlag
 /// Members with Enumerator number 1 read ParameterIndex: by-index cases treat it as an integer,
 /// while by-name and Tag cases treat it as a string.
 /// </summary>
-public enum EquipmentProperty
+public enum EquipmentPropertyEnumerator
 {
     [Enumerator("Name", 0)] Name,
     [Enumerator("Description", 0)] Description,

@@ -5,7 +5,6 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Scenes;
-using BELTEZA.Game.RPGCore.Sprites;
 using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
@@ -14,7 +13,6 @@ using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.DataSources;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
-using BELTEZA.Game.Shared.Models.Skills;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.RPGCore.Models.DataSources;

@@ -11,8 +11,6 @@ using BELTEZA.Game.RPGCore.Models.Database.System;
 using BELTEZA.Game.RPGCore.Models.Enemies;
 using BELTEZA.Game.RPGCore.Models.Items;
 using BELTEZA.Game.RPGCore.Models.Maps;
-using BELTEZA.Game.RPGCore.Models.Messages.Lines;
-using BELTEZA.Game.RPGCore.Models.Messages.Pages;
 using BELTEZA.Game.RPGCore.Models.Skills;
 using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Attributes;

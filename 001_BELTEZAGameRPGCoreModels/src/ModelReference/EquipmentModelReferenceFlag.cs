@@ -22,5 +22,10 @@ namespace BELTEZA.Game.RPGCore.Models.ModelReference
         /// </summary>
         [Description("First Equipped")]
         FirstEquipped,
+        /// <summary>
+        /// No filter.
+        /// </summary>
+        [Description("None")]
+        None,
     }
 }

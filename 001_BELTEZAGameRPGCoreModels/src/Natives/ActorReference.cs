@@ -1,14 +1,10 @@
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Battles;
-using BELTEZA.Game.RPGCore.Models.Combat;
 using BELTEZA.Game.RPGCore.Models.Maps;
-using BELTEZA.Game.RPGCore.Models.Maps.CustomEvents;
-using BELTEZA.Game.RPGCore.Models.Maps.Filters;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Maps;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 

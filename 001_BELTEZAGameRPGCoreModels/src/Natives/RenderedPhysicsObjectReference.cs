@@ -3,7 +3,6 @@ using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Maps;
 using BELTEZA.Game.Shared.Models.Natives;
 
 namespace BELTEZA.Game.RPGCore.Models.Natives

@@ -28,7 +28,7 @@ public class EntityScript : Script, IPhysicsProperties
     private readonly List<Vector3D> colliderPoints = new();
     private bool cycleAnimation;
     private int delay;
-    private CardinalDirection direction = CardinalDirection.None;
+    private CardinalDirection direction = CardinalDirection.South;
     private bool facePlayerOnInteraction = false;
     private bool fixDirection;
     private bool ignoresCollision;

@@ -1,28 +1,12 @@
 using BELTEZA.Game.RPGCore.Agents;
-using BELTEZA.Game.RPGCore.Agents.PawnMaster;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared.Agents;
-using BELTEZA.Game.Shared.Interfaces.Agents;
-using BELTEZA.Game.Shared.Interfaces.Models.Scenes;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Agents;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Object;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Object.Events;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Party;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Player;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Player.Shapes;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Rendering;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Resources;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Scene;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Shapes;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Timers;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Tweens;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Variables;
-using BELTEZA.Game.Shared.Models.Timing;
 using BELTEZA.Game.RPGCore.Models.Maps;
 using System;
 using System.Collections.Generic;
@@ -81,6 +65,59 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
             commands.AddRange(script.Commands);
 
             CurrentScript.Commands = commands;
+        }
+
+        /// <summary>
+        /// Takes the actors on board: they leave the map, the vehicle joins the party with its
+        /// ridden model, and the after-enter script runs; boarding lasts until that script ends.
+        /// </summary>
+        public void Board(IEnumerable<IActor> actors)
+        {
+            IsBoarding = true;
+            IsDeboarding = false;
+
+            // The music playing now is given back by FinishDeboarding.
+            if (Vehicle.UseCustomMusic)
+            {
+                PriorMusic = GameAgent.Audio.MusicSnapshot;
+            }
+
+            var passengers = new List<IActor>(actors);
+            var sceneMap = GameAgent.SceneEngine.Current as ISceneMapRendering;
+
+            for (int i = 0; i < passengers.Count; i++)
+            {
+                // ExitVehicle unignores the riders and adds them back to the map.
+                passengers[i].IsIgnored = true;
+                passengers[i].IntendedMovement = Vector3D.Zero;
+                sceneMap?.RemoveActor(passengers[i], false);
+            }
+
+            Instance.Passengers = passengers;
+            Instance.CharacterModel = Vehicle.CharacterModel;
+            RPGAgent.Party.Vehicles.Add(Instance);
+
+            CurrentCommand = null;
+            CurrentScript = new Script();
+            Append(Vehicle.AfterEnterScript);
+            Execute();
+        }
+
+        /// <summary>
+        /// Lets the passengers leave: the queued script is dropped, the riders return to the map,
+        /// the vehicle leaves the party where it stands and the prior music comes back.
+        /// </summary>
+        public void Deboard()
+        {
+            IsBoarding = false;
+            IsDeboarding = true;
+
+            CurrentCommand = null;
+            NextCommand = null;
+            CurrentScript = new Script();
+
+            ExitVehicle();
+            FinishDeboarding();
         }
 
         /// <summary>

@@ -3,12 +3,10 @@ using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
-using BELTEZA.Game.Shared.Interfaces.Models.Scenes;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Agents;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Scripts;
-using BELTEZA.Game.Shared.Models.Timing;
 using System.Collections.Generic;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts

@@ -8,6 +8,7 @@ using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.TagContextProviders;
 using System;
+using BELTEZA.Game.Shared.Models;
 
 namespace BELTEZA.Game.RPGCore.Models.TagContextProviders
 {

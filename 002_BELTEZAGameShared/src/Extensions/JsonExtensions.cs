@@ -237,6 +237,10 @@ public static class JsonExtensions {
 
     public override void Write(Utf8JsonWriter writer, Point2D value, JsonSerializerOptions options) => writer.WriteStringValue(value.X.ToString(CultureInfo.InvariantCulture) + "," + value.Y.ToString(CultureInfo.InvariantCulture));
 
+    public override Point2D ReadAsPropertyName(ref Utf8JsonReader reader, Type typeToConvert, JsonSerializerOptions options) => Read(ref reader, typeToConvert, options);
+
+    public override void WriteAsPropertyName(Utf8JsonWriter writer, Point2D value, JsonSerializerOptions options) => writer.WritePropertyName(value.X.ToString(CultureInfo.InvariantCulture) + "," + value.Y.ToString(CultureInfo.InvariantCulture));
+
     # endregion
   }
 

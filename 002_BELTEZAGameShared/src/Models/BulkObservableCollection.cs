@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.ComponentModel;
 
 namespace BELTEZA.Game.Shared.Models
 {
@@ -21,6 +23,21 @@ namespace BELTEZA.Game.Shared.Models
         #endregion Constructors
 
         #region Methods
+
+        /// <summary>
+        /// Adds the items with a single reset notification.
+        /// </summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (var item in items)
+            {
+                Items.Add(item);
+            }
+
+            OnPropertyChanged(new PropertyChangedEventArgs(nameof(Count)));
+            OnPropertyChanged(new PropertyChangedEventArgs("Item[]"));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
+        }
 
         /// <summary>
         /// Gets the item at the index, or the default value when the index is out of range.

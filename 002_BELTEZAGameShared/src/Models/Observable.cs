@@ -59,7 +59,7 @@ namespace BELTEZA.Game.Shared.Models
         /// <summary>
         /// Raises <see cref="PropertyChanged"/> for the property.
         /// </summary>
-        protected void RaisePropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
+        protected void RaisePropertyChanged([CallerMemberName] string propertyName = null) => OnPropertyChanged(propertyName);
 
         /// <summary>
         /// Raises <see cref="PropertyChanged"/>; every notification goes through here.

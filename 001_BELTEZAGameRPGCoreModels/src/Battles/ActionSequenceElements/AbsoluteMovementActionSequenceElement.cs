@@ -9,7 +9,7 @@ using System;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
 {
-    [JsonTypeRegistry(TypeOwner = typeof(ActionSequenceElement))]
+    [JsonTypeRegistry(typeof(AbsoluteMovementActionSequenceElement), typeof(ActionSequenceElement))]
     public class AbsoluteMovementActionSequenceElement : ActionSequenceElement, IContiguousActionSequenceElement
     {
         private float distance = 0.1f;
@@ -42,7 +42,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
         public override ActionSequenceElementInstance Generate(IBattleAction action) => new AbsoluteMovementActionSequenceElementInstance(this, action);
     }
 
-    [JsonTypeRegistry(TypeOwner = typeof(ActionSequenceElementInstance))]
+    [JsonTypeRegistry(typeof(AbsoluteMovementActionSequenceElementInstance), typeof(ActionSequenceElementInstance))]
     public class AbsoluteMovementActionSequenceElementInstance : ActionSequenceElementInstance
     {
         /// <summary>

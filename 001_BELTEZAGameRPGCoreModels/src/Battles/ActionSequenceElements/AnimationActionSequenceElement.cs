@@ -16,7 +16,7 @@ using System.Linq;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
 {
-    [JsonTypeRegistry(TypeOwner = typeof(ActionSequenceElement))]
+    [JsonTypeRegistry(typeof(AnimationActionSequenceElement), typeof(ActionSequenceElement))]
     public class AnimationActionSequenceElement : ActionSequenceElement
     {
         private int animationID;
@@ -43,7 +43,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
         public override ActionSequenceElementInstance Generate(IBattleAction action) => new AnimationActionSequenceElementInstance(this, action);
     }
 
-    [JsonTypeRegistry(TypeOwner = typeof(ActionSequenceElementInstance))]
+    [JsonTypeRegistry(typeof(AnimationActionSequenceElementInstance), typeof(ActionSequenceElementInstance))]
     public class AnimationActionSequenceElementInstance : ActionSequenceElementInstance
     {
         bool isFinished = false;

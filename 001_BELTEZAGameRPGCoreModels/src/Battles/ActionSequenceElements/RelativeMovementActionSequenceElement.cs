@@ -1,10 +1,7 @@
 namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
 {
     using BELTEZA.Game.RPGCore.Agents.Battle;
-    using BELTEZA.Game.RPGCore.Attributes;
-    using BELTEZA.Game.RPGCore.Enumerations;
     using BELTEZA.Game.Shared.Attributes;
-    using BELTEZA.Game.Shared.Enumerations;
     using System;
 
     /// <summary>

@@ -2,11 +2,8 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
 {
     using BELTEZA.Game.RPGCore.Agents;
     using BELTEZA.Game.RPGCore.Agents.Battle;
-    using BELTEZA.Game.RPGCore.Attributes;
-    using BELTEZA.Game.RPGCore.Enumerations;
     using BELTEZA.Game.RPGCore.Models.Actors;
     using BELTEZA.Game.Shared.Attributes;
-    using BELTEZA.Game.Shared.Enumerations;
     using BELTEZA.Game.Shared.Models.Natives;
     using System;
 

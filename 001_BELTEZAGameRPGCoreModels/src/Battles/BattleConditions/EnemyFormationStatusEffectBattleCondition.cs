@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(EnemyFormationStatusEffectBattleCondition), typeof(BattleCondition))]
     public class EnemyFormationStatusEffectBattleCondition : BattleCondition
     {
         List<StatusEffect>? cachedStatusEffects;

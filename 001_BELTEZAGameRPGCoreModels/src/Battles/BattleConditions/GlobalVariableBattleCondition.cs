@@ -9,7 +9,7 @@ using System;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(GlobalVariableBattleCondition), typeof(BattleCondition))]
     public class GlobalVariableBattleCondition : BattleCondition
     {
         private int index;

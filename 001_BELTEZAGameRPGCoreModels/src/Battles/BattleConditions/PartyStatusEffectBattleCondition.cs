@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(PartyStatusEffectBattleCondition), typeof(BattleCondition))]
     public class PartyStatusEffectBattleCondition : BattleCondition
     {
         List<StatusEffect>? cachedStatusEffects;

@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(RandomBattleCondition), typeof(BattleCondition))]
     public class RandomBattleCondition : BattleCondition
     {
         private float chance = 1;

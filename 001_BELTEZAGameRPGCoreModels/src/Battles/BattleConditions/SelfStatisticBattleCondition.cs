@@ -7,7 +7,7 @@ using Newtonsoft.Json;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(SelfStatisticBattleCondition), typeof(BattleCondition))]
     public class SelfStatisticBattleCondition : BattleCondition, IEnemyBattleCondition
     {
         private string formulaName;

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
-    [JsonTypeRegistry(TypeOwner = typeof(BattleCondition))]
+    [JsonTypeRegistry(typeof(SelfStatusEffectBattleCondition), typeof(BattleCondition))]
     public class SelfStatusEffectBattleCondition : BattleCondition
     {
         private bool isInverted;

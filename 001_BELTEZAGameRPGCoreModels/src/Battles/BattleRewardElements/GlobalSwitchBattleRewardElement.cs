@@ -1,4 +1,3 @@
-using BELTEZA.Game.RPGCore.Agents.Data;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models;

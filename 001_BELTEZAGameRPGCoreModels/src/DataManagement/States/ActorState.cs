@@ -3,7 +3,6 @@ using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.DataManagement;
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Renderables;
 using Newtonsoft.Json;
 using System;
 

@@ -1,6 +1,5 @@
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Database.System.Native;
 
 namespace BELTEZA.Game.RPGCore.Models.Database.System
 {

@@ -1,7 +1,6 @@
 using System;
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Characters;
-using BELTEZA.Game.RPGCore.Models.Collections;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.ModelReference;
 using BELTEZA.Game.Shared.Models.Scripts;

@@ -1,6 +1,5 @@
 using System;
 using BELTEZA.Game.RPGCore.Agents;
-using BELTEZA.Game.RPGCore.Models.Collections;
 using BELTEZA.Game.RPGCore.Models.Skills;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.ModelReference;

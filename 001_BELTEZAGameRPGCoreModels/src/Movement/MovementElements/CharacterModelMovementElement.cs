@@ -1,14 +1,12 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Agents.Maps;
 using BELTEZA.Game.RPGCore.Models.Actors;
-using BELTEZA.Game.RPGCore.Models.Filters;
 using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Maps;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;

@@ -1,11 +1,7 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Agents.Maps;
-using BELTEZA.Game.RPGCore.Agents.Movement;
 using BELTEZA.Game.RPGCore.Models.Actors;
-using BELTEZA.Game.RPGCore.Models.Combat;
 using BELTEZA.Game.RPGCore.Models.Maps;
-using BELTEZA.Game.RPGCore.Models.Maps.CustomEvents;
-using BELTEZA.Game.RPGCore.Models.Maps.VariableNamespaces;
 using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.Shared;
@@ -13,7 +9,6 @@ using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Maps;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
@@ -96,20 +91,20 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         {
             switch (Actor.Direction)
             {
-                case CardinalDirection.NorthEast:
-                    Actor.Direction = CardinalDirection.SouthWest;
+                case CardinalDirection.Northeast:
+                    Actor.Direction = CardinalDirection.Southwest;
                     break;
 
-                case CardinalDirection.SouthEast:
-                    Actor.Direction = CardinalDirection.NorthWest;
+                case CardinalDirection.Southeast:
+                    Actor.Direction = CardinalDirection.Northwest;
                     break;
 
-                case CardinalDirection.SouthWest:
-                    Actor.Direction = CardinalDirection.NorthEast;
+                case CardinalDirection.Southwest:
+                    Actor.Direction = CardinalDirection.Northeast;
                     break;
 
-                case CardinalDirection.NorthWest:
-                    Actor.Direction = CardinalDirection.SouthEast;
+                case CardinalDirection.Northwest:
+                    Actor.Direction = CardinalDirection.Southeast;
                     break;
 
                 case CardinalDirection.South:
@@ -176,22 +171,22 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
                     {
                         if (Actor.Position.Z < hero.Position.Z)
                         {
-                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.SouthWest : CardinalDirection.NorthEast;
+                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.Southwest : CardinalDirection.Northeast;
                         }
                         else
                         {
-                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.NorthWest : CardinalDirection.SouthEast;
+                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.Northwest : CardinalDirection.Southeast;
                         }
                     }
                     else
                     {
                         if (Actor.Position.Z < hero.Position.Z)
                         {
-                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.SouthEast : CardinalDirection.NorthWest;
+                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.Southeast : CardinalDirection.Northwest;
                         }
                         else
                         {
-                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.NorthEast : CardinalDirection.SouthWest;
+                            Actor.Direction = IsAwayFromHeroFace ? CardinalDirection.Northeast : CardinalDirection.Southwest;
                         }
                     }
                 }

@@ -3,15 +3,10 @@ using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.RPGCore.Models.Actors;
-using BELTEZA.Game.RPGCore.Models.Maps.Filters;
 using System;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.RPGCore.Agents;
-using BELTEZA.Game.RPGCore.Models.Maps.CustomEvents;
-using BELTEZA.Game.RPGCore.Agents.Movement;
 using BELTEZA.Game.RPGCore.Models.Natives;
-using BELTEZA.Game.RPGCore.Models.Combat;
-using BELTEZA.Game.Shared.Models.Maps;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
 

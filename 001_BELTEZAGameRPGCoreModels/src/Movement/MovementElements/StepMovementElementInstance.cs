@@ -130,29 +130,29 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         {
             switch (this.Actor.Direction)
             {
-                case CardinalDirection.N:
-                    this.StepActorDirection(CardinalDirection.S);
+                case CardinalDirection.North:
+                    this.StepActorDirection(CardinalDirection.South);
                     break;
-                case CardinalDirection.NE:
-                    this.StepActorDirection(CardinalDirection.SW);
+                case CardinalDirection.Northeast:
+                    this.StepActorDirection(CardinalDirection.Southwest);
                     break;
-                case CardinalDirection.E:
-                    this.StepActorDirection(CardinalDirection.W);
+                case CardinalDirection.East:
+                    this.StepActorDirection(CardinalDirection.West);
                     break;
-                case CardinalDirection.SE:
-                    this.StepActorDirection(CardinalDirection.NW);
+                case CardinalDirection.Southeast:
+                    this.StepActorDirection(CardinalDirection.Northwest);
                     break;
-                case CardinalDirection.S:
-                    this.StepActorDirection(CardinalDirection.N);
+                case CardinalDirection.South:
+                    this.StepActorDirection(CardinalDirection.North);
                     break;
-                case CardinalDirection.SW:
-                    this.StepActorDirection(CardinalDirection.NE);
+                case CardinalDirection.Southwest:
+                    this.StepActorDirection(CardinalDirection.Northeast);
                     break;
-                case CardinalDirection.W:
-                    this.StepActorDirection(CardinalDirection.E);
+                case CardinalDirection.West:
+                    this.StepActorDirection(CardinalDirection.East);
                     break;
-                case CardinalDirection.NW:
-                    this.StepActorDirection(CardinalDirection.SE);
+                case CardinalDirection.Northwest:
+                    this.StepActorDirection(CardinalDirection.Southeast);
                     break;
             }
         }
@@ -165,35 +165,35 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         {
             switch (direction)
             {
-                case CardinalDirection.N:
+                case CardinalDirection.North:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.NE:
+                case CardinalDirection.Northeast:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(0, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.E:
+                case CardinalDirection.East:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.SE:
+                case CardinalDirection.Southeast:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), 0).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.S:
+                case CardinalDirection.South:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.SW:
+                case CardinalDirection.Southwest:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(0, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.W:
+                case CardinalDirection.West:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.NW:
+                case CardinalDirection.Northwest:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), 0).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;

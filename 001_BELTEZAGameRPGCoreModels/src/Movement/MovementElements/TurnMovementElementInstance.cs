@@ -34,7 +34,7 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         public override void Update(TimeSpan interval, TimeSpan total)
         {
             // Counts the directions, assuming NW is the last one.
-            const int maxAngle = (int)CardinalDirection.NW + 1;
+            const int maxAngle = (int)CardinalDirection.Northwest + 1;
             int newDirection = (int)this.Actor.Direction;
             if (this.IsClockwise)
             {

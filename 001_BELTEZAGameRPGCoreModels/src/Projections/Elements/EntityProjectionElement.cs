@@ -1,21 +1,15 @@
 using BELTEZA.Game.RPGCore.Agents;
-using BELTEZA.Game.RPGCore.Agents.Battles;
 using BELTEZA.Game.RPGCore.Agents.Maps;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Battles;
 using BELTEZA.Game.RPGCore.Models.Maps;
-using BELTEZA.Game.RPGCore.Models.Maps.Elements;
-using BELTEZA.Game.RPGCore.Models.Maps.Filters;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scenes;
-using BELTEZA.Game.RPGCore.Models.Triggers;
 using BELTEZA.Game.Shared;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models;
-using BELTEZA.Game.Shared.Models.Maps;
-using BELTEZA.Game.Shared.Models.Models;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Projections;
 using BELTEZA.Game.Shared.Models.Projections.Elements;
@@ -52,8 +46,8 @@ namespace BELTEZA.Game.RPGCore.Models.Projections.Elements
     public class EntityProjectionElementInstance : ProjectionElementInstance
     {
         /// <summary>
-        /// Holds the spawned actor only until it gains an Instance or is disposed. While it is
-        /// null, TryHandle returns false.
+        /// Holds the spawned actor only until it is disposed. While it is null, TryHandle returns
+        /// false.
         /// </summary>
         private IEntityActor Entity = null;
         public int EntityDefinition { get; }
@@ -147,10 +141,9 @@ namespace BELTEZA.Game.RPGCore.Models.Projections.Elements
                 }
             }
 
-            // Finishes once the actor has an Instance or is disposed. Clearing Entity stops
-            // further collision matches.
-            if (Entity?.Instance != null ||
-                Entity?.IsDisposed == true)
+            // Finishes once the actor is disposed. Clearing Entity stops further collision
+            // matches.
+            if (Entity?.IsDisposed == true)
             {
                 IsFinished = true;
                 Entity = null;

@@ -49,7 +49,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
 
             var softClearColor = Color.TransparentWhite;
 
-            GameAgent.Graphics.SetRenderTarget(RenderTarget.SceneEmbedded);
+            GameAgent.Graphics.SetRenderTarget(RenderTarget.Temporary);
 
             try
             {
@@ -144,9 +144,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
 
             // The main target is restored before the embedded target's contents go to the
             // callback.
-            GameAgent.Graphics.SetRenderTarget(RenderTarget.Main);
+            GameAgent.Graphics.SetRenderTarget(RenderTarget.Screen);
 
-            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.SceneEmbedded, RenderCallback);
+            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.Temporary, RenderCallback);
         }
         public override void Start()
         {
@@ -204,7 +204,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             {
                 // Frame pixels are converted to tile units and then scaled by the actor's size. A
                 // 96x48 frame with a tile dimension of 48 gives 2x1 before scaling.
-                var drawSize = new Vector2D(Target.SpritePattern.CurrentFrame.Width / (float)Shared.Models.Maps.Tile.Dimension, Target.SpritePattern.CurrentFrame.Height / (float)Shared.Models.Maps.Tile.Dimension).Scale(Target.Size.X, Target.Size.Y);
+                var drawSize = new Vector2D(Target.SpritePattern.CurrentFrame.Width / (float)Maps.Tile.Dimension, Target.SpritePattern.CurrentFrame.Height / (float)Maps.Tile.Dimension).Scale(Target.Size.X, Target.Size.Y);
                 // The position is shifted up by half the bounding-box height, then by the target's
                 // shake.
                 var drawPosition = Target.Position.Translate(0, -Target.BoundingBox.Height / 2, 0);
@@ -229,11 +229,11 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                         // is.
                         if (hueShift is null)
                         {
-                            hueShift = new(flash.Value);
+                            hueShift = flash.Value;
                         }
                         else
                         {
-                            hueShift = new(hueShift.Value.Multiply(flash.Value));
+                            hueShift = hueShift.Value.Multiply(flash.Value);
                         }
                     }
                 }

@@ -189,7 +189,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             }
 
             // send the composited render target to the callback
-            GameAgent.Graphics.SetRenderTarget(RenderTarget.ColorAndDepth);
+            GameAgent.Graphics.SetRenderTarget(RenderTarget.Temporary);
             GameAgent.Graphics.Begin(false);
             // An interface-based battle shows only the user interface target, leaving out the map
             // and battle colour output.
@@ -203,11 +203,11 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 // enables lighting; this branch reads the map without a null check.
                 if (RPGAgent.CoreParameters.UseDynamicLighting && this.Map.IsLightingEnabled)
                 {
-                    GameAgent.Graphics.RenderTargetToScreen(RenderTarget.LightingReduced);
+                    GameAgent.Graphics.RenderTargetToScreen(RenderTarget.PostDeferredScene);
                 }
                 else
                 {
-                    GameAgent.Graphics.RenderTargetToScreen(RenderTarget.Color);
+                    GameAgent.Graphics.RenderTargetToScreen(RenderTarget.Scene);
                 }
                 // The user interface is composed last so it stays in front of the scene colour.
                 GameAgent.Graphics.RenderTargetToScreen(RenderTarget.UserInterface);
@@ -215,7 +215,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             GameAgent.Graphics.End();
             // The final image is handed to the host only after End, so the callback receives a
             // finished frame.
-            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.ColorAndDepth, this.RenderCallback);
+            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.Temporary, this.RenderCallback);
         }
 
         /// <summary>

@@ -649,7 +649,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
 
             base.Render();
 
-            GameAgent.Graphics.SetRenderTarget(RenderTarget.Secondary);
+            GameAgent.Graphics.SetRenderTarget(RenderTarget.Temporary);
 
             try
             {
@@ -664,8 +664,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             {
             }
 
-            GameAgent.Graphics.SetRenderTarget(RenderTarget.Primary);
-            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.Secondary, RenderCallback);
+            GameAgent.Graphics.SetRenderTarget(RenderTarget.Screen);
+            GameAgent.Graphics.SendRenderTargetStreamToCallback(RenderTarget.Temporary, RenderCallback);
         }
 
         /// <summary>
@@ -745,10 +745,10 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 // back to the first row.
                 switch (characterModel.SpriteOrientation)
                 {
-                    case DirectionOrientation.SingleColumn:
+                    case DirectionOrientation.None:
                         y = characterModel.SpriteRegion.Y;
                         break;
-                    case DirectionOrientation.TwoColumns:
+                    case DirectionOrientation.Sideways:
                         switch (direction)
                         {
                             case CardinalDirection.Northeast:
@@ -765,7 +765,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                                 break;
                         }
                         break;
-                    case DirectionOrientation.FourColumnsNorthNortheastRight:
+                    case DirectionOrientation.Cardinal:
                         switch (direction)
                         {
                             case CardinalDirection.North:
@@ -787,7 +787,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                     // The eight-direction layout stores rows in the fixed order: southwest,
                     // northwest, southeast, northeast, south, west, east, north. Row n is at
                     // SpriteRegion.Y + n * (height + 2 * border).
-                    case DirectionOrientation.EightColumns:
+                    case DirectionOrientation.ComplexCardinal:
                         switch (direction)
                         {
                             case CardinalDirection.North:

@@ -12,7 +12,7 @@ public class EntityDirectionCondition : Condition
     #region Properties
 
     // Defaults to Down when nothing is set.
-    public CardinalDirection Direction { get; set; } = CardinalDirection.Down;
+    public CardinalDirection Direction { get; set; } = CardinalDirection.South;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

@@ -17,7 +17,7 @@ public class HeroDirectionCondition : Condition
 {
     #region Properties
 
-    public CardinalDirection Direction { get; set; } = CardinalDirection.Down;
+    public CardinalDirection Direction { get; set; } = CardinalDirection.South;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

@@ -1,4 +1,3 @@
-using BELTEZA.Game.RPGCore.Agents.PawnMaster;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;

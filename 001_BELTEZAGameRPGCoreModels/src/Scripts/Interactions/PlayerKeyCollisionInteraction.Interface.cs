@@ -63,7 +63,7 @@ public class PlayerKeyCollisionInteraction : Interaction
         {
             if (GameAgent.Input.IsInputtingConfirm && RPGAgent.Party.ActiveMembers.Count > 0)
             {
-                var actor = RPGAgent.Party.ActiveMembers.Count > 0 ? RPGAgent.Party.ActiveMembers[0] : null;
+                IActor actor = RPGAgent.Party.ActiveMembers.Count > 0 ? RPGAgent.Party.ActiveMembers[0] : null;
                 // If the lead member rides a vehicle, the vehicle's box and facing are used
                 // instead of the member's.
                 for (int i = 0; i < RPGAgent.Party.Vehicles.Count; i++)

@@ -1,6 +1,5 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
-using BELTEZA.Game.Shared.Interfaces;
 using BELTEZA.Game.Shared.Models;
 using Newtonsoft.Json;
 using BELTEZA.Game.RPGCore.Agents;

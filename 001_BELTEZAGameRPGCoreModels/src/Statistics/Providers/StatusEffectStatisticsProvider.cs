@@ -2,8 +2,6 @@ using BELTEZA.Game.Shared.Extensions;
 using Newtonsoft.Json;
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Extensions;
-using BELTEZA.Game.RPGCore.Models.StatusEffects;
-using BELTEZA.Game.RPGCore.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;

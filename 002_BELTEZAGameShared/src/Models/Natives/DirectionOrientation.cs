@@ -23,6 +23,11 @@ namespace BELTEZA.Game.Shared.Models.Natives
         /// <summary>
         /// The Direction is readjusted between North, Northeast, East, Southeast, South, Southwest, West, and Northwest when the Camera turns.
         /// </summary>
-        ComplexCardinal = 8
+        ComplexCardinal = 8,
+
+        /// <summary>
+        /// The sheet holds sixteen directions, from West round through North to West-northwest.
+        /// </summary>
+        W_WSW_SW_SSW_S_SSE_SE_ESE_E_ENE_NE_NNE_N_NNW_NW_WNW = 16
     }
 }

@@ -59,6 +59,11 @@ namespace BELTEZA.Game.Shared.Models.Natives
         public Vector2D Translate(float dx, float dy) => new Vector2D(X + dx, Y + dy);
 
         /// <summary>
+        /// Returns this vector with each component multiplied by the factor of its axis.
+        /// </summary>
+        public Vector2D Scale(float x, float y) => new Vector2D(X * x, Y * y);
+
+        /// <summary>
         /// Whether every component matches.
         /// </summary>
         public bool Equals(Vector2D other) => X.Equals(other.X) && Y.Equals(other.Y);

@@ -69,6 +69,16 @@ namespace BELTEZA.Game.Shared.Models.Natives
         public Vector3D ClampTo(float x, float y, float z) => new Vector3D(Wrap(X, x), Wrap(Y, y), Wrap(Z, z));
 
         /// <summary>
+        /// Returns this vector with each component rounded up to a whole number.
+        /// </summary>
+        public Vector3D Ceiling() => new Vector3D(MathF.Ceiling(X), MathF.Ceiling(Y), MathF.Ceiling(Z));
+
+        /// <summary>
+        /// Returns this vector with each component limited to [-limit, limit] of its axis.
+        /// </summary>
+        public Vector3D LimitTo(float x, float y, float z) => new Vector3D(Math.Clamp(X, -x, x), Math.Clamp(Y, -y, y), Math.Clamp(Z, -z, z));
+
+        /// <summary>
         /// Returns the point <paramref name="amount"/> of the way to <paramref name="target"/> (0 gives this vector, 1 the target).
         /// </summary>
         public Vector3D Interpolate(Vector3D target, float amount) => new Vector3D(X + (target.X - X) * amount, Y + (target.Y - Y) * amount, Z + (target.Z - Z) * amount);

@@ -110,7 +110,7 @@ namespace BELTEZA.Game.RPGCore.Models.Database.System.Scenes
         /// Starts as an empty collection rather than null, so victory and defeat checks can loop
         /// over it without a null test.
         /// </summary>
-        private BattleConditionCollection defeatConditions = [];
+        private BattleConditionCollection defeatConditions = new();
         public BattleConditionCollection DefeatConditions
         {
             get => this.defeatConditions;
@@ -341,7 +341,7 @@ namespace BELTEZA.Game.RPGCore.Models.Database.System.Scenes
             set => UpdateProperty(ref this.victoryActionSequence, value);
         }
 
-        private BattleConditionCollection victoryConditions = [];
+        private BattleConditionCollection victoryConditions = new();
         public BattleConditionCollection VictoryConditions
         {
             get => this.victoryConditions;

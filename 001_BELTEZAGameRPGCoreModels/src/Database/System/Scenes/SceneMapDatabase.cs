@@ -47,7 +47,7 @@ namespace BELTEZA.Game.RPGCore.Models.Database.System.Scenes
         /// some are added.
         /// </summary>
         private List<Vector3D> defaultColliderPoints = new List<Vector3D>();
-        private ColliderShape? defaultColliderShape = ColliderShape.Pill;
+        private ColliderShape? defaultColliderShape = ColliderShape.Capsule;
         /// <summary>
         /// The scripts start as fresh empty Script instances, so the properties are not null on a
         /// new configuration.

@@ -2,7 +2,6 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Agents.Battle;
 using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Natives;
-using Newtonsoft.Json;
 using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;

@@ -3,7 +3,6 @@ using BELTEZA.Game.RPGCore.Agents.Battle;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.Shared.Agents;
-using BELTEZA.Game.Shared.Agents.TagEngine;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Natives;

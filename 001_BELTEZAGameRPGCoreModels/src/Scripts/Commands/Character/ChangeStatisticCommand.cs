@@ -5,7 +5,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using Newtonsoft.Json;
 using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;

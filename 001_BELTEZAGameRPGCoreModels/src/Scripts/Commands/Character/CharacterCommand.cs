@@ -1,6 +1,5 @@
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.Shared.Models.Natives;
-using Newtonsoft.Json;
 using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;

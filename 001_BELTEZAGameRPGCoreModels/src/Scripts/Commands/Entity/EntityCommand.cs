@@ -1,7 +1,6 @@
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
 
 using BELTEZA.Game.Shared.Models.Natives;
-using BELTEZA.Game.Shared.Models.Scripts.CommandDisplay;
 using Newtonsoft.Json;
 
 /// <summary>

@@ -94,9 +94,9 @@ public class EquipItemCommand : InventoryCommand, ISystemCommand
     {
         var hero = Hero.Get<IHero>(parameter as ILocalDataSource);
         var equipmentSlot = EquipmentSlot.Get<Models.Items.EquipmentSlot>(parameter as ILocalDataSource);
-        // With IsConstrainedToUnequipped set, inactive entries are filtered out before an unlinked
+        // With IsConstrainedToUnequipped set, equipped entries are passed over before an unlinked
         // copy is looked for.
-        var equipment = GetAvailableEquipment(Equipment.Get<Models.Items.Equipment>(parameter as ILocalDataSource, EquipmentModelReferenceFlag.IncludeInventorySlot, IsConstrainedToUnequipped ? EquipmentModelReferenceFlag.FilterInactive : EquipmentModelReferenceFlag.None));
+        var equipment = GetAvailableEquipment(Equipment.Get<Models.Items.Equipment>(parameter as ILocalDataSource, EquipmentModelReferenceFlag.IncludeInventorySlot, IsConstrainedToUnequipped ? EquipmentModelReferenceFlag.FirstUnequipped : EquipmentModelReferenceFlag.None));
 
         // If the hero, slot or equipment does not resolve, nothing runs and the result switch is
         // left untouched, unlike Unequip Hero and Use Inventory Item, which store false.

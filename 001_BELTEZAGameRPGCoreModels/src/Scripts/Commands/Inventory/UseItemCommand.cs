@@ -76,7 +76,7 @@ public class UseItemCommand : InventoryCommand, ISystemCommand
         {
             // The item is taken from the resolved slot and used on this hero; the bool returned is
             // what the switch receives.
-            result = RPGAgent.InventoryManager.UseOnParty(inventorySlot, hero);
+            result = RPGAgent.InventoryManager.UseOnParty(inventorySlot, new[] { hero });
         }
 
         if (StoreResults)

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using System.Text.Json.Serialization;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;

@@ -3,7 +3,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using System;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Agents;
+using BELTEZA.Game.RPGCore.Agents;
 using Natives;
 using Shared.Agents;
 using Shared.Models.Natives;

@@ -3,7 +3,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using Newtonsoft.Json;
 using System.Xml.Serialization;
 using Actors;
-using Agents;
+using BELTEZA.Game.RPGCore.Agents;
 using Natives;
 using Shared.Agents;
 using Shared.Models.Natives;

@@ -6,10 +6,8 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Models.Variables;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map
 {

@@ -1,16 +1,13 @@
 using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Scenes;
-using BELTEZA.Game.RPGCore.Models.Variables;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Models.Variables;
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;
-using System.Text.Json.Serialization;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 

@@ -7,7 +7,6 @@ using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Message;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
-using BELTEZA.Game.Shared.Serialization;
 using System;
 using System.Collections.Generic;
 using System.Linq;

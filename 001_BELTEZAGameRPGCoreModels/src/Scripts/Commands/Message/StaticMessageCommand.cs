@@ -4,7 +4,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Serialization;
 using Newtonsoft.Json;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Message;
 using BELTEZA.Game.Shared.Models.UserInterfaces;

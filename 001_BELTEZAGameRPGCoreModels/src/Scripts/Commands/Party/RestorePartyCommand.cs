@@ -4,8 +4,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Models.Scripts.Commands.Party;
-using BELTEZA.Game.Shared.Serialization;
 using Newtonsoft.Json;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Party;

@@ -3,11 +3,9 @@ using Newtonsoft.Json.Linq;
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Agents;
-using BELTEZA.Game.Shared.Converters.Json;
 using BELTEZA.Game.Shared.Models.Projections;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Utilities;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Projection
 {

@@ -4,7 +4,6 @@ using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Utilities;
 using System;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Projection

@@ -1,13 +1,10 @@
 using Newtonsoft.Json;
 using BELTEZA.Game.RPGCore.Models.Scenes;
-using BELTEZA.Game.RPGCore.View.Elements.Grids.Player;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
-using BELTEZA.Game.Shared.Utilities;
-using BELTEZA.Game.Shared.ViewModels.Elements.Grids.Data;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
 {

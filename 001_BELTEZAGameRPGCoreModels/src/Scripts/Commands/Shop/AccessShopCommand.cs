@@ -7,6 +7,7 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
+using JsonSystemIgnore = System.Text.Json.Serialization.JsonIgnoreAttribute;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Shop;
 

@@ -1,4 +1,5 @@
 using Newtonsoft.Json;
+using JsonSystemIgnore = System.Text.Json.Serialization.JsonIgnoreAttribute;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Skill;
 

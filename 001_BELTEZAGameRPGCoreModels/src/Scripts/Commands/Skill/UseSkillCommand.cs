@@ -9,6 +9,7 @@ using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
 
 using Actor = BELTEZA.Game.RPGCore.Models.Actors.IHero;
+using JsonSystemIgnore = System.Text.Json.Serialization.JsonIgnoreAttribute;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Skill;
 

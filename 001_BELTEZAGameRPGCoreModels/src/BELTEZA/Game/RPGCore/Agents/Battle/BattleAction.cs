@@ -1,3 +1,10 @@
+using BELTEZA.Game.RPGCore.Models;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.Shared.Models;
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.ModelReference;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

@@ -1,4 +1,7 @@
 using BELTEZA.Game.Shared.Attributes;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+using Newtonsoft.Json;
 
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 

@@ -1,3 +1,9 @@
+using BELTEZA.Game.RPGCore.Models;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.Shared.Models;
+using BELTEZA.Game.Shared.Models.Animations;
+using BELTEZA.Game.Shared.Models.Natives;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

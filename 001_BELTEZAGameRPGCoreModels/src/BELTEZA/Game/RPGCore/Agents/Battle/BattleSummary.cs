@@ -1,3 +1,8 @@
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.Shared.Models;
+using BELTEZA.Game.RPGCore.Models.Items;
+using BELTEZA.Game.Shared.Agents;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

@@ -1,3 +1,7 @@
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.Shared.Models;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

@@ -1,3 +1,11 @@
+using BELTEZA.Game.RPGCore.Models;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.ModelReference;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+using BELTEZA.Game.Shared.Core;
+using Newtonsoft.Json;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using BELTEZA.Game.RPGCore.Agents.Battle;
-using BELTEZA.Game.RPGCore.Agents.Battle.ActionItems;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.Battles;
 using BELTEZA.Game.RPGCore.Models.Items;

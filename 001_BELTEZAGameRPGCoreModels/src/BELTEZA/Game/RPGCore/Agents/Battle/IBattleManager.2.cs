@@ -15,7 +15,7 @@ namespace BELTEZA.Game.RPGCore.Agents.Battle
     /// Battle manager agent; it declares no members of its own, so any ICoreInterface
     /// implementation satisfies it.
     /// </summary>
-    public interface IBattleManager : ICoreInterface
+    public partial interface IBattleManager : ICoreInterface
     {
     }
 }

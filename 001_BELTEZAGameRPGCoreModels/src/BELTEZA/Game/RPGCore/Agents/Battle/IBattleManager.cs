@@ -1,9 +1,17 @@
+using BELTEZA.Game.RPGCore.Models;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.Enemies;
+using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Models.Natives;
+using BELTEZA.Game.Shared.Models.Scripts;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>
 /// Describes a battle manager.
 /// </summary>
-public interface IBattleManager : IScriptHandler, ICoreInterface
+public partial interface IBattleManager : IScriptHandler, ICoreInterface
 {
     /// <summary>
     /// Gets the active battler performing an action.

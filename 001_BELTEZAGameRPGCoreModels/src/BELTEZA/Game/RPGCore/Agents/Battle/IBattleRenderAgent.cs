@@ -1,3 +1,12 @@
+using BELTEZA.Game.RPGCore.Agents.Maps;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.Enemies;
+using BELTEZA.Game.RPGCore.Models.Maps;
+using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Models.Animations;
+using BELTEZA.Game.Shared.Models.Natives;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

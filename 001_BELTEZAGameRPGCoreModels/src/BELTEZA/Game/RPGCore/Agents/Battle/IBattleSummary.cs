@@ -1,3 +1,6 @@
+using BELTEZA.Game.RPGCore.Models.Items;
+using BELTEZA.Game.Shared.Core;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

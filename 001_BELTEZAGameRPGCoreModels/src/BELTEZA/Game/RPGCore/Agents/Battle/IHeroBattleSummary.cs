@@ -1,3 +1,7 @@
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Models;
+
 namespace BELTEZA.Game.RPGCore.Agents.Battle;
 
 /// <summary>

@@ -12,7 +12,7 @@ namespace BELTEZA.Game.RPGCore.Agents.Encounters
     /// </summary>
     public interface IEncounterManager : ICoreInterface
     {
-        Battle Battle { get; set; }
+        Models.Battles.Battle Battle { get; set; }
         EncounterGroup Group { get; set; }
         List<Enemy> Enemies { get; set; }
         /// <summary>

@@ -24,6 +24,6 @@ namespace BELTEZA.Game.RPGCore.Agents.Equipments
         /// <param name="hero">The hero to remove equipment from.</param>
         /// <param name="equipmentLink">The equipment link to remove equipment from.</param>
         /// <returns><c>true</c> if the equipment at the specified link could be removed, <c>false</c> otherwise.</returns>
-        bool Remove(IHero hero, Models.Decorations.EquipmentLink equipmentLink);
+        bool Remove(IHero hero, Models.Items.EquipmentLink equipmentLink);
     }
 }

@@ -1,3 +1,9 @@
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.DataManagement.States;
+using BELTEZA.Game.RPGCore.Models.Items;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+using BELTEZA.Game.Shared.Core;
+
 namespace BELTEZA.Game.RPGCore.Agents.Inventory;
 
 /// <summary>

@@ -1,3 +1,8 @@
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Maps;
+using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Models.Natives;
+
 namespace BELTEZA.Game.RPGCore.Agents.Maps;
 
 /// <summary>

@@ -137,5 +137,11 @@ namespace BELTEZA.Game.RPGCore.Agents.Maps
         /// <param name="tileset">The tilemap set containing all of the meshable tiles.</param>
         /// <param name="tilesetImages">The tilemap images from the tilemap group.</param>
         void Setup(Tileset tileset, List<TextureResource> tilesetImages);
+
+        /// <summary>
+        /// Sets up this builder with a tileset, loading its images itself.
+        /// </summary>
+        /// <param name="tileset">The tilemap set containing all of the meshable tiles.</param>
+        void Setup(Tileset tileset);
     }
 }
