@@ -345,11 +345,11 @@ public class Hero : Actor, IHero
             state.Equipment.Add(Equipment[i].ToState());
         }
         state.StatusEffects.Clear();
-        for (int i = 0; i < Statistics.TransientModifiers.Count; i++)
+        for (int i = 0; i < Statistics.TraitEffectProviders.Count; i++)
         {
             // Status effects that come from equipment are left out, because they come back when
             // the saved equipment is equipped again.
-            if (Statistics.TransientModifiers[i] is StatusEffectStatisticsProvider sep && sep.IsSourceEquipment == false)
+            if (Statistics.TraitEffectProviders[i] is StatusEffectStatisticsProvider sep && sep.IsSourceEquipment == false)
             {
                 state.StatusEffects.Add(sep);
             }

@@ -61,7 +61,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources
 			// item list exists.
 			for (int i = 0; i < RPGAgent.ShopManager.Shop?.Items?.Count; i++)
 			{
-				RPGCore.Models.Shops.ShopItem shopItem = RPGAgent.ShopManager.Shop.Items[i];
+				Models.Shops.ShopItem shopItem = RPGAgent.ShopManager.Shop.Items[i];
 
 				// Costs are searched across every shop item in order, and the first match is
 				// returned; duplicate IDs would resolve to the earliest item.

@@ -70,7 +70,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources
 			// back.
 			for (int i = 0; i < RPGAgent.ShopManager.Shop?.Items?.Count; i++)
 			{
-				RPGCore.Models.Shops.ShopItem shopItem = RPGAgent.ShopManager.Shop.Items[i];
+				Models.Shops.ShopItem shopItem = RPGAgent.ShopManager.Shop.Items[i];
 
 				if (shopItem.UniqueID == uniqueID)
 				{

@@ -143,6 +143,8 @@ public class Equipment : ItemBase, IStatisticsContainer, IStatisticsTableProvide
                 {
                     CoreStatisticsProvider = new EquipmentStatisticsProvider()
                     {
+                        GrowthFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(StatisticsTable.GrowthIndex)?.FormulaName?.ToLower(),
+                        RankFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(StatisticsTable.RankIndex)?.FormulaName?.ToLower(),
                         Index = this.ReferenceEquipmentIndex,
                         Growth = this.growth.GetValueOrDefault(),
                         Rank = this.rank.GetValueOrDefault()

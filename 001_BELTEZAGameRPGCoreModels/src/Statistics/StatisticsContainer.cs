@@ -854,9 +854,9 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
             {
                 var mutuallyExclusiveEffects = provider.StatusEffect.MutuallyExclusiveEffects;
                 var currentStatusEffects = new List<StatusEffectStatisticsProvider>();
-                for (int c = 0, cend = TransientModifiers.Count; c < cend; c++)
+                for (int c = 0, cend = TraitEffectProviders.Count; c < cend; c++)
                 {
-                    if (TransientModifiers[c] is StatusEffectStatisticsProvider statusEffectProvider)
+                    if (TraitEffectProviders[c] is StatusEffectStatisticsProvider statusEffectProvider)
                         currentStatusEffects.Add(statusEffectProvider);
                 }
 
@@ -870,7 +870,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
                 }
 
                 // Conflicting effects are collected first and removed afterwards, because Remove
-                // changes transientModifiers.
+                // changes traitEffectProviders.
                 var providersToBeRemoved = new List<StatusEffectStatisticsProvider>();
                 for (int c = 0, cend = currentStatusEffects.Count; c < cend; c++)
                 {

@@ -20,7 +20,7 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
     Dictionary<string, float> cachedScaleModifiers = [];
     Dictionary<int, int> cachedTileTags = [];
     Dictionary<string, int> cachedValueModifiers = [];
-    int index;
+    int index = -1;
     List<TraitEffectInstance> instances = [];
     Dictionary<string, int> values = [];
 

@@ -22,7 +22,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
         {
             // The target is given only by the ISceneGameOver type. SceneEngine decides whether it
             // pops back to that scene or resets to it.
-            this.UpdateAction = () => SceneEngine.PopOrResetToScene<RPGCore.Models.Scenes.ISceneGameOver>();
+            this.UpdateAction = () => SceneEngine.PopOrResetToScene<Models.Scenes.ISceneGameOver>();
         }
 
         #endregion Constructors

@@ -26,7 +26,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
             {
                 // The title is settled first so that the pushed scene ends on top. Swapping these
                 // two calls changes which scene is current.
-                SceneEngine.PopOrResetToScene<RPGCore.Models.Scenes.ISceneTitle>();
+                SceneEngine.PopOrResetToScene<Models.Scenes.ISceneTitle>();
                 // Composer builds a fresh new-game scene on every run.
                 SceneEngine.Push((IScene)Composer.CreateNew<Scenes.ISceneNewGame>());
             };
