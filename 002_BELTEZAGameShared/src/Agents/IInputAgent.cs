@@ -145,7 +145,7 @@ namespace BELTEZA.Game.Shared.Agents
 		IReadOnlySet<int> InputGameCommands { get; }
 
 		/// <summary>
-		/// Gets whether <see cref="RegisterInputBlock"/> has been called by at least one entity. All other properties with the <c>IsInputting</c> prefix return false.
+		/// Gets whether <see cref="RegisterInputBlock"/> has been called by at least one entity; readers that obey input blocks check it before acting on the <c>IsInputting</c> properties.
 		/// </summary>
 		bool IsInputBlocked { get; }
 

@@ -1,5 +1,6 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Core;
+using BELTEZA.Game.RPGCore.Models.DataManagement;
 using BELTEZA.Game.Shared.Engines;
 using BELTEZA.Game.RPGCore.Models.Database;
 using BELTEZA.Game.RPGCore.Models.Scenes;
@@ -51,6 +52,7 @@ namespace BELTEZA.Game.RPGCore
             GameAgent.DataManagement.SaveSlotCount = system.UseSaveSlots ? system.SaveStateCount : null;
             GameAgent.DataManagement.EmptySaveSlotName = system.EmptySaveStateName;
             GameAgent.DataManagement.IsClearText = system.IsSaveDataClearText;
+            GameAgent.DataManagement.Reset<RPGSaveState>();
             GameAgent.Input.DefaultCooldown = system.DefaultCooldown;
             GameAgent.Input.CooldownEndsOnRelease = system.CooldownEndsOnRelease;
 
