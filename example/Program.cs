@@ -9,22 +9,38 @@ namespace BELTEZA.Game.Example;
 /// </summary>
 public static class Program
 {
-    private static readonly TimeSpan FrameInterval = TimeSpan.FromSeconds(1.0 / 60);
+    /// <summary>
+    /// The time one frame advances the game.
+    /// </summary>
+    public static readonly TimeSpan FrameInterval = TimeSpan.FromSeconds(1.0 / 60);
+
+    private static Composer composer;
+
+    private static TimeSpan total;
 
     /// <param name="args">The game folder, <c>Game</c> when none is given.</param>
     public static void Main(string[] args)
     {
-        Run(args.Length > 0 ? args[0] : "Game", Console.In);
+        var input = Start(args.Length > 0 ? args[0] : "Game", Console.In);
+
+        while (GameAgent.SceneEngine.IsRunning && !input.IsEndOfInput)
+        {
+            Frame();
+        }
+
+        GameAgent.SceneEngine.Clear();
+        GameAgent.Clear();
     }
 
     /// <summary>
-    /// Runs the game in the folder with the commands the reader holds, one a line.
+    /// Loads the host's parts and starts the cores for the game in the folder, with the commands
+    /// the reader holds, one a line.
     /// </summary>
-    public static void Run(string gameFolder, TextReader commands)
+    public static InputAgent Start(string gameFolder, TextReader commands)
     {
         GameAgent.Path = Path.GetFullPath(gameFolder);
 
-        var composer = new Composer();
+        composer = new Composer();
         var input = new InputAgent(commands);
         GameAgent.Load(composer, new AudioAgent(), new DataManagementAgent(), new GraphicsAgent(), input, new LoggingAgent(), new PhysicsAgent(), new ResourceAgent(), new VideoAgent());
 
@@ -38,20 +54,22 @@ public static class Program
             core.Start();
         }
 
-        var total = TimeSpan.Zero;
+        total = TimeSpan.Zero;
 
-        while (GameAgent.SceneEngine.IsRunning && !input.IsEndOfInput)
+        return input;
+    }
+
+    /// <summary>
+    /// Updates and renders every core for one frame.
+    /// </summary>
+    public static void Frame()
+    {
+        total += FrameInterval;
+
+        foreach (var core in composer.Cores)
         {
-            total += FrameInterval;
-
-            foreach (var core in composer.Cores)
-            {
-                core.Update(FrameInterval, total);
-                core.Render(FrameInterval, total);
-            }
+            core.Update(FrameInterval, total);
+            core.Render(FrameInterval, total);
         }
-
-        GameAgent.SceneEngine.Clear();
-        GameAgent.Clear();
     }
 }

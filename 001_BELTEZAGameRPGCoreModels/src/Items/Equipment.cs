@@ -132,8 +132,11 @@ public class Equipment : ItemBase, IStatisticsContainer, IStatisticsTableProvide
     }
 
     /// <summary>
-    /// Gets or sets the statistics container for this equipment.
+    /// Gets or sets the statistics container for this equipment. It is built from the equipment's
+    /// reference, growth and rank, so it is not written out.
     /// </summary>
+    [JsonIgnore]
+    [System.Text.Json.Serialization.JsonIgnore]
     public StatisticsContainer? Statistics
     {
         // Built lazily, and only when ReferenceEquipmentIndex >= 0. Growth and rank are copied in

@@ -656,7 +656,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     Items[SelectedItemIndex]?.SelectCallback((IUserInterface)Container);
 
                     //Check if the active list control is this.
-                    if (GameAgent.SceneEngine.Current.UserInterfaceController.RegisteredUserInterfaces.Count > 0 && Container == GameAgent.SceneEngine.Current.UserInterfaceController.RegisteredUserInterfaces[^1])
+                    if (GameAgent.SceneEngine.Current?.UserInterfaceController.RegisteredUserInterfaces.Count > 0 && Container == GameAgent.SceneEngine.Current.UserInterfaceController.RegisteredUserInterfaces[^1])
                     {
                         if (ItemTemplate != null && Context != null)
                         {

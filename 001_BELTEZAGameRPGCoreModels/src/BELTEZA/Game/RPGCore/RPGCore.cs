@@ -2,6 +2,7 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Core;
 using BELTEZA.Game.RPGCore.Models.DataManagement;
 using BELTEZA.Game.Shared.Engines;
+using BELTEZA.Game.Shared.Models.Scenes;
 using BELTEZA.Game.RPGCore.Models.Database;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared.Agents;
@@ -16,6 +17,15 @@ namespace BELTEZA.Game.RPGCore
     /// </summary>
     public class RPGCore : ICore
     {
+        #region Fields
+
+        /// <summary>
+        /// Runs the scripts of the database's virtual key mappings while their keys are held.
+        /// </summary>
+        private readonly SceneVirtualKeyHandler virtualKeyHandler = new SceneVirtualKeyHandler();
+
+        #endregion
+
         #region Properties
 
         /// <summary>
@@ -115,6 +125,7 @@ namespace BELTEZA.Game.RPGCore
         /// </summary>
         public void Start()
         {
+            virtualKeyHandler.Clear();
             RPGAgent.Reset();
             RPGAgent.SetupCameraDefaults();
 
@@ -139,6 +150,11 @@ namespace BELTEZA.Game.RPGCore
 
             GameAgent.Input.Update();
             GameAgent.SceneEngine.Update(interval, total);
+
+            if (GameAgent.SceneEngine.Current?.IsLoaded == true)
+            {
+                virtualKeyHandler.Update(interval, total);
+            }
         }
 
         #endregion

@@ -36,7 +36,7 @@ public interface IInventoryManager : ICoreInterface
     /// <param name="rank">The rank.</param>
     /// <param name="isInstanced">A value indicating whether the item is instanced.</param>
     /// <param name="ignoreConstraints">A value indicating whether to ignore pockets constraints.</param>
-    /// <returns>The overage quantity.</returns>
+    /// <returns>The quantity actually changed: the units added, or the negative of the units removed (fewer than asked when a limit is met).</returns>
     int ChangeEquipmentQuantity(
         int equipmentIndex,
         int equipmentQuantity,
@@ -50,7 +50,7 @@ public interface IInventoryManager : ICoreInterface
     /// <param name="inventorySlotIndex">Index of the inventory slot.</param>
     /// <param name="quantity">The quantity.</param>
     /// <param name="ignoreConstraints">A value indicating whether to ignore pockets constraints.</param>
-    /// <returns>The overage quantity.</returns>
+    /// <returns>The quantity actually changed: the units added, or the negative of the units removed (fewer than asked when a limit is met).</returns>
     int ChangeInventorySlotQuantity(
         int inventorySlotIndex,
         int quantity,
@@ -63,7 +63,7 @@ public interface IInventoryManager : ICoreInterface
     /// <param name="itemQuantity">The item quantity.</param>
     /// <param name="isInstanced">A value indicating whether the item is instanced.</param>
     /// <param name="ignoreConstraints">A value indicating whether to ignore pockets constraints.</param>
-    /// <returns>The overage quantity.</returns>
+    /// <returns>The quantity actually changed: the units added, or the negative of the units removed (fewer than asked when a limit is met).</returns>
     int ChangeItemQuantity(
         int itemIndex,
         int itemQuantity,
