@@ -15,6 +15,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics.Providers
     {
         private Dictionary<int, int> equipmentSlots = [];
         private Dictionary<int, int> itemTypes = [];
+        private Dictionary<int, int> skillTypes = [];
         private Dictionary<string, float> physicalProperties = [];
         private Dictionary<string, float> scaleModifiers = [];
         private Dictionary<int, int> tileTags = [];
@@ -80,6 +81,25 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics.Providers
                 else
                 {
                     itemTypes = new Dictionary<int, int>(value);
+                }
+                RaiseValuesChanged();
+            }
+        }
+
+        public override IReadOnlyDictionary<int, int> SkillTypes
+        {
+            get => skillTypes;
+            set
+            {
+                if (skillTypes == value)
+                    return;
+                if (value == null)
+                {
+                    skillTypes.Clear();
+                }
+                else
+                {
+                    skillTypes = new Dictionary<int, int>(value);
                 }
                 RaiseValuesChanged();
             }

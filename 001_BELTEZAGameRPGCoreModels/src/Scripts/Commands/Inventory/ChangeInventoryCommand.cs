@@ -11,7 +11,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory
 {
     /// <summary>
     /// Adds or removes a quantity of an item, an equipment entry or one inventory slot, and can
-    /// store the index the inventory manager returns in a local or global variable.
+    /// store the quantity actually changed (negative for removals) in a local or global variable.
     /// </summary>
     [JsonTypeRegistry(typeof(ChangeInventoryCommand), typeof(Command))]
     public class ChangeInventoryCommand : InventoryCommand, ISystemCommand
