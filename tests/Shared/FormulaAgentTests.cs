@@ -8,9 +8,7 @@ public class FormulaAgentTests
     [Fact]
     public void EvaluatesDiceGlobalsParametersAndUnknownNames()
     {
-        var data = new GlobalData();
-        data.Variables[3].Set(4);
-        GameAgent.GlobalData = data;
+        ScriptHandlerTests.UseParty().Variables[3].Set(4);
         var parameters = new Dictionary<string, int> { ["hero.str"] = 5 };
 
         var result = FormulaAgent.EvaluateInteger("dice(2, 1) + globalint(3) * 2^2 + HERO.STR + missing", parameters);
@@ -22,7 +20,7 @@ public class FormulaAgentTests
     [Fact]
     public void BrokenFormulaGivesDefaultAndValidateNamesTheFault()
     {
-        GameAgent.GlobalData = new GlobalData();
+        ScriptHandlerTests.UseParty();
         var parameters = new Dictionary<string, int>();
 
         Assert.Equal(-1, FormulaAgent.EvaluateInteger("(1 + 2", parameters, -1));

@@ -1,4 +1,7 @@
+using BELTEZA.Game.RPGCore.Models.Agents;
+using BELTEZA.Game.RPGCore.Models.Database;
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Models.Agents;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
@@ -10,6 +13,25 @@ namespace BELTEZA.Game.Tests.Shared;
 
 public class ScriptHandlerTests
 {
+    /// <summary>
+    /// Makes a new party the global data, as the core does, over a database whose globals are ten
+    /// switches and ten variables holding "0".
+    /// </summary>
+    internal static IParty UseParty()
+    {
+        GameAgent.SetDatabase(new RPGDatabase
+        {
+            Globals = new Data
+            {
+                Switches = Enumerable.Range(0, 10).Select(i => new Switch { Index = i }).ToArray(),
+                Variables = Enumerable.Range(0, 10).Select(i => new VariableDefinition { Index = i, Value = "0" }).ToArray(),
+            },
+        });
+        var party = new Party();
+        GameAgent.GlobalData = party;
+        return party;
+    }
+
     internal static Script CreateScript() => new()
     {
         Commands =
@@ -35,8 +57,7 @@ public class ScriptHandlerTests
     [Fact]
     public void ScriptChangesGlobalDataInOrderAndWaitsForBlockingCommands()
     {
-        var data = new GlobalData();
-        GameAgent.GlobalData = data;
+        var data = UseParty();
         var handler = new SceneScriptHandler(null, null);
 
         handler.Execute(CreateScript());
@@ -62,8 +83,7 @@ public class ScriptHandlerTests
     [Fact]
     public void BreakEndsTheScriptAndDeferredScriptsStartOnUpdate()
     {
-        var data = new GlobalData();
-        GameAgent.GlobalData = data;
+        var data = UseParty();
         var handler = new SceneScriptHandler(null, null);
         var script = new Script
         {
