@@ -52,21 +52,7 @@ public class SkillSlotModelReferenceProvider : ModelReferenceProvider
     protected override object GetByReferenceIndex(BELTEZA.Game.Shared.Models.ModelReference.ModelReference modelReference, ILocalDataSource localDataSource, params object[] parameters)
     {
         var identifier = modelReference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables);
-
-        // Members are searched in order, and the first slot holding the skill wins.
-        for (int i = 0; i < RPGAgent.Party.Members.Count; i++)
-        {
-            var hero = RPGAgent.Party.Members[i];
-            for (int j = 0; j < hero.Skills.Count; j++)
-            {
-                var slot = hero.Skills[j];
-                if (slot?.ReferenceSkillIndex == identifier)
-                {
-                    return slot;
-                }
-            }
-        }
-        return null;
+        return FindSlot(slot => slot.ReferenceSkillIndex == identifier);
     }
 
     /// <summary>
@@ -76,23 +62,21 @@ public class SkillSlotModelReferenceProvider : ModelReferenceProvider
     protected override object GetByUniqueID(BELTEZA.Game.Shared.Models.ModelReference.ModelReference modelReference, ILocalDataSource localDataSource, params object[] parameters)
     {
         string input = modelReference.Identifier.EvaluateString(localDataSource?.Variables, GameAgent.GlobalData.Variables);
+        return Guid.TryParse(input, out Guid uniqueID) ? FindSlot(slot => slot.UniqueID == uniqueID) : null;
+    }
 
-        if (Guid.TryParse(input, out Guid uniqueID))
+    /// <summary>
+    /// Searches the party members in order, and their slots in order; the first match wins.
+    /// </summary>
+    private static SkillSlot FindSlot(Func<SkillSlot, bool> predicate)
+    {
+        for (int i = 0; i < RPGAgent.Party.Members.Count; i++)
         {
-            // All party members are searched in order, and the first hero holding a slot with
-            // this ID wins.
-            for (int i = 0; i < RPGAgent.Party.Members.Count; i++)
+            foreach (var slot in RPGAgent.Party.Members[i].Skills)
             {
-                var hero = RPGAgent.Party.Members[i];
-                for (int j = 0; j < hero.Skills.Count; j++)
+                if (slot != null && predicate(slot))
                 {
-                    var slot = hero.Skills[j];
-                    // Slots may be null, so the conditional access skips them instead of
-                    // throwing.
-                    if (slot?.UniqueID == uniqueID)
-                    {
-                        return slot;
-                    }
+                    return slot;
                 }
             }
         }
