@@ -328,6 +328,9 @@ namespace BELTEZA.Game.Host
 		public void SendRenderTargetStreamToCallback(RenderTarget target, Action<byte[], int, int> callback)
 		{
 			Present();
+
+			// Nothing is drawn as pixels, so the frame handed on is transparent black.
+			callback?.Invoke(new byte[width * height * 4], width, height);
 		}
 
 		/// <inheritdoc/>

@@ -297,7 +297,7 @@ namespace BELTEZA.Game.Host
 		/// </summary>
 		private static Handle CreateTexture(string name, byte[] header)
 		{
-			bool isPng = header.Length >= 24 && header.AsSpan(0, 8).SequenceEqual(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+			bool isPng = header?.Length >= 24 && header.AsSpan(0, 8).SequenceEqual(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
 			return isPng
 				? new Handle(name, BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20)))
 				: new Handle(name, DefaultTextureDimension, DefaultTextureDimension);
