@@ -1,3 +1,6 @@
+using BELTEZA.Game.RPGCore.Models.Battles;
+using BELTEZA.Game.RPGCore.Models.Maps;
+using BELTEZA.Game.RPGCore.Models.Scenes.Embedded;
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Animations;
@@ -71,5 +74,66 @@ public class EmbeddedSceneTests
         host.Frames(20);
         Assert.Contains("sound: Slash", host.Output.ToString());
         Assert.False(scene.IsAnimationRunning);
+    }
+
+    [Fact]
+    public void MapEditorShowsAPaintedRegionAndItsUndoStepRestoresTheLayer()
+    {
+        using var host = new EditorHost();
+        var map = GameAgent.Resources.GetData<Map>("Maps/1");
+        var scene = host.Push(GameAgent.Composer.CreateNew<ISceneMapEditor>());
+        var parameters = new MapEditorParameters { Map = map, BaseMapLayer = map.BaseLayer, Zoom = 1, Viewport = new Rectangle2D(0, 0, 480, 480) };
+        parameters.Options.IsRegionVisible = true;
+
+        // Each frame the editor hands the scene its parameters, then renders it.
+        void Frame()
+        {
+            scene.Update(parameters);
+            host.Frames(1);
+        }
+
+        // The sample map has no regions, and its villager shows as an "E".
+        Frame();
+        Assert.Equal("E", host.LastFrame);
+
+        // A region stroke shows while it is drawn, before it is applied.
+        var before = map.BaseLayer.Get(2, 3);
+        var paint = new MapEditorLayerOperation { Layer = map.BaseLayer };
+        paint.Tiles[new Point2D(2, 3)] = new Tile { Region = 7, NorthwestSource = 0 };
+        parameters.BaseLayerOperation = paint;
+        Frame();
+        Assert.Contains("7", host.LastFrame);
+        Assert.Equal(0, map.BaseLayer.Get(2, 3).Region);
+
+        // Applied as the editor does: the undo step is taken first.
+        var undo = paint.GetUndoStep(map);
+        paint.Apply(map);
+        parameters.BaseLayerOperation = null;
+        Frame();
+        Assert.Equal(7, map.BaseLayer.Get(2, 3).Region);
+        Assert.Contains("7", host.LastFrame);
+
+        undo.Apply(map);
+        Frame();
+        Assert.Equal(0, map.BaseLayer.Get(2, 3).Region);
+        Assert.Equal(before.NorthwestSource, map.BaseLayer.Get(2, 3).NorthwestSource);
+        Assert.Equal("E", host.LastFrame);
+    }
+
+    [Fact]
+    public void BattlePreviewShowsTheFormationOnTheMapWithItsOverlay()
+    {
+        using var host = new EditorHost();
+        var database = RPGAgent.Database;
+        var scene = host.Push(GameAgent.Composer.CreateNew<ISceneBattlePreview>());
+        host.Frames(1);
+
+        var enemies = database.Enemies.Items.Select((enemy, index) => (enemy, index)).ToDictionary(e => e.index, e => e.enemy);
+        var map = GameAgent.Resources.GetData<Map>("Maps/1");
+        scene.SetupEnemyFormation(new BattleBackdrop(), database.EnemyFormations.Items[0], enemies, map, Vector3D.Null, database.UserInterfaces.Items[0]);
+        host.Frames(2);
+
+        Assert.Equal(2, RPGAgent.BattleManager.Battlers.Count(b => b.Enemy == database.Enemies.Items[0]));
+        Assert.StartsWith("Sample Quest", host.LastFrame);
     }
 }
