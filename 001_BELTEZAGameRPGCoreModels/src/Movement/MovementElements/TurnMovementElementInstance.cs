@@ -33,8 +33,8 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
 
         public override void Update(TimeSpan interval, TimeSpan total)
         {
-            // Counts the directions, assuming NW is the last one.
-            const int maxAngle = (int)CardinalDirection.Northwest + 1;
+            // Counts the directions, West being the last one.
+            const int maxAngle = (int)CardinalDirection.West + 1;
             int newDirection = (int)this.Actor.Direction;
             if (this.IsClockwise)
             {

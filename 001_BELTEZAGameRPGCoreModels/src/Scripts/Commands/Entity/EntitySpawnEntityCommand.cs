@@ -125,6 +125,13 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
                 {
                     var (switches, variables) = referenceData.Locals.CreateInstance();
 
+                    // The live actor shares the record's locals, so what it changes persists.
+                    if (localActor != null)
+                    {
+                        localActor.Switches = switches;
+                        localActor.Variables = variables;
+                    }
+
                     // MapID comes from the party, not the found scene map. Position is the
                     // evaluated value, not the actor's final VirtualPosition.
                     RPGAgent.Party.PersistentEntities.Add(new PersistedEntity()
