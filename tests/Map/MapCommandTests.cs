@@ -73,6 +73,9 @@ public class MapCommandTests
         Assert.Equal((7f, 8f), (render.CameraPosition.X - RPGAgent.Party.MapPosition.X, render.CameraPosition.Z - RPGAgent.Party.MapPosition.Z));
         Assert.Equal((false, Color.White), (render.IsLightingEnabled, render.AmbientLightColor));
         Assert.Equal("Village", Assert.Single(render.TilesetTextures).Value.Source);
+        // A camera type reset puts the camera back to the core's defaults.
+        game.Run(new MapCameraTypeCommand { IsReset = true });
+        Assert.Equal(RPGAgent.CoreParameters.RelativeDistance, camera.Distance);
     }
 
     [Fact]

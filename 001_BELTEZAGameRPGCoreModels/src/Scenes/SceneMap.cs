@@ -85,6 +85,11 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         public override Camera Camera => RPGAgent.Party.Camera;
 
         /// <summary>
+        /// Puts the party's camera back to the core parameters' defaults.
+        /// </summary>
+        public override void ResetCamera() => RPGAgent.SetupCameraDefaults();
+
+        /// <summary>
         /// Gets the doodads placed on the map.
         /// </summary>
         public List<IDoodadInstance> Doodads { get; } = new List<IDoodadInstance>();
