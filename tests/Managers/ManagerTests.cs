@@ -154,7 +154,7 @@ public class ManagerTests
         using var game = new GameSession();
         var hero = StartNewGame(game);
         var poison = new StatusEffect { Name = "Poison" };
-        RPGAgent.Database.StatusEffects.Items.Add(poison);
+        RPGAgent.Database.StatusEffects.Items.Insert(0, poison);
         hero.Statistics.AddValue("hp", -60);
 
         game.Run(new ChangeStatusCommand { IsAdd = true, StatusEffect = 0 });
@@ -173,7 +173,7 @@ public class ManagerTests
     {
         using var game = new GameSession();
         var hero = StartNewGame(game);
-        RPGAgent.Database.StatusEffects.Items.Add(new StatusEffect { Name = "Silence", MutuallyExclusiveItems = [0] });
+        RPGAgent.Database.StatusEffects.Items.Insert(0, new StatusEffect { Name = "Silence", MutuallyExclusiveItems = [0] });
         game.Run(new ChangeInventoryCommand { ItemIndex = 0, ItemQuantity = 1 });
         hero.Statistics.AddValue("hp", -60);
         var hp = hero.Statistics.Current["hp"];

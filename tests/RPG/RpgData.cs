@@ -8,8 +8,8 @@ using BELTEZA.Game.Shared.Agents;
 namespace BELTEZA.Game.Tests.RPG;
 
 /// <summary>
-/// A small database loaded as the game's database. The statistics are always the same, because the
-/// engine caches them by formula name the first time they are read.
+/// A small database loaded as the game's database. Its statistics are the sample game's, because the
+/// engine caches them by formula name the first time they are read, for the whole process.
 /// </summary>
 internal static class RpgData
 {
@@ -19,6 +19,7 @@ internal static class RpgData
         database.Statistics.Items.Add(new Statistic { FormulaName = "lv", Category = StatisticCategoryType.Rank, Minimum = 1, Maximum = 99 });
         database.Statistics.Items.Add(new Statistic { FormulaName = "exp", Category = StatisticCategoryType.Growth });
         database.Statistics.Items.Add(new Statistic { FormulaName = "hp", Category = StatisticCategoryType.Store, Maximum = 9999 });
+        database.Statistics.Items.Add(new Statistic { FormulaName = "mp", Category = StatisticCategoryType.Store, Maximum = 999 });
         database.Statistics.Items.Add(new Statistic { FormulaName = "str", DefaultValue = 5, Maximum = 999 });
         database.Statistics.Items.Add(new Statistic { FormulaName = "def", DefaultValue = 3, Maximum = 999 });
         database.Characters.Items.Add(new Character

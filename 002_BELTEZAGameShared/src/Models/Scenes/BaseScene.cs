@@ -267,6 +267,7 @@ namespace BELTEZA.Game.Shared.Models.Scenes
 				{
 					TransitionEffect?.Dispose();
 					TransitionEffect = null;
+					PumpTransitionQueue();
 				}
 			}
 			else

@@ -20,7 +20,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
     /// to a designated <see cref="IBattler" />.
     /// </summary>
     [JsonTypeRegistry(typeof(ScheduleBattleCommandCommand), typeof(Command))]
-    public class ScheduleBattleCommandCommand : BattleCommand, IUserInterfaceCommand
+    public class ScheduleBattleCommandCommand : BattleCommand, IUserInterfaceCommand, IContextualCommand
     {
         #region Fields
 
@@ -74,6 +74,15 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
         #region Serialization Ignored
 
         /// <summary>
+        /// Gets or sets the context the user interface hands over: the selected list item's
+        /// <see cref="IBattleCommand" />, which is scheduled in place of the one named by
+        /// <see cref="BattleCommandUniqueID" />.
+        /// </summary>
+        [JsonIgnore]
+        [System.Text.Json.Serialization.JsonIgnore]
+        public object Context { get; set; }
+
+        /// <summary>
         /// Gets the path to the help topic for the object.
         /// </summary>
         [JsonIgnore]
@@ -111,67 +120,65 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
             // throwing.
             var ds = parameter as ILocalDataSource;
             var slot = BattleCommandUniqueID.EvaluateString(ds?.Variables, GameAgent.GlobalData.Variables);
-            // When the slot evaluates to empty or to text that does not parse as a GUID, the
-            // command does nothing, including the untargeting at the end.
-            if (!string.IsNullOrEmpty(slot) && Guid.TryParse(slot, out var slotGuid))
+            // A battle command handed over as the context (the selected list item's) is scheduled;
+            // otherwise the one the slot names. When there is neither, the command does nothing,
+            // including the untargeting at the end.
+            var targetBattleCommand = Context as IBattleCommand ?? (!string.IsNullOrEmpty(slot) && Guid.TryParse(slot, out var slotGuid) ? FindBattleCommand(slotGuid) : null);
+            if (targetBattleCommand is not null)
             {
-                var targetBattleCommand = FindBattleCommand(slotGuid);
-                if (targetBattleCommand is not null)
+                // The action from the battle command is changed in place. Its User, UseScope
+                // and possibly Targets are overwritten on every run.
+                var action = targetBattleCommand.Action;
+                action.User = RPGAgent.BattleManager.SchedulingBattler;
+                action.UseScope = targetBattleCommand.UseScope;
+
+                // A null SelectAll or SelectRandom counts as false.
+                var doSelectAll = SelectAll?.Evaluate(ds?.Switches, GameAgent.GlobalData.Switches) ?? false;
+                var doSelectRandom = SelectRandom?.Evaluate(ds?.Switches, GameAgent.GlobalData.Switches) ?? false;
+
+                // AutoTarget takes precedence. When it is set, SelectAll, SelectRandom and
+                // TargetUniqueID are all ignored and the battle manager chooses targets from
+                // the scope.
+                if (targetBattleCommand.AutoTarget)
                 {
-                    // The action from the battle command is changed in place. Its User, UseScope
-                    // and possibly Targets are overwritten on every run.
-                    var action = targetBattleCommand.Action;
-                    action.User = RPGAgent.BattleManager.SchedulingBattler;
-                    action.UseScope = targetBattleCommand.UseScope;
-
-                    // A null SelectAll or SelectRandom counts as false.
-                    var doSelectAll = SelectAll?.Evaluate(ds?.Switches, GameAgent.GlobalData.Switches) ?? false;
-                    var doSelectRandom = SelectRandom?.Evaluate(ds?.Switches, GameAgent.GlobalData.Switches) ?? false;
-
-                    // AutoTarget takes precedence. When it is set, SelectAll, SelectRandom and
-                    // TargetUniqueID are all ignored and the battle manager chooses targets from
-                    // the scope.
-                    if (targetBattleCommand.AutoTarget)
+                    action.Targets = RPGAgent.BattleManager.SelectTargets(targetBattleCommand.UseScope, action.User);
+                }
+                else if (doSelectAll || doSelectRandom)
+                {
+                    var targets = new List<IBattler>(targetBattleCommand.Targets);
+                    // SelectAll wins when both flags are true. The targets are copied into a
+                    // list so Count and indexing are available for the random pick.
+                    action.Targets = doSelectAll ? targets.ToArray() : [targets[MathAgent.RandomInteger(targets.Count)]];
+                }
+                else
+                {
+                    var targetSlot = TargetUniqueID.EvaluateString(ds?.Variables, GameAgent.GlobalData.Variables);
+                    if (!string.IsNullOrEmpty(targetSlot) && Guid.TryParse(targetSlot, out var targetSlotGuid))
                     {
-                        action.Targets = RPGAgent.BattleManager.SelectTargets(targetBattleCommand.UseScope, action.User);
-                    }
-                    else if (doSelectAll || doSelectRandom)
-                    {
-                        var targets = new List<IBattler>(targetBattleCommand.Targets);
-                        // SelectAll wins when both flags are true. The targets are copied into a
-                        // list so Count and indexing are available for the random pick.
-                        action.Targets = doSelectAll ? targets.ToArray() : [targets[MathAgent.RandomInteger(targets.Count)]];
-                    }
-                    else
-                    {
-                        var targetSlot = TargetUniqueID.EvaluateString(ds?.Variables, GameAgent.GlobalData.Variables);
-                        if (!string.IsNullOrEmpty(targetSlot) && Guid.TryParse(targetSlot, out var targetSlotGuid))
+                        // Only battlers in the command's own Targets can match. Only the first
+                        // match is used. If nothing matches, action.Targets is not assigned
+                        // here.
+                        foreach (var targetActor in targetBattleCommand.Targets)
                         {
-                            // Only battlers in the command's own Targets can match. Only the first
-                            // match is used. If nothing matches, action.Targets is not assigned
-                            // here.
-                            foreach (var targetActor in targetBattleCommand.Targets)
+                            if (targetActor.UniqueID == targetSlotGuid)
                             {
-                                if (targetActor.UniqueID == targetSlotGuid)
-                                {
-                                    action.Targets = [targetActor];
-                                    break;
-                                }
+                                action.Targets = [targetActor];
+                                break;
                             }
                         }
                     }
-
-                    // A null Targets makes this comparison false, so the action is scheduled only
-                    // when at least one target was resolved.
-                    if (action.Targets?.Length > 0)
-                    {
-                        RPGAgent.BattleManager.ScheduleBattleActions([action]);
-                    }
-
-                    // Every battler is untargeted afterwards, even when nothing was scheduled.
-                    // This clears highlights such as those set by ShowBattleCommandTargetsCommand.
-                    RPGAgent.BattleManager.Battlers.ForEach(i => i.Untarget());
                 }
+
+                // A null Targets makes this comparison false, so the action is scheduled only
+                // when at least one target was resolved.
+                if (action.Targets?.Length > 0)
+                {
+                    RPGAgent.BattleManager.ScheduleBattleActions([action]);
+                }
+
+                // Every battler is untargeted afterwards, even when nothing was scheduled.
+                // This clears highlights such as those set by ShowBattleCommandTargetsCommand.
+                RPGAgent.BattleManager.Battlers.ForEach(i => i.Untarget());
             }
         }
 

@@ -1,0 +1,170 @@
+using BELTEZA.Game.RPGCore.Agents;
+using BELTEZA.Game.RPGCore.Agents.Battle;
+using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Natives;
+using BELTEZA.Game.RPGCore.Models.Scenes;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
+using BELTEZA.Game.RPGCore.Models.Skills;
+using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Models.Animations;
+using BELTEZA.Game.Shared.Models.Scripts;
+using BELTEZA.Game.Shared.Models.UserInterfaces;
+using BELTEZA.Game.Tests.Maps;
+using BELTEZA.Game.Tests.Program;
+using Xunit;
+
+namespace BELTEZA.Game.Tests.Battle;
+
+/// <summary>
+/// Battles of the sample game against its formation (two slimes, each tackling and giving 10 money
+/// and a Potion), started from the start map by a script.
+/// </summary>
+public class BattleTests
+{
+    [Fact]
+    public void ATurnBasedBattleWonByConfirmingTheHerosFirstCommandGivesTheRewardsAndRunsTheVictoryScript()
+    {
+        // One confirm on Fire a round (confirm cools down for 500 ms): each Fire takes a slime to 0
+        // hp, and the slime then knocks itself out on its turn. The last confirm closes the victory
+        // script's message.
+        using var game = NewGame.Begin("wait 10\nconfirm\nwait 40\nconfirm\nwait 40\nconfirm\n");
+        var map = NewGame.Scene;
+        var manager = Start(game);
+        Assert.True(RPGAgent.Database.System.SceneBattle.IsTurnBasedBattle);
+        Assert.Same(manager.Heroes[0], manager.SchedulingBattler);
+        Assert.Equal("Fire", manager.SchedulingBattlerCommands[0].Name);
+
+        game.Frames(55);
+        Assert.Equal(BattlePhase.Victory, manager.Phase);
+        Assert.Equal(95, manager.Heroes[0].Statistics.Current["hp"]);
+        Assert.Contains("The slimes are beaten!", game.Output.ToString());
+        game.Frames(40);
+        Assert.Same(map, GameAgent.SceneEngine.Current);
+        Assert.Equal((120, 20), (RPGAgent.Party.Money, manager.BattleSummary.Money));
+        Assert.Equal(2, RPGAgent.Party.Inventory.Slots.Where(slot => slot.Name == "Potion").Sum(slot => slot.Items.Count));
+    }
+
+    [Fact]
+    public void ADefeatRunsTheDefeatScript()
+    {
+        // The confirm closes the defeat script's message once its 500 ms cooldown is over.
+        using var game = NewGame.Begin("wait 50\nconfirm\n");
+        var manager = Start(game);
+        // Knocked Out (status effect 0) takes the only hero out of the fight.
+        game.Run(new ChangeStatusCommand { IsAdd = true, StatusEffect = 0, Target = new ActorReference { IsPartyMember = true } });
+        game.Frames(2);
+        Assert.Equal(BattlePhase.Defeat, manager.Phase);
+        Assert.Contains("The party has fallen.", game.Output.ToString());
+        game.Frames(60);
+        Assert.IsAssignableFrom<ISceneGameOver>(GameAgent.SceneEngine.Current);
+    }
+
+    [Fact]
+    public void BattleCommandsScheduleShowAndClearTargetsChangeTheSpeedAndEndTheBattle()
+    {
+        using var game = NewGame.Begin();
+        var map = NewGame.Scene;
+        // A targeting animation, so that a targeted battler shows one.
+        RPGAgent.Database.Animations.Items.Add(new Animation());
+        var manager = Start(game);
+        var (hero, first, second) = (manager.Heroes[0], manager.Enemies[0], manager.Enemies[1]);
+        var menu = GameAgent.SceneEngine.Current.UserInterfaceController.RegisteredUserInterfaces.OfType<IMenuInstance>().Single();
+        var fire = manager.SchedulingBattlerCommands[0];
+        fire.AutoTarget = false;
+        var shown = first.Animations.Count;
+
+        menu.UserInterfaceScriptHandler.Execute(Run(new ShowBattleCommandTargetsCommand { BattleCommandUniqueID = fire.UniqueID.ToString(), TargetUniqueID = second.UniqueID.ToString() }));
+        Assert.Equal((shown, shown + 1), (first.Animations.Count, second.Animations.Count));
+        menu.UserInterfaceScriptHandler.Execute(Run(new ShowBattleCommandTargetsCommand { BattleCommandUniqueID = fire.UniqueID.ToString(), SelectAll = true }));
+        Assert.Equal((shown + 1, shown + 1), (first.Animations.Count, second.Animations.Count));
+        menu.UserInterfaceScriptHandler.Execute(Run(new ClearBattleCommandTargetsCommand()));
+        Assert.Equal((shown, shown), (first.Animations.Count, second.Animations.Count));
+
+        // The selected item's command (the context) is scheduled, against the target its ID names.
+        menu.UserInterfaceScriptHandler.Execute(Run(new ScheduleBattleCommandCommand { TargetUniqueID = second.UniqueID.ToString() }), fire);
+        Assert.Equal(new[] { second }, Assert.Single(hero.ScheduledBattleActions).Targets);
+        game.Frames(5);
+        Assert.Equal((30, 0), (first.Statistics.Current["hp"], second.Statistics.Current["hp"]));
+        // Without a context, the command named by its ID.
+        Assert.Same(hero, manager.SchedulingBattler);
+        var command = manager.SchedulingBattlerCommands[0];
+        command.AutoTarget = false;
+        game.Run(new ScheduleBattleCommandCommand { BattleCommandUniqueID = command.UniqueID.ToString(), SelectAll = true });
+        Assert.Equal(new[] { first, second }, Assert.Single(hero.ScheduledBattleActions).Targets);
+
+        game.Run(new ChangeBattleSpeedCommand { Multiplier = 2.5f });
+        Assert.Equal(2.5f, manager.UpdateTimeScalar);
+        game.Run(new EndBattleCommand { ReturnToPriorScene = true });
+        Assert.False(manager.IsRunning);
+        Assert.Empty(manager.Battlers);
+        game.Frames(30);
+        Assert.Same(map, GameAgent.SceneEngine.Current);
+    }
+
+    [Fact]
+    public void ASlimesBattleProgramTacklesUntilItsHpIsZeroThenKnocksItselfOut()
+    {
+        using var game = NewGame.Begin();
+        var manager = Start(game);
+        var (hero, slime) = (manager.Heroes[0], manager.Enemies[0]);
+
+        Assert.True(manager.ScheduleBattleActionForEnemy(slime));
+        var tackle = Assert.Single(slime.ScheduledBattleActions);
+        Assert.Equal("Tackle", tackle.SkillUse.Get<Skill>().Name);
+        Assert.Equal(new[] { hero }, tackle.Targets);
+        slime.ScheduledBattleActions.Clear();
+
+        slime.Statistics.AddValue("hp", -30);
+        Assert.True(manager.ScheduleBattleActionForEnemy(slime));
+        var knockOut = Assert.Single(slime.ScheduledBattleActions);
+        Assert.Null(knockOut.SkillUse);
+        knockOut.CodedAction();
+        Assert.Equal("Knocked Out", Assert.Single(slime.Statistics.StatusEffects).Name);
+        game.Frames(1);
+        Assert.False(slime.IsActive);
+    }
+
+    [Fact]
+    public void ACounterBasedBattleRaisesTheCountersToTheMenuAndActsOnConfirm()
+    {
+        // The counters rise 50 a second from 0 to the target 100: the hero's menu opens after two
+        // seconds.
+        using var game = NewGame.Begin("wait 150\nconfirm\n");
+        RPGAgent.Database.System.SceneBattle.IsCounterBasedBattle = true;
+        var manager = Start(game);
+        var hero = manager.Heroes[0];
+        Assert.Null(manager.SchedulingBattler);
+        game.Frames(55);
+        Assert.InRange(hero.Counter, 40, 60);
+        Assert.Null(manager.SchedulingBattler);
+
+        game.Frames(80);
+        Assert.Same(hero, manager.SchedulingBattler);
+        Assert.True(manager.IsPaused);
+        Assert.Equal(100, hero.Counter);
+        Assert.All(manager.Enemies, slime => Assert.Single(slime.ScheduledBattleActions));
+        Assert.Equal(0, manager.Turns);
+
+        game.Frames(20);
+        Assert.Equal(3, manager.Turns);
+        Assert.Equal(90, hero.Statistics.Current["hp"]);
+        Assert.Single(manager.Enemies, slime => slime.Statistics.Current["hp"] == 0);
+        Assert.All(manager.Battlers, battler => Assert.InRange(battler.Counter, 0, 20));
+    }
+
+    /// <summary>
+    /// Starts the sample formation's battle from the map, as a script does, and runs the frames
+    /// until the hero chooses a command.
+    /// </summary>
+    private static IBattleManager Start(GameSession game)
+    {
+        game.Run(new StartBattleCommand { BattleBackdropIndex = 0, EnemyFormationIndex = 0 });
+        game.Frames(5);
+        Assert.IsAssignableFrom<ISceneBattle>(GameAgent.SceneEngine.Current);
+        Assert.True(RPGAgent.BattleManager.IsRunning);
+        return RPGAgent.BattleManager;
+    }
+
+    private static Script Run(params Command[] commands) => new() { Commands = [.. commands] };
+}
