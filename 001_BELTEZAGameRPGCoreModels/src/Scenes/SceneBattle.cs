@@ -182,32 +182,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         /// Resolves a reference: itself, the battler of a party member (by index or unique ID), or
         /// an actor shown by unique ID or entity ID.
         /// </summary>
-        public IPhysicsObject GetPhysicsObjectFromReference(ILocalDataSource localDataSource, IPhysicsObject self, ActorReference reference)
-        {
-            var uniqueID = Guid.Empty;
-            if (reference.IsSelf)
-            {
-                return self;
-            }
-            else if (reference.IsIdentifiedByUniqueID && !Guid.TryParse(reference.Identifier.EvaluateString(localDataSource?.Variables, GameAgent.GlobalData.Variables), out uniqueID))
-            {
-                return null;
-            }
-            else if (reference.IsPartyMember)
-            {
-                var index = reference.IsIdentifiedByUniqueID ? -1 : reference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables);
-                var hero = reference.IsIdentifiedByUniqueID ? RPGAgent.Party.Members.FirstOrDefault(member => member.UniqueID == uniqueID)
-                    : index >= 0 && index < RPGAgent.Party.ActiveMembers.Count ? RPGAgent.Party.ActiveMembers[index] : null;
-                return RPGAgent.BattleManager.Heroes.FirstOrDefault(battler => battler.Hero == hero);
-            }
-            else if (reference.IsEntity)
-            {
-                return reference.IsIdentifiedByUniqueID ? Actors.FirstOrDefault(actor => actor.UniqueID == uniqueID)
-                    : Actors.OfType<IEntityActor>().FirstOrDefault(entity => entity.ID == reference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables));
-            }
-
-            return null;
-        }
+        public IPhysicsObject GetPhysicsObjectFromReference(ILocalDataSource localDataSource, IPhysicsObject self, ActorReference reference) =>
+            SceneMap.ResolveReference(localDataSource, self, reference, Actors, hero => RPGAgent.BattleManager.Heroes.FirstOrDefault(battler => battler.Hero == hero));
 
         /// <inheritdoc/>
         public override void Initialize()

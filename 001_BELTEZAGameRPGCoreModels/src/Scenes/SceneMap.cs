@@ -235,7 +235,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         /// Resolves a reference: itself, a party member by index or unique ID, or an actor by
         /// entity ID or unique ID.
         /// </summary>
-        public IPhysicsObject GetPhysicsObjectFromReference(ILocalDataSource localDataSource, IPhysicsObject self, ActorReference reference)
+        public IPhysicsObject GetPhysicsObjectFromReference(ILocalDataSource localDataSource, IPhysicsObject self, ActorReference reference) =>
+            ResolveReference(localDataSource, self, reference, Actors, hero => hero);
+
+        /// <summary>
+        /// Resolves a reference among the actors shown: itself, what stands for a party member (by
+        /// index or unique ID), or an actor by entity ID or unique ID.
+        /// </summary>
+        internal static IPhysicsObject ResolveReference(ILocalDataSource localDataSource, IPhysicsObject self, ActorReference reference, IEnumerable<IActor> actors, Func<IHero, IPhysicsObject> partyMember)
         {
             var uniqueID = Guid.Empty;
             if (reference.IsSelf)
@@ -249,13 +256,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
             else if (reference.IsPartyMember)
             {
                 var index = reference.IsIdentifiedByUniqueID ? -1 : reference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables);
-                return reference.IsIdentifiedByUniqueID ? RPGAgent.Party.Members.FirstOrDefault(hero => hero.UniqueID == uniqueID)
+                var hero = reference.IsIdentifiedByUniqueID ? RPGAgent.Party.Members.FirstOrDefault(member => member.UniqueID == uniqueID)
                     : index >= 0 && index < RPGAgent.Party.ActiveMembers.Count ? RPGAgent.Party.ActiveMembers[index] : null;
+                return hero == null ? null : partyMember(hero);
             }
             else if (reference.IsEntity)
             {
-                return reference.IsIdentifiedByUniqueID ? Actors.FirstOrDefault(actor => actor.UniqueID == uniqueID)
-                    : Entities.FirstOrDefault(entity => entity.ID == reference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables));
+                return reference.IsIdentifiedByUniqueID ? actors.FirstOrDefault(actor => actor.UniqueID == uniqueID)
+                    : actors.OfType<IEntityActor>().FirstOrDefault(entity => entity.ID == reference.Identifier.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables));
             }
 
             return null;
