@@ -58,6 +58,7 @@ public class BattleTests
         Assert.Contains("The party has fallen.", game.Output.ToString());
         game.Frames(60);
         Assert.IsAssignableFrom<ISceneGameOver>(GameAgent.SceneEngine.Current);
+        Assert.False(manager.IsRunning);
     }
 
     [Fact]

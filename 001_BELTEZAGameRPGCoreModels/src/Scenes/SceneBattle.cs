@@ -165,6 +165,13 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         public override void Destroy()
         {
             base.Destroy();
+
+            // A closing script that changes the scene leaves the battle running: it ends here.
+            if (RPGAgent.BattleManager.IsRunning)
+            {
+                RPGAgent.BattleManager.End();
+            }
+
             if (isMapLoaded)
             {
                 Doodads.ForEach(doodad => doodad.Dispose());
