@@ -63,6 +63,16 @@ namespace BELTEZA.Game.RPGCore.Models.DataManagement
         }
 
         /// <inheritdoc/>
+        /// <remarks>Also takes what <see cref="Load"/> gives back: the battle time scaling, the party and the play time.</remarks>
+        public override void SetData(bool includeSystemSettings)
+        {
+            base.SetData(includeSystemSettings);
+            BattleUpdateTimeScalar = RPGAgent.BattleManager.UpdateTimeScalar;
+            Party = RPGAgent.Party.ToState();
+            Elapsed = RPGAgent.Party.PlayTime;
+        }
+
+        /// <inheritdoc/>
         public override void LoadCore()
         {
             base.LoadCore();

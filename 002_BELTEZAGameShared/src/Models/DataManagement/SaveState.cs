@@ -188,7 +188,7 @@ public abstract class SaveState : ITagsContainer, IUniqueID
 	/// Stamps identity and timestamps, then captures the global data. When includeSystemSettings is
 	/// false, display and audio settings are cleared to null so Load and LoadCore skip them.
 	/// </summary>
-	public void SetData(bool includeSystemSettings)
+	public virtual void SetData(bool includeSystemSettings)
 	{
 		// An ID is assigned only once, so saving again into the same state keeps its identity.
 		if (UniqueID == Guid.Empty)
