@@ -56,9 +56,14 @@ public class BattleTests
         game.Frames(2);
         Assert.Equal(BattlePhase.Defeat, manager.Phase);
         Assert.Contains("The party has fallen.", game.Output.ToString());
+        var battlers = manager.Battlers.Cast<Actor>().ToList();
         game.Frames(60);
         Assert.IsAssignableFrom<ISceneGameOver>(GameAgent.SceneEngine.Current);
         Assert.False(manager.IsRunning);
+        // The battlers are disposed and the hero's Knocked Out, which ends with the battle, is lifted.
+        Assert.Empty(manager.Battlers);
+        Assert.All(battlers, battler => Assert.True(battler.IsDisposed));
+        Assert.Empty(RPGAgent.Party.Members[0].Statistics.StatusEffects);
     }
 
     [Fact]

@@ -166,10 +166,11 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         {
             base.Destroy();
 
-            // A closing script that changes the scene leaves the battle running: it ends here.
-            if (RPGAgent.BattleManager.IsRunning)
+            // A closing script that changes the scene (defeat to game over) leaves the battle with its
+            // battlers, and its end waiting on that script: it ends here.
+            if (RPGAgent.BattleManager.Battlers.Count > 0)
             {
-                RPGAgent.BattleManager.End();
+                RPGAgent.BattleManager.EndBattleScene(false);
             }
 
             if (isMapLoaded)
