@@ -38,11 +38,11 @@ namespace BELTEZA.Game.RPGCore.Models.Battles
         /// <param name="battler">The battler to get the battle action specific to its context.</param>
         public IBattleAction[] GetBattleActions(IBattler battler)
         {
-            // Programs are tried in list order and the first one that yields a usable action wins,
-            // so the order sets priority.
+            // Programs other than interrupts are tried in list order and the first one that yields a
+            // usable action wins, so the order sets priority; the battler's valid interrupts go first.
             foreach (BattleProgram program in Programs)
             {
-                if (program.IsValid(battler))
+                if (!program.IsInterrupt && program.IsValid(battler))
                 {
                     IBattleAction[] actions = program.GetBattleActions(battler);
                     for (int i = 0; i < actions.Length; i++)
@@ -51,21 +51,42 @@ namespace BELTEZA.Game.RPGCore.Models.Battles
                         // action; a valid program whose actions are all unusable is skipped.
                         if (actions[i].Targets?.Length > 0 || actions[i].CodedAction != null)
                         {
-                            return actions;
+                            return [.. battler.InterruptPrograms.GetInterruptActions(battler, program.PreventsFurtherInterrupts), .. actions];
                         }
                     }
                 }
             }
 
-            // When no program gives a usable action, the result is a single action with only its
-            // user set, so callers always receive at least one entry.
+            // When no program gives a usable action, the result is (after the interrupts) a single
+            // action with only its user set, so callers always receive at least one entry.
             IBattleAction noOpAction = GameAgent.Composer.CreateNew<IBattleAction>();
             noOpAction.User = battler;
 
-            return new IBattleAction[]
+            return [.. battler.InterruptPrograms.GetInterruptActions(battler, false), noOpAction];
+        }
+
+        /// <summary>
+        ///     Gets the actions of the valid interrupt programs, marked as interrupts. Once a program that prevents further interrupts was chosen or has triggered, only those that ignore battle updates trigger.
+        /// </summary>
+        /// <param name="battler">The battler to get the battle actions for.</param>
+        /// <param name="isPrevented">Whether the chosen program prevents further interrupts.</param>
+        public List<IBattleAction> GetInterruptActions(IBattler battler, bool isPrevented)
+        {
+            List<IBattleAction> interrupts = new();
+            foreach (BattleProgram program in Programs)
             {
-                noOpAction
-            };
+                if ((!isPrevented || program.IgnoresBattleUpdates) && program.IsValid(battler))
+                {
+                    isPrevented |= program.PreventsFurtherInterrupts;
+                    foreach (IBattleAction action in program.GetBattleActions(battler))
+                    {
+                        action.IsInterrupt = true;
+                        interrupts.Add(action);
+                    }
+                }
+            }
+
+            return interrupts;
         }
 
         #endregion
