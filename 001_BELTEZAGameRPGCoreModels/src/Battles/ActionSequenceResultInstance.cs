@@ -135,11 +135,8 @@ namespace BELTEZA.Game.RPGCore.Models.Battles
                 BattleActionResult.Target.Annotations.Add(ResultAnnotation);
             }
 
-            // First, log how much interval that has elapsed
+            // First, log how much interval that has elapsed (the target updates the annotation)
             Elapsed += interval;
-
-            // Update the result annotation
-            ResultAnnotation.Update(interval, total);
 
             // Ensure that elapsed is the maximum value of total
             if (Elapsed > Total)
