@@ -307,8 +307,10 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
                 return;
             }
 
+            // The acting battler goes last, so that what its sequence puts on the others this frame
+            // (a one-frame flash) is drawn before their next update.
             var battleInterval = interval * RPGAgent.BattleManager.UpdateTimeScalar;
-            foreach (var battler in RPGAgent.BattleManager.Battlers.ToList())
+            foreach (var battler in RPGAgent.BattleManager.Battlers.OrderBy(battler => battler == RPGAgent.BattleManager.ActingBattler).ToList())
             {
                 battler.UpdateAnimations(battleInterval, total);
             }
