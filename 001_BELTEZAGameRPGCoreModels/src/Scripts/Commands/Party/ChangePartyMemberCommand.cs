@@ -95,7 +95,7 @@ public class ChangePartyMemberCommand : PartyCommand, ISystemCommand
     public override void Execute(object parameter)
     {
         // Anything that does not resolve to an IHero is ignored.
-        if (Target.GetActor(parameter) is IHero hero)
+        if (GetHero(Target, parameter) is IHero hero)
         {
             if (IsActive)
             {

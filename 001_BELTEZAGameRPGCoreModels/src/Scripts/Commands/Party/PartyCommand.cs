@@ -1,5 +1,6 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Agents;
@@ -52,6 +53,11 @@ public abstract class PartyCommand : RPGCommand
     #endregion
 
     #region Methods
+
+    /// <summary>
+    /// Gets the hero the reference names: in a battle, the hero of the battler standing for it.
+    /// </summary>
+    protected static IHero GetHero(ActorReference reference, object parameter) => reference.GetActor(parameter) switch { IBattler battler => battler.Hero, var actor => actor as IHero };
 
     /// <summary>
     /// Updates the party by refreshing the <see cref="ISceneMap"/>, and modifying the battlers on the <see cref="ISceneBattle"/> if one is active.

@@ -66,7 +66,7 @@ public class RemoveCharacterCommand : PartyCommand, ISystemCommand
     public override void Execute(object parameter)
     {
         // A reference that does not resolve to a hero falls through to the unique-ID search below.
-        var hero = Target.GetActor(parameter) as IHero;
+        var hero = GetHero(Target, parameter);
         if (hero is not null)
         {
             // The hero may be in either list, so both removals are attempted.
