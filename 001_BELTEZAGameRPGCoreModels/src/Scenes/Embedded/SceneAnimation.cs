@@ -183,10 +183,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 // it.
                 Animation.SetDesignMode();
 
-                // Seeks by replaying updates: the loop clock advances by half a key-frame interval
-                // per step while each Update is given a full interval. With a 100 ms interval and
-                // a 1 s position, that is 20 updates at i = 0, 50, ..., 950 ms.
-                for (TimeSpan i = TimeSpan.Zero; i < position.Value; i += animation.KeyFrameInterval / 2d)
+                // Seeks by replaying updates of one key-frame interval each. With a 100 ms interval
+                // and a 1 s position, that is 10 updates at i = 0, 100, ..., 900 ms.
+                for (TimeSpan i = TimeSpan.Zero; i < position.Value; i += animation.KeyFrameInterval)
                 {
                     Animation.Update(animation.KeyFrameInterval, i);
                 }

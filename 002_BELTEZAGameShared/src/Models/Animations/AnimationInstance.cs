@@ -149,7 +149,7 @@ namespace BELTEZA.Game.Shared.Models.Animations
 			// Draws the current frame, then elements carried over from earlier frames.
 			if (IsFinished || KeyFrames.Count == 0) return;
 
-			for (var i = 0; i < KeyFrames[KeyFrameIndex].Item2.Count; i++)
+			for (var i = 0; KeyFrameIndex < KeyFrames.Count && i < KeyFrames[KeyFrameIndex].Item2.Count; i++)
 			{
 				KeyFrames[KeyFrameIndex].Item2[i].Render(position);
 			}
@@ -210,7 +210,7 @@ namespace BELTEZA.Game.Shared.Models.Animations
 
 			Elapsed += interval;
 
-			if (KeyFrameIndex >= 0)
+			if (KeyFrameIndex < KeyFrames.Count)
 			{
 				foreach (var item in KeyFrames[KeyFrameIndex].Item2)
 				{
@@ -242,9 +242,9 @@ namespace BELTEZA.Game.Shared.Models.Animations
 
 			int newKeyFrameIndex = KeyFrameIndex;
 
-			// Moves past every frame whose start is already before Elapsed; a long interval can
-			// skip several frames at once.
-			for (; newKeyFrameIndex < KeyFrames.Count && KeyFrames[newKeyFrameIndex].Item1 < Elapsed; newKeyFrameIndex++)
+			// Moves to the frame whose window holds Elapsed (past the last frame once Elapsed reaches
+			// Total); a long interval can skip several frames at once.
+			for (; newKeyFrameIndex < KeyFrames.Count && (newKeyFrameIndex + 1 < KeyFrames.Count ? KeyFrames[newKeyFrameIndex + 1].Item1 : Total) <= Elapsed; newKeyFrameIndex++)
 			{
 
 			}
@@ -270,10 +270,6 @@ namespace BELTEZA.Game.Shared.Models.Animations
 					{
 						Elapsed = KeyFrames[newKeyFrameIndex].Item1;
 					}
-					else
-					{
-						newKeyFrameIndex = KeyFrameIndex;
-					}
 				}
 
 				// Sound elements of the frames passed get one more update so their sounds are not
@@ -289,11 +285,8 @@ namespace BELTEZA.Game.Shared.Models.Animations
 					}
 				}
 
-				// Index stays on the last frame once the search runs past the end.
-				if (newKeyFrameIndex < KeyFrames.Count)
-				{
-					KeyFrameIndex = newKeyFrameIndex;
-				}
+				// Past the last frame, its unfinished elements run only as executing elements.
+				KeyFrameIndex = newKeyFrameIndex;
 				HasRenderedFrame = false;
 			}
 
