@@ -43,8 +43,8 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         public bool IsVerticalMovementOnly { get; }
 
         /// <summary>
-        /// Multiplies every step vector; a factor of 2 turns the north offset (-1, 0, -1) into (-2,
-        /// 0, -2).
+        /// Multiplies every step vector; a factor of 2 turns the north offset (0, 0, -1) into (0, 0,
+        /// -2).
         /// </summary>
         public float StepFactor { get; }
 
@@ -158,43 +158,43 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
         }
 
         /// <summary>
-        /// Offsets are diagonal in X and Z: N is (-1, -1), E is (1, -1), while NE, SE, SW and NW
-        /// move along one axis only.
+        /// Offsets in X and Z follow MathAgent.ConvertDirectionToVector3D: N is (0, -1), E is (1,
+        /// 0), and NE, SE, SW and NW move along both axes.
         /// </summary>
         private void StepActorDirection(CardinalDirection direction)
         {
             switch (direction)
             {
                 case CardinalDirection.North:
-                    if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
-                        this.HasStarted = true;
-                    break;
-                case CardinalDirection.Northeast:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(0, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.East:
+                case CardinalDirection.Northeast:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.Southeast:
+                case CardinalDirection.East:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), 0).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.South:
+                case CardinalDirection.Southeast:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(1, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.Southwest:
+                case CardinalDirection.South:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(0, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.West:
+                case CardinalDirection.Southwest:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), 1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
-                case CardinalDirection.Northwest:
+                case CardinalDirection.West:
                     if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), 0).Scale(this.StepFactor)))
+                        this.HasStarted = true;
+                    break;
+                case CardinalDirection.Northwest:
+                    if (this.ActorController.MoveActor(this.Actor, new Vector3D(-1, this.GetVerticalComponent(), -1).Scale(this.StepFactor)))
                         this.HasStarted = true;
                     break;
             }

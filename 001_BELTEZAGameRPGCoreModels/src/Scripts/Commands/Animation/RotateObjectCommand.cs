@@ -427,13 +427,13 @@ public class RotateObjectCommand : AnimationCommand
     }
     else
     {
-      // Absolute mode recomputes the angle from the total Elapsed each frame instead of adding
-      // steps. Enabled axes are overwritten, and disabled axes keep their value.
+      // Absolute mode recomputes the angle from the share of the duration that has passed each
+      // frame instead of adding steps. Enabled axes are overwritten, and disabled axes keep their
+      // value.
       var interpolate =
-        MathAgent.Interpolate(
-          0,
-          (int)this.ActualDuration.TotalMilliseconds,
-          (float)this.Elapsed.TotalMilliseconds
+        (float)(
+          this.Elapsed.TotalMilliseconds /
+            this.ActualDuration.TotalMilliseconds
         );
 
       this.ActualTarget.Rotation =

@@ -44,10 +44,10 @@ namespace BELTEZA.Game.Shared.Models.Projections.Elements
             if (IsFinished)
                 return;
 
-            // Update the axes lengths, which are all half the diameter times the square of the respective scale.
-            XAxisLength = MathF.Max(0.0001f, Scale.X * Scale.X * (Diameter / 2));
-            YAxisLength = MathF.Max(0.0001f, Scale.Y * Scale.Y * (Diameter / 2));
-            ZAxisLength = MathF.Max(0.0001f, Scale.Z * Scale.Z * (Diameter / 2));
+            // Update the axes lengths, which are all the square of half the diameter times the respective scale.
+            XAxisLength = MathF.Max(0.0001f, MathF.Pow(Scale.X * Diameter / 2, 2));
+            YAxisLength = MathF.Max(0.0001f, MathF.Pow(Scale.Y * Diameter / 2, 2));
+            ZAxisLength = MathF.Max(0.0001f, MathF.Pow(Scale.Z * Diameter / 2, 2));
         }
     }
 }
