@@ -97,6 +97,11 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
             }
             if (IsFinished) return;
             Elapsed += interval;
+            // Elapsed is clamped so the last frame reaches delta 1 and no further.
+            if (Elapsed > Duration)
+            {
+                Elapsed = Duration;
+            }
             // A Duration of zero makes this division give a non-finite delta.
             var delta = (float)(Elapsed / Duration);
             var parabolicMovement = Vector3D.Zero;
@@ -111,12 +116,6 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
             if (!Movement.Equals(Vector3D.Zero))
             {
                 Target.VirtualPosition = StartPosition.Interpolate(EndPosition, delta).Translate(parabolicMovement);
-            }
-            // Elapsed is clamped so the last frame can reach at most delta 1; the frame that
-            // passes Duration is still drawn with delta above 1.
-            if (Elapsed > Duration)
-            {
-                Elapsed = Duration;
             }
         }
     }
