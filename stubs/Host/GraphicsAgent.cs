@@ -1,7 +1,9 @@
 // Stand-in for the host program's renderer (graphics device). Headless: it keeps the sizes the
 // game sets, measures text as characters × font size and textures by their stored size, and
 // writes the text drawn in each frame to standard output whenever it differs from the previous
-// frame's text. Textures, render targets, cameras, models and lighting draw nothing.
+// frame's text. It also keeps, for the last frame, the textures drawn with an angle (the
+// overload pictures use) and the fills. Textures, render targets, cameras, models and lighting
+// draw nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,6 +27,8 @@ namespace BELTEZA.Game.Host
 		#region Fields
 
 		private readonly List<(Point2D Position, string Text, int FontSize)> frameStrings = new List<(Point2D, string, int)>();
+
+		private readonly List<(string Source, Rectangle2D Destination, Color Color, float Rotation)> frameDraws = new List<(string, Rectangle2D, Color, float)>();
 
 		private int frame;
 
@@ -58,6 +62,12 @@ namespace BELTEZA.Game.Host
 		/// Gets the internal render height, in pixels.
 		/// </summary>
 		public int Height => height;
+
+		/// <summary>
+		/// Gets what the last frame drew with an angle or filled: the texture's source (null for a
+		/// fill), where, the colour and the angle.
+		/// </summary>
+		public IReadOnlyList<(string Source, Rectangle2D Destination, Color Color, float Rotation)> Drawn { get; private set; } = [];
 
 		/// <summary>
 		/// Gets the icon dimension given to <see cref="LoadIcons"/>.
@@ -159,8 +169,13 @@ namespace BELTEZA.Game.Host
 		/// <inheritdoc/>
 		public void Draw(TextureResource textureResource, Rectangle2D source, Rectangle2D destination, Color colorMask, float hueShift, Color flashColor) { }
 
-		/// <inheritdoc/>
-		public void Draw(TextureResource textureResource, Rectangle2D source, Rectangle2D destination, Color colorMask, float hueShift, float rotation) { }
+		/// <summary>
+		/// Keeps the texture's source, destination, colour and angle for <see cref="Drawn"/>.
+		/// </summary>
+		public void Draw(TextureResource textureResource, Rectangle2D source, Rectangle2D destination, Color colorMask, float hueShift, float rotation)
+		{
+			frameDraws.Add((textureResource.Source, destination, colorMask, rotation));
+		}
 
 		/// <inheritdoc/>
 		public void Draw(RenderTarget target) { }
@@ -236,8 +251,13 @@ namespace BELTEZA.Game.Host
 			}
 		}
 
-		/// <inheritdoc/>
-		public void Fill(Rectangle2D destination, Color color) { }
+		/// <summary>
+		/// Keeps the fill for <see cref="Drawn"/>.
+		/// </summary>
+		public void Fill(Rectangle2D destination, Color color)
+		{
+			frameDraws.Add((null, destination, color, 0f));
+		}
 
 		/// <summary>
 		/// Gets the animations of a model; a headless renderer loads none.
@@ -419,6 +439,8 @@ namespace BELTEZA.Game.Host
 			}
 
 			frameStrings.Clear();
+			Drawn = frameDraws.ToList();
+			frameDraws.Clear();
 
 			string frameText = string.Join(Environment.NewLine, rows);
 			if (frameText != shownText)
