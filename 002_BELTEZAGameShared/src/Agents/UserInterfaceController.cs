@@ -79,10 +79,16 @@ namespace BELTEZA.Game.Shared.Agents
         }
 
         /// <summary>
-        /// <para>Draws the user interfaces in registration order, the active one last.</para>
+        /// <para>Draws the pictures in key order with their position, size, angle, opacity and colour, then the user interfaces in registration order, the active one last.</para>
         /// </summary>
         public void Render()
         {
+            foreach (var picture in staticUserPictures.Concat(userPictures).OrderBy(pair => pair.Key).Select(pair => pair.Value))
+            {
+                var frame = picture.Image.GenerateSpritePattern().CurrentFrame;
+                GameAgent.Graphics.Draw(picture.Texture, frame, new Rectangle2D((int)picture.Position.X, (int)picture.Position.Y, (int)((picture.Width ?? frame.Width) * picture.Scale.X), (int)((picture.Height ?? frame.Height) * picture.Scale.Y)), picture.ColorMask.Multiply(1, 1, 1, picture.Opacity), picture.HueShift, picture.Rotation);
+            }
+
             for (var i = 0; i < registeredUserInterfaces.Count; i++)
             {
                 registeredUserInterfaces[i].Render();

@@ -1,3 +1,5 @@
+using BELTEZA.Game.Shared.Models.Resources;
+
 namespace BELTEZA.Game.Shared.Models.Natives
 {
     /// <summary>
@@ -5,6 +7,12 @@ namespace BELTEZA.Game.Shared.Models.Natives
     /// </summary>
     public class UserPicture
     {
+        #region Fields
+
+        private TextureResource texture;
+
+        #endregion
+
         #region Properties
 
         /// <summary>
@@ -61,6 +69,13 @@ namespace BELTEZA.Game.Shared.Models.Natives
         /// Gets or sets the drawn width; null draws the image's sprite frame width.
         /// </summary>
         public float? Width { get; set; }
+
+        /// <summary>
+        /// Gets the texture of the image, loaded when the picture is first drawn.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore]
+        [System.Text.Json.Serialization.JsonIgnore]
+        public TextureResource Texture => texture ??= new TextureResource(Image.Name);
 
         #endregion
     }
