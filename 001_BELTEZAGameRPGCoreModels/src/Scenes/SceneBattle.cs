@@ -238,7 +238,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
         /// <summary>
         /// Renders the battle through its render agent (unless the battle is shown by its user
-        /// interfaces only), then the scene animations, the user interfaces and the transition.
+        /// interfaces only), then the scene animations, the flash or tint, the user interfaces
+        /// and the transition.
         /// </summary>
         public override void Render()
         {
@@ -260,6 +261,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
             foreach (var animation in Animations)
             {
                 animation.Render(center);
+            }
+
+            // A screen animation's colour mask (a flash), else the tint, fills the screen under
+            // the user interface, as the animation scene fills it.
+            var screenColor = Animations.Select(animation => animation.ScreenColorMask).LastOrDefault(color => color != null) ?? Tint;
+            if (screenColor?.Alpha > 0)
+            {
+                GameAgent.Graphics.Fill(GameAgent.Graphics.Resolution, screenColor.Value);
             }
 
             if (IsRenderingUserInterface)

@@ -392,8 +392,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         }
 
         /// <summary>
-        /// Renders the map through the render agent, then the screen animations, the user
-        /// interface and the transition.
+        /// Renders the map through the render agent, then the screen animations, the flash or
+        /// tint, the user interface and the transition.
         /// </summary>
         public override void Render() => Render(false);
 
@@ -422,6 +422,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
             foreach (var animation in Animations)
             {
                 animation.Render(center);
+            }
+
+            // A screen animation's colour mask (a flash), else the tint, fills the screen under
+            // the user interface, as the animation scene fills it.
+            var screenColor = Animations.Select(animation => animation.ScreenColorMask).LastOrDefault(color => color != null) ?? Tint;
+            if (screenColor?.Alpha > 0)
+            {
+                GameAgent.Graphics.Fill(GameAgent.Graphics.Resolution, screenColor.Value);
             }
 
             if (IsRenderingUserInterface || force)
