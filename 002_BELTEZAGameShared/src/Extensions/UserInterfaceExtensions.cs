@@ -20,15 +20,15 @@ namespace BELTEZA.Game.Shared.Extensions
 
             if (userInterface.UserInterfaceType is OverlayType overlayType)
             {
-                // The pattern match guarantees overlayType is non-null here, so the
-                // null-conditional on Context never short-circuits.
+                // The pattern match guarantees overlayType is non-null here; the instance gets
+                // the objects of the type's context provider, or no context without one.
                 result = Agents.GameAgent.Composer.CreateNew<IOverlayInstance>();
-                result.Load(userInterface, overlayType?.Context);
+                result.Load(userInterface, overlayType?.Context?.GetUnfilteredContext());
             }
             else if (userInterface.UserInterfaceType is MenuType menuType)
             {
                 result = Agents.GameAgent.Composer.CreateNew<IMenuInstance>();
-                result.Load(userInterface, menuType?.Context);
+                result.Load(userInterface, menuType?.Context?.GetUnfilteredContext());
             }
 
             return result;

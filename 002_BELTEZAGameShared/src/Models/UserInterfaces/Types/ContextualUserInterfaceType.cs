@@ -5,12 +5,13 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces.Types
     /// </summary>
     public abstract class ContextualUserInterfaceType : UserInterfaceType
     {
-        private object context;
+        private UserInterfaceContextProvider context;
 
         /// <summary>
-        /// Gets or sets the context passed to the instance when it is loaded; may be null.
+        /// Gets or sets the provider whose objects are passed to the instance as its context when
+        /// it is loaded; may be null.
         /// </summary>
-        public object Context
+        public UserInterfaceContextProvider Context
         {
             get => context;
             set => UpdateProperty(ref context, value);
