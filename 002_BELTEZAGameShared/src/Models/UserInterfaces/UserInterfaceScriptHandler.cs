@@ -8,6 +8,12 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
     /// </summary>
     public class UserInterfaceScriptHandler : ScriptHandler<IUserInterface>
     {
+        #region Fields
+
+        private readonly List<UserInterfaceScriptHandler> besideHandlers = [];
+
+        #endregion
+
         #region Constructors
 
         /// <summary>
@@ -24,7 +30,9 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         /// <summary>
         /// Starts the script now, as <see cref="ScriptHandler.Execute(Script)"/> does, after
         /// giving the context (for example the selected list item's) to every contextual command
-        /// in it, including those inside containers.
+        /// in it, including those inside containers. While another script runs (an item's script
+        /// when the focus changes), it runs beside that one rather than replacing it; the same
+        /// script again restarts.
         /// </summary>
         public void Execute(Script script, object context = null)
         {
@@ -41,7 +49,29 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
                 }
             }
 
+            if (IsRunning && script != CurrentScript)
+            {
+                var handler = new UserInterfaceScriptHandler(Instance, Source);
+                handler.Execute(script, context);
+                besideHandlers.Add(handler);
+                return;
+            }
+
             base.Execute(script);
+        }
+
+        /// <summary>
+        /// Continues the running script and those running beside it.
+        /// </summary>
+        public override void Update(TimeSpan interval, TimeSpan total)
+        {
+            base.Update(interval, total);
+            besideHandlers.RemoveAll(handler => !handler.IsRunning);
+
+            foreach (var handler in besideHandlers.ToArray())
+            {
+                handler.Update(interval, total);
+            }
         }
 
         private static void SetContext(Command command, object context)
