@@ -406,7 +406,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     // empty.
                     for (int i = 0; i < Items.Count; ++i)
                     {
-                        Items[i].IsSelected = (i == selectedItemIndex);
+                        Items[i]?.IsSelected = (i == selectedItemIndex);
                     }
 
                     // The topmost registered user interface is told the newly selected context,
@@ -453,10 +453,10 @@ namespace BELTEZA.Game.Shared.Models.Controls
         public override IControl FindControl(Guid uniqueID)
         {
             // Items are searched before the base lookup, so a control found inside an item is
-            // returned first.
+            // returned first; a compass list leaves its unused directions null.
             foreach (ISelectableItem item in Items)
             {
-                IControl foundControl = item.FindControl(uniqueID);
+                IControl foundControl = item?.FindControl(uniqueID);
 
                 if (foundControl != null)
                 {

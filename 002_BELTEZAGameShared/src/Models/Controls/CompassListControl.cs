@@ -145,8 +145,8 @@ namespace BELTEZA.Game.Shared.Models.Controls
         /// <returns><c>true</c> if the indexed item is valid; otherwise, <c>false</c>.</returns>
         private bool IsIndexValid(int index)
         {
-            //Check the bounds
-            if (index < 0 || index >= Items.Count)
+            //Check the bounds, and the directions a list of fewer than nine items leaves empty
+            if (index < 0 || index >= Items.Count || Items[index] == null)
             {
                 return false;
             }
