@@ -1,5 +1,6 @@
 using BELTEZA.Game.Shared.Models.Controls;
 using BELTEZA.Game.Shared.Models.UserInterfaces.Elements;
+using BELTEZA.Game.Shared.Models.UserInterfaces.Transitions;
 using BELTEZA.Game.Shared.Models.UserInterfaces.Types;
 using System;
 using System.Collections.ObjectModel;
@@ -15,6 +16,8 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         #region Fields
 
         private ObservableCollection<UserInterfaceElement> elements = [];
+        private BaseUserInterfaceTransition enterTransition;
+        private BaseUserInterfaceTransition exitTransition;
         private Guid id = Guid.NewGuid();
         private UserInterfaceType userInterfaceType;
 
@@ -29,6 +32,24 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         {
             get => elements;
             set => UpdateProperty(ref elements, value);
+        }
+
+        /// <summary>
+        /// Gets or sets the transition played when an instance opens; null opens it at once.
+        /// </summary>
+        public BaseUserInterfaceTransition EnterTransition
+        {
+            get => enterTransition;
+            set => UpdateProperty(ref enterTransition, value);
+        }
+
+        /// <summary>
+        /// Gets or sets the transition played when an instance closes; null closes it at once.
+        /// </summary>
+        public BaseUserInterfaceTransition ExitTransition
+        {
+            get => exitTransition;
+            set => UpdateProperty(ref exitTransition, value);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Controls;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.UserInterfaces.Transitions;
@@ -58,16 +59,16 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         public UserInterface Definition { get; private set; }
 
         /// <summary>
-        /// Gets a new transition played when the interface is registered; the definition names
-        /// none, so it is instant.
+        /// Gets a new copy of the definition's enter transition, played when the interface is
+        /// registered; instant when the definition names none.
         /// </summary>
-        public virtual IUserInterfaceTransition EnterTransition => new InstantUserInterfaceTransition();
+        public virtual IUserInterfaceTransition EnterTransition => Definition?.EnterTransition?.Duplicate() as IUserInterfaceTransition ?? new InstantUserInterfaceTransition();
 
         /// <summary>
-        /// Gets a new transition played when the interface is unregistered; instant, as the
-        /// enter transition.
+        /// Gets a new copy of the definition's exit transition, played when the interface is
+        /// unregistered; instant when the definition names none.
         /// </summary>
-        public virtual IUserInterfaceTransition ExitTransition => new InstantUserInterfaceTransition();
+        public virtual IUserInterfaceTransition ExitTransition => Definition?.ExitTransition?.Duplicate() as IUserInterfaceTransition ?? new InstantUserInterfaceTransition();
 
         /// <summary>
         /// Gets the control on top of <see cref="FocusStack"/>, the one that takes the input;
