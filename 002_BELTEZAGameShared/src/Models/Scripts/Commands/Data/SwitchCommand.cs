@@ -51,8 +51,9 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         {
             var switches = IsLocal ? GetLocalSwitches(parameter as ILocalDataSource) : GetGlobalSwitches();
 
-            // Also catches a local target with no source, because that yields an empty array.
-            if (switches == null || switches.Length == 0 || Index < 0 || Index >= switches.Length)
+            // Also catches a local target with no source, because that yields an empty array. In
+            // reference mode Index names the variable holding the index; ApplyToIndeces checks both.
+            if (switches == null || switches.Length == 0 || (!IsReference && (Index < 0 || Index >= switches.Length)))
                 return;
 
             // An operand takes precedence over Random and Value. The global operand wins if both
@@ -122,12 +123,11 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         }
 
         /// <summary>
-        /// The global switches are checked first. A local operand index that is in range globally
-        /// is therefore read from the global switches.
+        /// Reads the global operand switch when a global operand is set, otherwise the local one.
         /// </summary>
         protected bool? GetOperandSwitchValue(ILocalDataSource? localDataSource, int index)
         {
-            if (index >= 0 && index < GameAgent.GlobalData.Switches.Length)
+            if (OperandGlobalIndex.HasValue && index >= 0 && index < GameAgent.GlobalData.Switches.Length)
             {
                 return GameAgent.GlobalData.Switches[index];
             }

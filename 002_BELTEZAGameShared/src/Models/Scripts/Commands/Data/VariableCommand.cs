@@ -22,7 +22,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         string randomEnd;
         string randomStart;
 
-        string value = "0";
+        string value;
 
         #endregion
 
@@ -106,7 +106,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
         {
             Variable[] variables = IsLocal ? GetLocalVariables(parameter as ILocalDataSource) : GetGlobalVariables();
 
-            if (variables == null || variables.Length == 0 || Index < 0 || Index >= variables.Length)
+            if (variables == null || variables.Length == 0 || (!IsReference && (Index < 0 || Index >= variables.Length)))
                 return;
 
             // Priority: operand variable, then random range when both bounds are non-empty, then

@@ -27,7 +27,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
 
         [Newtonsoft.Json.JsonIgnore]
         [JsonIgnore]
-        public override bool Blocking => Elapsed <= ActualDuration;
+        public override bool Blocking => Elapsed < ActualDuration;
 
         private Color colorMask = Color.White;
 
@@ -314,6 +314,13 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
             }
 
             VideoPlaybackDetails videoDetails = GameAgent.Video.GetPlaybackDetails(videoID);
+
+            // X and Y name the top-left corner, while the video is placed by its centre, as
+            // PlayVideoCommand places it: the position moves by half the size the video ends with
+            // (in delta mode, by half the change of size).
+            int halfWidth = (IsWidthEnabled ? destination.Width : IsDeltaOperation ? 0 : videoDetails.ScreenRectangle?.Width ?? 0) / 2;
+            int halfHeight = (IsHeightEnabled ? destination.Height : IsDeltaOperation ? 0 : videoDetails.ScreenRectangle?.Height ?? 0) / 2;
+            destination = destination.Translate(halfWidth, halfHeight);
 
             // Animation starts from the video's current rectangle, or from 0 when it has none.
             Position = new Vector2D(videoDetails.ScreenRectangle?.X ?? 0f, videoDetails.ScreenRectangle?.Y ?? 0f);
