@@ -359,7 +359,7 @@ public class ShopItem : Observable, IUniqueID
             }
 
             if (
-                (cost.IsEquipment && slot.IsEquipment && (slot.ItemBase as Equipment)!.Rank >= cost.Rank) ||
+                (cost.IsEquipment && slot.IsEquipment && (cost.Rank is null || (slot.ItemBase as Equipment)!.Rank >= cost.Rank)) ||
                 (cost.IsItem && slot.IsItem)
                 )
             {
@@ -369,8 +369,8 @@ public class ShopItem : Observable, IUniqueID
 
         // Slots are drawn greedily in inventory order, minus what earlier costs already reserved.
         // Needing 5, with slot A holding 3 (1 reserved) and slot B holding 4, takes 2 from A and 3
-        // from B.
-        int remainingCost = cost.Quantity;
+        // from B. The cost is per unit bought.
+        int remainingCost = cost.Quantity * Quantity;
         if (slots.Count <= 0)
         {
             return false;

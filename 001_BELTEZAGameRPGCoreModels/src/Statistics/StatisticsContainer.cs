@@ -194,8 +194,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
                 return false;
 
             // Class providers are tracked separately from transients, even when they are
-            // transient. Only their SkillsChanged event is forwarded, so value changes on a class
-            // provider do not trigger a recalculation by themselves.
+            // transient. A value change on a class provider, such as a new rank, recalculates.
             if (provider is ClassStatisticsProvider classStatisticsProvider)
             {
                 var @class = RPGAgent.Database.Classes.GetValueAtIndexOrDefault(classStatisticsProvider.Index);
@@ -203,6 +202,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
 
                 classModifiers.Add(classStatisticsProvider);
                 classStatisticsProvider.SkillsChanged += ProviderSkillsChanged;
+                classStatisticsProvider.ValuesChanged += ProviderValuesChanged;
                 ClassesChanged?.Invoke(this, EventArgs.Empty);
             }
             else if (provider.IsTransient)
@@ -415,6 +415,8 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
                     current[key] = Math.Max(BaseStatisticsProvider.AllStatistics[key].Minimum, Math.Min(values[key], BaseStatisticsProvider.AllStatistics[key].Maximum));
                 }
             }
+
+            StatisticsRecalculated?.Invoke(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -676,6 +678,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
 
                 classModifiers.Remove(classProvider);
                 classProvider.SkillsChanged -= ProviderSkillsChanged;
+                classProvider.ValuesChanged -= ProviderValuesChanged;
                 ClassesChanged?.Invoke(this, EventArgs.Empty);
             }
 
@@ -806,7 +809,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
 
         /// <summary>
         /// The trait rows are applied as one-off permanent changes through the public Add methods.
-        /// Each row raises its own events.
+        /// Each row raises its own events. Switch and variable rows write the global data.
         /// </summary>
         private void Apply(TraitEffectTable table)
         {
@@ -843,6 +846,12 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
                         break;
                     case TraitType.TileTag:
                         AddTileTag(row.TraitIndex, row.IsAdd ? 1 : -1);
+                        break;
+                    case TraitType.GlobalSwitch when 0 <= row.TraitIndex && row.TraitIndex < GameAgent.GlobalData.Switches.Length:
+                        GameAgent.GlobalData.Switches[row.TraitIndex] = row.IsFlagSet;
+                        break;
+                    case TraitType.GlobalVariable when 0 <= row.TraitIndex && row.TraitIndex < GameAgent.GlobalData.Variables.Length:
+                        GameAgent.GlobalData.Variables[row.TraitIndex].Set(row.Formula.EvaluateFormulaAsInteger(new Dictionary<string, StatisticsContainer> { { "Target", this } }));
                         break;
                 }
             }

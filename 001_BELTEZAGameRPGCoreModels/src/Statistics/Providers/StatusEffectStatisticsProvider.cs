@@ -16,8 +16,11 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
 {
     #region Fields
 
+    Dictionary<int, int> cachedEquipmentSlots = [];
+    Dictionary<int, int> cachedItemTypes = [];
     Dictionary<string, float> cachedPhysicalProperties = [];
     Dictionary<string, float> cachedScaleModifiers = [];
+    Dictionary<int, int> cachedSkillTypes = [];
     Dictionary<int, int> cachedTileTags = [];
     Dictionary<string, int> cachedValueModifiers = [];
     int index = -1;
@@ -27,6 +30,14 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
     #endregion
 
     #region Properties
+
+    [JsonIgnore]
+    [System.Text.Json.Serialization.JsonIgnore]
+    public override IReadOnlyDictionary<int, int> EquipmentSlots
+    {
+        set { }
+        get => cachedEquipmentSlots;
+    }
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
@@ -97,6 +108,14 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
+    public override IReadOnlyDictionary<int, int> ItemTypes
+    {
+        set { }
+        get => cachedItemTypes;
+    }
+
+    [JsonIgnore]
+    [System.Text.Json.Serialization.JsonIgnore]
     public override bool IsTransient
     {
         set { }
@@ -130,6 +149,14 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
     {
         set { }
         get => cachedScaleModifiers;
+    }
+
+    [JsonIgnore]
+    [System.Text.Json.Serialization.JsonIgnore]
+    public override IReadOnlyDictionary<int, int> SkillTypes
+    {
+        set { }
+        get => cachedSkillTypes;
     }
 
     [JsonIgnore]
@@ -185,10 +212,25 @@ public class StatusEffectStatisticsProvider : BaseStatisticsProvider, ITraitEffe
 
     protected virtual void CacheAll()
     {
+        cachedEquipmentSlots = CacheCounts(TraitType.EquipmentSlot);
+        cachedItemTypes = CacheCounts(TraitType.ItemType);
         cachedPhysicalProperties = CachePhysicalProperties();
         cachedScaleModifiers = CacheScaleModifiers();
+        cachedSkillTypes = CacheCounts(TraitType.SkillType);
         cachedTileTags = CacheTileTags();
         cachedValueModifiers = CacheValueModifiers();
+    }
+
+    /// <summary>
+    /// Counts the enter table's rows of the type by their index: +1 for each add row and -1 for
+    /// each remove row, as the tile tags are counted.
+    /// </summary>
+    protected Dictionary<int, int> CacheCounts(TraitType traitType)
+    {
+        Dictionary<int, int> counts = [];
+        foreach (var row in StatusEffect?.EnterEffectTable?.Rows.Where(row => row.TraitType == traitType) ?? [])
+            counts.AddOrIncrement(row.TraitIndex, row.IsAdd ? 1 : -1);
+        return counts;
     }
 
     protected virtual Dictionary<string, float> CachePhysicalProperties()

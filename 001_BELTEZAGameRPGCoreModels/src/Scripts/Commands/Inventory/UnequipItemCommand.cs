@@ -102,7 +102,7 @@ public class UnequipItemCommand : InventoryCommand, ISystemCommand
                 }
 
                 // An empty slot leaves the result false.
-                if (equipmentLink is not null)
+                if (equipmentLink?.Equipment is not null)
                 {
                     result = RPGAgent.InventoryManager.Unequip(hero, equipmentLink.Equipment, IgnoreConstraints);
                 }

@@ -247,7 +247,7 @@ public class AccessShopCommand : ShopCommand, ISystemCommand, IContainerCommand
                 blocking = false;
             }
         }
-        else if (RPGAgent.ShopManager.ShopInstance is not null &&
+        else if (RPGAgent.ShopManager.ShopInstance is null ||
             !GameAgent.SceneEngine.Current.UserInterfaceController.
                 RegisteredUserInterfaces.ContainsItem(
                     RPGAgent.ShopManager.ShopInstance))
