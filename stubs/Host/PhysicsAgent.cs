@@ -5,7 +5,10 @@
 // that would push it into a solid body (static geometry, a static object or a kinematic object);
 // it then hands the result to the object (OnPhysicsResolved) and records what the object touches
 // in Collisions. Gravity, pushing and slopes are not simulated. Rays and area queries test the same
-// boxes.
+// boxes. Map geometry keeps its collider's collision type; an object that keeps physics results
+// (IPhysicsObjectWithResults) gets, as its tags, the collision types of the map geometry under it
+// whenever it is stepped or placed. Collision types block nothing here, so its collision type
+// stays as it is.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,7 +30,7 @@ namespace BELTEZA.Game.Host
 
 		private readonly List<IPhysicsObject> kinematicObjects = new List<IPhysicsObject>();
 
-		private readonly List<BoundingBox> staticGeometry = new List<BoundingBox>();
+		private readonly List<(BoundingBox Box, int? CollisionType)> staticGeometry = new List<(BoundingBox, int?)>();
 
 		private readonly List<IPhysicsObject> staticObjects = new List<IPhysicsObject>();
 
@@ -104,7 +107,7 @@ namespace BELTEZA.Game.Host
 		/// </summary>
 		public void AddStaticGeometry(Collider geometry, float speculativeMargin = IPhysicsAgent.DefaultSpeculativeMargin)
 		{
-			staticGeometry.Add(geometry.GetRelativeBoundingBox().Translate(geometry.Position));
+			staticGeometry.Add((geometry.GetRelativeBoundingBox().Translate(geometry.Position), geometry.CollisionType));
 		}
 
 		/// <summary>
@@ -151,11 +154,11 @@ namespace BELTEZA.Game.Host
 		/// Casts the path from <paramref name="origin"/> to <paramref name="origin"/> + <paramref name="direction"/>
 		/// against the static bodies, giving the points where it enters them, nearest first. A static
 		/// object's collision type is <see cref="IPhysicsAgent.DefaultCollisionType"/>; geometry that
-		/// belongs to no object has none.
+		/// belongs to no object has its collider's.
 		/// </summary>
 		public StaticCollisionRaycastResults GetStaticCollisionResults(Vector3D origin, Vector3D direction, IPhysicsObject self = null)
 		{
-			var bodies = staticGeometry.Select(box => (Box: box, CollisionType: (int?)null))
+			var bodies = staticGeometry
 				.Concat(staticObjects.Where(physicsObject => physicsObject != self).Select(physicsObject => (Box: physicsObject.BoundingBox, CollisionType: (int?)IPhysicsAgent.DefaultCollisionType)));
 
 			List<Vector3D> points = new List<Vector3D>();
@@ -268,6 +271,7 @@ namespace BELTEZA.Game.Host
 			}
 
 			RecordOverlaps(physicsObject);
+			UpdateResults(physicsObject, physicsObject.BoundingBox);
 		}
 
 		/// <summary>
@@ -350,7 +354,7 @@ namespace BELTEZA.Game.Host
 
 			BoundingBox moved = box.Translate(offset);
 			bool isBlocked = false;
-			foreach (BoundingBox geometry in staticGeometry)
+			foreach ((BoundingBox geometry, _) in staticGeometry)
 			{
 				isBlocked |= Overlaps(moved, geometry) && !Overlaps(box, geometry);
 			}
@@ -393,6 +397,20 @@ namespace BELTEZA.Game.Host
 		}
 
 		/// <summary>
+		/// Gives an object that keeps physics results, as its tags, the collision types of the map
+		/// geometry within a unit under the centre of the bottom of <paramref name="box"/>.
+		/// </summary>
+		private void UpdateResults(IPhysicsObject physicsObject, BoundingBox box)
+		{
+			if (physicsObject is IPhysicsObjectWithResults withResults)
+			{
+				Vector3D bottom = new Vector3D((box.MinimumX + box.MaximumX) / 2f, box.MinimumY, (box.MinimumZ + box.MaximumZ) / 2f);
+				withResults.PhysicsResults.Tags.Clear();
+				withResults.PhysicsResults.Tags.UnionWith(staticGeometry.Where(body => body.CollisionType != null && Intersect(body.Box, bottom, Down, out _, out _)).Select(body => body.CollisionType.Value));
+			}
+		}
+
+		/// <summary>
 		/// Moves every dynamic object for <paramref name="seconds"/>, X then Z then Y, each part of the
 		/// move cancelled if it is blocked, and records what each touches.
 		/// </summary>
@@ -414,6 +432,7 @@ namespace BELTEZA.Game.Host
 					velocity = move.Scale(1f / seconds);
 				}
 
+				UpdateResults(physicsObject, physicsObject.BoundingBox.Translate(move));
 				physicsObject.OnPhysicsResolved(physicsObject.Position.Translate(move), velocity);
 
 				foreach (IPhysicsObject blocker in blockers)

@@ -25,7 +25,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
     /// <summary>
     /// Represents an actor.
     /// </summary>
-    public abstract class Actor : PhysicsObject, IActor
+    public abstract class Actor : PhysicsObject, IActor, IPhysicsObjectWithResults
     {
         private CharacterModel characterModel;
 

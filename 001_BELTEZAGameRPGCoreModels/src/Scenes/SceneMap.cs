@@ -624,12 +624,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
         /// <summary>
         /// Builds one box per tile of each layer, from a unit under the layer (or under the tile,
-        /// when lower) up to the tile's height. Positions are tile origins, so a tile spans half a
-        /// unit either side of its coordinates.
+        /// when lower) up to the tile's height, with the tile's collision type: the highest of its
+        /// corners' in the tileset, none when no corner has one. Positions are tile origins, so a
+        /// tile spans half a unit either side of its coordinates.
         /// </summary>
         private static List<Collider> GenerateMapColliders(Map map)
         {
             var colliders = new List<Collider>();
+            var tileset = RPGAgent.Database.Tilesets.GetValueAtIndexOrDefault(map.TilesetIndex);
             foreach (var layer in map.Layers.Where(layer => !layer.IsParallax))
             {
                 for (int z = 0; z < layer.Height; z++)
@@ -645,7 +647,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
                         float top = tile.CalculateHeight(null, layer.BaseHeight);
                         float bottom = MathF.Min(layer.BaseHeight, top) - 1f;
                         var corners = Enumerable.Range(0, 8).Select(corner => new Vector3D((corner & 1) == 0 ? -0.5f : 0.5f, (corner & 2) == 0 ? bottom : top, (corner & 4) == 0 ? -0.5f : 0.5f));
-                        colliders.Add(Collider.ConvexHull(corners.ToArray()).Translate(new Vector3D(x, 0, z)));
+                        var types = new[] { (tile.NorthwestSource, tile.Northwest), (tile.NortheastSource, tile.Northeast), (tile.SouthwestSource, tile.Southwest), (tile.SoutheastSource, tile.Southeast) }
+                            .Where(corner => corner.Item1 >= 0 && corner.Item1 < tileset?.AllSlots.Count && tileset.AllSlots[corner.Item1].CollisionTypes.ContainsKey(corner.Item2));
+                        colliders.Add(Collider.ConvexHull(corners.ToArray()).Translate(new Vector3D(x, 0, z)) with { CollisionType = types.Max(corner => (int?)tileset.AllSlots[corner.Item1].CollisionTypes[corner.Item2]) });
                     }
                 }
             }

@@ -18,6 +18,11 @@ namespace BELTEZA.Game.Shared.Models.Natives
         #region Properties
 
         /// <summary>
+        /// Gets the collision type of the body, such as a map tile's; <c>null</c> when it has none.
+        /// </summary>
+        public int? CollisionType { get; init; }
+
+        /// <summary>
         /// Gets the kind of shape the points describe.
         /// </summary>
         public ColliderShape Shape { get; init; }
@@ -76,10 +81,11 @@ namespace BELTEZA.Game.Shared.Models.Natives
         public Collider Translate(Vector3D offset) => this with { Position = Position.Translate(offset) };
 
         /// <summary>
-        /// Equal when shape, position and every point match.
+        /// Equal when shape, collision type, position and every point match.
         /// </summary>
         public bool Equals(Collider other) =>
             Shape == other.Shape
+            && CollisionType == other.CollisionType
             && Position.Equals(other.Position)
             && (Points == other.Points || (Points != null && other.Points != null && Points.SequenceEqual(other.Points)));
 

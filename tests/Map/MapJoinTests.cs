@@ -1,0 +1,71 @@
+using BELTEZA.Game.RPGCore.Agents;
+using BELTEZA.Game.RPGCore.Models.Maps;
+using BELTEZA.Game.RPGCore.Models.Natives;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
+using BELTEZA.Game.RPGCore.Models.Scripts.Conditions;
+using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
+using BELTEZA.Game.RPGCore.Models.Statistics;
+using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Extensions;
+using BELTEZA.Game.Shared.Models.Animations;
+using BELTEZA.Game.Shared.Models.Natives;
+using BELTEZA.Game.Tests.Program;
+using Xunit;
+using GameMap = BELTEZA.Game.RPGCore.Models.Maps.Map;
+
+namespace BELTEZA.Game.Tests.Maps;
+
+public class MapJoinTests
+{
+    private static readonly ActorReference Leader = new() { IsPartyMember = true, Identifier = 0 };
+
+    private static string Keys(string key, int count) => string.Concat(Enumerable.Repeat(key + "\n", count));
+
+    // Tile tag 1 is special (passed only with the tag) and has an idle animation, tag 2 is plain;
+    // each tile given gets its tag as the collision type of its tileset cell, and the map reloads.
+    private static void TagTiles(GameSession game, params (int X, int Z, int Tag)[] tiles)
+    {
+        RPGAgent.Database.TileTags.Items.AddRange([new TileTag(), new TileTag { IsSpecialCollisionType = true, UseIdleAnimation = true }, new TileTag()]);
+        GameAgent.Database.Animations.Items.Add(new Animation { KeyFrameInterval = TimeSpan.FromSeconds(1), KeyFrames = { new KeyFrame() } });
+        RPGAgent.Database.Tilesets.Items[0].AllSlots.Add(new TilesetDetails { CollisionTypes = { [new Point2D(1, 0)] = 1, [new Point2D(2, 0)] = 2 } });
+        var map = GameAgent.Resources.GetData<GameMap>("Maps/1");
+        foreach (var (x, z, tag) in tiles)
+        {
+            map.BaseLayer.Get(x, z).Northwest = new Point2D(tag, 0);
+        }
+
+        File.WriteAllText(Path.Combine(game.Folder, "Content", "Maps", "1.json"), map.Serialize());
+        NewGame.Scene.Transfer(1, RPGAgent.Party.MapPosition, true);
+    }
+
+    [Fact]
+    public void AHeroPassesASpecialTileTagOnlyWithItAndStandingOnItMeetsTheTagsConditionAndAnimation()
+    {
+        using var game = NewGame.Begin(Keys("right", 60));
+        TagTiles(game, (3, 2, 1));
+        RPGAgent.Database.StatusEffects.Items.Add(new StatusEffect { EnterEffectTable = new TraitEffectTable { Rows = { new TraitEffectRow { TraitType = TraitType.TileTag, TraitIndex = 1, IsAdd = true } } } });
+        var hero = RPGAgent.Party.ActiveMembers[0];
+        game.Frames(16);
+        Assert.InRange(hero.Position.X, 2f, 2.5f);
+        Assert.False(new TileTagCondition { TileTag = 1 }.Evaluate(hero));
+        game.Run(new ChangeStatusCommand { Target = Leader, IsAdd = true, StatusEffect = RPGAgent.Database.StatusEffects.Items.Count - 1 });
+        game.Frames(60);
+        Assert.InRange(hero.Position.X, 2.5f, 3.5f);
+        Assert.True(new TileTagCondition { TileTag = 1 }.Evaluate(hero));
+        Assert.Contains(hero.Animations, animation => animation.Tag == "TT_I1");
+    }
+
+    [Fact]
+    public void AVehicleWithRestrictiveTileTagsCrossesOnlyThose()
+    {
+        using var game = NewGame.Begin("confirm\n" + Keys("right", 60));
+        TagTiles(game, (4, 2, 1), (6, 2, 2));
+        RPGAgent.Database.Vehicles.Items.Add(new Vehicle { EnterInteraction = new PlayerKeyCollisionInteraction(), ExitInteraction = new PlayerKeyCollisionInteraction(), Speed = 4, IsTileTagRestrictive = true, TileTags = { 1 } });
+        game.Run(new VehicleSpawnVehicleCommand { VehicleID = 0, MapID = 1, X = 3, Z = 2 });
+        RPGAgent.Party.ActiveMembers[0].Direction = CardinalDirection.East;
+        game.Frames(61);
+        var vehicle = Assert.Single(RPGAgent.Party.Vehicles);
+        Assert.InRange(vehicle.Position.X, 5f, 5.5f);
+    }
+}
