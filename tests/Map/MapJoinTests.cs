@@ -68,4 +68,18 @@ public class MapJoinTests
         var vehicle = Assert.Single(RPGAgent.Party.Vehicles);
         Assert.InRange(vehicle.Position.X, 5f, 5.5f);
     }
+
+    [Fact]
+    public void ATraitEffectPerSecondTicksOnTheMap()
+    {
+        using var game = NewGame.Begin();
+        // Regen: +5 hp every second, for ever.
+        var regen = new TraitEffectRow { UsesOccurrences = true, IsOccurrenceUnending = true, OccurrenceFrequencyFormula = "1", FormulaName = "hp", Formula = "5" };
+        RPGAgent.Database.StatusEffects.Items.Add(new StatusEffect { OngoingEffectTable = new TraitEffectTable { Rows = { regen } } });
+        var hero = RPGAgent.Party.ActiveMembers[0];
+        hero.Statistics.AddValue("hp", 50 - hero.Statistics.Current["hp"]);
+        game.Run(new ChangeStatusCommand { Target = Leader, IsAdd = true, StatusEffect = RPGAgent.Database.StatusEffects.Items.Count - 1 });
+        game.Frames(5 * 60 + 10);
+        Assert.Equal(75, hero.Statistics.Current["hp"]);
+    }
 }

@@ -8,6 +8,7 @@ using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
+using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Agents;
@@ -539,8 +540,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
         /// <summary>
         /// Runs one frame: camera commands, the party's and the entities' movement, physics, the
-        /// entities' pages and interactions, scripts, weather, projections, animations, encounters
-        /// and the main menu. Nothing runs while a transition plays or a menu pauses the game.
+        /// active members' per-second trait effects, the entities' pages and interactions, scripts,
+        /// weather, projections, animations, encounters and the main menu. Nothing runs while a
+        /// transition plays or a menu pauses the game.
         /// </summary>
         public override void Update(TimeSpan interval, TimeSpan total)
         {
@@ -566,6 +568,10 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
             ActorController.Update(interval, total);
             GameAgent.Physics.Update(interval, total);
+            foreach (var hero in RPGAgent.Party.ActiveMembers)
+            {
+                hero.Statistics.Update(TraitEffectOccurrence.SecondInMap, (float)interval.TotalSeconds);
+            }
 
             UpdateEntities(interval, total, isPlayerFree);
             foreach (var vehicle in Vehicles.ToList())
