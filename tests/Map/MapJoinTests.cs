@@ -2,7 +2,9 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
+using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using BELTEZA.Game.RPGCore.Models.Scripts.Conditions;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
 using BELTEZA.Game.RPGCore.Models.Statistics;
@@ -81,5 +83,18 @@ public class MapJoinTests
         game.Run(new ChangeStatusCommand { Target = Leader, IsAdd = true, StatusEffect = RPGAgent.Database.StatusEffects.Items.Count - 1 });
         game.Frames(5 * 60 + 10);
         Assert.Equal(75, hero.Statistics.Current["hp"]);
+    }
+
+    [Fact]
+    public void AnEntityThatFacesThePlayerTurnsToTheHeroSpeakingToIt()
+    {
+        using var game = NewGame.Begin("wait 5\nconfirm\nwait 5\n");
+        var villager = NewGame.Scene.Entities[0];
+        ((EntityScript)NewGame.Scene.Map.Entities[0].Scripts[0]).FacePlayerOnInteraction = true;
+        game.Run(new MapTeleportCommand { MapID = 1, X = 1, Z = 3 });
+        RPGAgent.Party.ActiveMembers[0].Direction = CardinalDirection.East;
+        game.Frames(10);
+        Assert.Contains("Welcome to the village!", game.Output.ToString());
+        Assert.Equal(CardinalDirection.West, villager.Direction);
     }
 }

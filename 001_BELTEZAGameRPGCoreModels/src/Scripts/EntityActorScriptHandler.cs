@@ -54,6 +54,13 @@ public class EntityActorScriptHandler : ScriptHandler<EntityActor>
             return;
         }
 
+        // The entity turns toward the party's leader as the interaction begins.
+        if (EntityScript?.FacePlayerOnInteraction is true && RPGAgent.Party.ActiveMembers.FirstOrDefault() is IHero player)
+        {
+            Vector3D toPlayer = player.Position.Subtract(Instance!.Position);
+            Instance.Direction = MathAgent.ConvertRadiansToDirection(MathF.Atan2(-toPlayer.Z, toPlayer.X));
+        }
+
         CurrentCommand = CurrentScript!.Commands.Count > 0 ? CurrentScript.Commands[0] : null;
         NextCommand = CurrentScript.Commands.Count > 1 ? CurrentScript.Commands[1] : null;
         // A script whose first command is a break or exit runs nothing. The container is reset so
