@@ -1,5 +1,7 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Maps;
+using BELTEZA.Game.RPGCore.Models.Movement;
+using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts;
@@ -12,6 +14,7 @@ using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Natives;
+using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
 using BELTEZA.Game.Tests.Program;
 using Xunit;
 using GameMap = BELTEZA.Game.RPGCore.Models.Maps.Map;
@@ -96,5 +99,19 @@ public class MapJoinTests
         game.Frames(10);
         Assert.Contains("Welcome to the village!", game.Output.ToString());
         Assert.Equal(CardinalDirection.West, villager.Direction);
+    }
+
+    [Fact]
+    public void AnEntityPageMovingItsOwnEntityFinishesWhileItsEarlierMovementWaits()
+    {
+        using var game = NewGame.Begin("confirm\n");
+        // The villager's page steps it away from the hero (south), then sets switch 9.
+        var route = new MovementCollection { Elements = { new StepMovementElement { IsAwayFromHeroStep = true } } };
+        var page = (EntityScript)NewGame.Scene.Map.Entities[0].Scripts[0];
+        page.Commands = [new EntityMovementCommand { Target = new ActorReference { Identifier = 1 }, MovementCollection = route, IsRequiringMovementToComplete = true }, new SwitchCommand { Index = 9, Value = true }];
+        var villager = NewGame.Scene.Entities[0];
+        game.Frames(90);
+        Assert.True(RPGAgent.Party.Switches[9]);
+        Assert.Equal((2f, 4f), (villager.Position.X, MathF.Round(villager.Position.Z, 2)));
     }
 }

@@ -54,6 +54,12 @@ public class EntityActorScriptHandler : ScriptHandler<EntityActor>
             return;
         }
 
+        // The movement the entity has as the interaction begins waits until its script ends.
+        if (EntityScript?.SuspendMovementOnInteraction is true && Instance!.MovementCollection is not null)
+        {
+            Instance.MovementCollection.IsPaused = true;
+        }
+
         // The entity turns toward the party's leader as the interaction begins.
         if (EntityScript?.FacePlayerOnInteraction is true && RPGAgent.Party.ActiveMembers.FirstOrDefault() is IHero player)
         {

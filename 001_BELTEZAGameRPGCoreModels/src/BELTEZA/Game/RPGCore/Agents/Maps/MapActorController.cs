@@ -164,9 +164,10 @@ public class MapActorController : IMapActorController
     }
 
     /// <summary>
-    /// Moves an entity for one frame: its current route (held while the tracker cools down,
-    /// paused while an interaction script that suspends movement runs), else its script's movement
-    /// path (restarted when the script changes or the path recycles), else a random step.
+    /// Moves an entity for one frame: its current route (held while the tracker cools down; a
+    /// route its script paused as an interaction that suspends movement began waits, and no other
+    /// movement starts, until that script ends), else its script's movement path (restarted when
+    /// the script changes or the path recycles), else a random step.
     /// </summary>
     /// <param name="entity">The entity.</param>
     /// <param name="interval">The interval.</param>
@@ -174,13 +175,8 @@ public class MapActorController : IMapActorController
     public void ResolveMovementForEntity(IEntityActor entity, TimeSpan interval, TimeSpan total)
     {
         EntityScript script = entity.EntityScriptHandler?.EntityScript;
-        if (script?.SuspendMovementOnInteraction == true && entity.EntityScriptHandler.IsRunning)
+        if (script?.SuspendMovementOnInteraction == true && entity.EntityScriptHandler.IsRunning && entity.MovementCollection?.IsPaused != false)
         {
-            if (entity.MovementCollection != null)
-            {
-                entity.MovementCollection.IsPaused = true;
-            }
-
             entity.IntendedMovement = Vector3D.Zero;
             return;
         }
