@@ -14,6 +14,7 @@ using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Natives;
+using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
 using BELTEZA.Game.Tests.Program;
 using Xunit;
@@ -113,5 +114,24 @@ public class MapJoinTests
         game.Frames(90);
         Assert.True(RPGAgent.Party.Switches[9]);
         Assert.Equal((2f, 4f), (villager.Position.X, MathF.Round(villager.Position.Z, 2)));
+    }
+
+    [Fact]
+    public void AVehicleWhoseAfterEnterScriptWaitsOnTheCancelCommandKeepsItsRidersOnExit()
+    {
+        using var game = NewGame.Begin("confirm\nwait 30\nconfirm\n");
+        // The after-enter script adds 1 to global 5, then waits on the cancel command.
+        var afterEnter = new Script { Commands = { new VariableCommand { Index = 5, Operation = Operation.Add, Value = "1" }, new VehicleCancelDeboardingCommand() } };
+        RPGAgent.Database.Vehicles.Items.Add(new Vehicle { EnterInteraction = new PlayerKeyCollisionInteraction(), ExitInteraction = new PlayerKeyCollisionInteraction(), Speed = 1, AfterEnterScript = afterEnter });
+        game.Run(new VehicleSpawnVehicleCommand { VehicleID = 0, MapID = 1, X = 3, Z = 2 });
+        var hero = RPGAgent.Party.ActiveMembers[0];
+        hero.Direction = CardinalDirection.East;
+        game.Frames(2);
+        var vehicle = Assert.Single(RPGAgent.Party.Vehicles);
+        Assert.Equal(1, RPGAgent.Party.Variables[5].AsInteger);
+        game.Frames(30);
+        Assert.Same(vehicle, Assert.Single(RPGAgent.Party.Vehicles));
+        Assert.Equal([hero], vehicle.Passengers);
+        Assert.Equal(2, RPGAgent.Party.Variables[5].AsInteger);
     }
 }

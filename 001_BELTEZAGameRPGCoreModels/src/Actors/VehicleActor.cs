@@ -222,10 +222,11 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
         //
         bool AreConditionsMet(Interaction interaction)
         {
+            // A script waiting on a cancel deboarding command lets the exit be asked for, so
+            // that the handler cancels it.
             return interaction != null
                 && interaction.Evaluate(false, this)
-                && !VehicleScriptHandler.IsRunning
-                && !VehicleScriptHandler.IsBoarding
+                && ((!VehicleScriptHandler.IsRunning && !VehicleScriptHandler.IsBoarding) || VehicleScriptHandler.IsCancellingDeboarding)
                 && !VehicleScriptHandler.IsDeboarding;
         }
     }

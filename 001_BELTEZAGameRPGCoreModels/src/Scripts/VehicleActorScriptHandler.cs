@@ -32,6 +32,12 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
         public bool IsBoarding { get; private set; }
 
         /// <summary>
+        /// Gets whether the running script waits on a cancel deboarding command, directly or inside
+        /// a container command; an exit asked for then is cancelled.
+        /// </summary>
+        public bool IsCancellingDeboarding => CurrentCommand is Commands.Entity.VehicleCancelDeboardingCommand || (CurrentCommand is Shared.Models.Scripts.Commands.IContainerCommand c && c.CurrentCommand is Commands.Entity.VehicleCancelDeboardingCommand);
+
+        /// <summary>
         /// Gets whether or not the character is currently exiting this vehicle.
         /// </summary>
         public bool IsDeboarding { get; private set; }
@@ -105,12 +111,17 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
 
         /// <summary>
         /// Lets the passengers leave: the queued script is dropped, the riders return to the map,
-        /// the vehicle leaves the party where it stands and the prior music comes back.
+        /// the vehicle leaves the party where it stands and the prior music comes back. While the
+        /// script waits on a cancel deboarding command, <see cref="Update"/> cancels the exit instead.
         /// </summary>
         public void Deboard()
         {
             IsBoarding = false;
             IsDeboarding = true;
+            if (IsCancellingDeboarding)
+            {
+                return;
+            }
 
             CurrentCommand = null;
             NextCommand = null;
@@ -162,7 +173,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
             {
                 // The cancel command can sit directly in the script or inside a container command;
                 // either way it ends the deboarding.
-                if (CurrentCommand is Commands.Entity.VehicleCancelDeboardingCommand || (CurrentCommand is Shared.Models.Scripts.Commands.IContainerCommand c && c.CurrentCommand is Commands.Entity.VehicleCancelDeboardingCommand))
+                if (IsCancellingDeboarding)
                 {
                     // Reset
                     IsDeboarding = false;
