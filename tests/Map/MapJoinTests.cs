@@ -7,6 +7,7 @@ using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
 using BELTEZA.Game.RPGCore.Models.Scripts.Conditions;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
 using BELTEZA.Game.RPGCore.Models.Statistics;
@@ -16,6 +17,8 @@ using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
+using BELTEZA.Game.Shared.Models.UserInterfaces;
+using BELTEZA.Game.Shared.Models.UserInterfaces.Types;
 using BELTEZA.Game.Tests.Program;
 using Xunit;
 using GameMap = BELTEZA.Game.RPGCore.Models.Maps.Map;
@@ -133,5 +136,21 @@ public class MapJoinTests
         Assert.Same(vehicle, Assert.Single(RPGAgent.Party.Vehicles));
         Assert.Equal([hero], vehicle.Passengers);
         Assert.Equal(2, RPGAgent.Party.Variables[5].AsInteger);
+    }
+
+    [Fact]
+    public void TwoMessagesInARowOnAnEntitysPageShareACollatingBox()
+    {
+        using var game = NewGame.Begin("confirm\nwait 40\nconfirm\n");
+        var page = NewGame.Scene.Map.Entities[0].Scripts[0];
+        var second = page.Commands.OfType<StaticMessageCommand>().Single().Duplicate();
+        second.Body = "Second";
+        page.Commands.Add(second);
+        ((MessageBoxType)GameAgent.Database.UserInterfaces.GetValueByIDOrDefault(second.UserInterfaceID).UserInterfaceType).IsCollatingMessages = true;
+        game.Frames(10);
+        var box = Assert.IsAssignableFrom<IMessageBoxInstance>(Assert.Single(NewGame.Scene.UserInterfaceController.RegisteredUserInterfaces));
+        game.Frames(40);
+        Assert.Same(box, Assert.Single(NewGame.Scene.UserInterfaceController.RegisteredUserInterfaces));
+        Assert.Equal("Second", string.Concat(box.MessageSpans.Select(span => span.Text)));
     }
 }

@@ -9,7 +9,7 @@ using BELTEZA.Game.Shared.Models.Scripts;
 
 namespace BELTEZA.Game.RPGCore.Models.Actors
 {
-    public class EntityActor : Actor, IEntityActor
+    public class EntityActor : Actor, IEntityActor, IScriptHandler
     {
         #region Properties
 
