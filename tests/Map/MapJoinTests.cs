@@ -153,4 +153,23 @@ public class MapJoinTests
         Assert.Same(box, Assert.Single(NewGame.Scene.UserInterfaceController.RegisteredUserInterfaces));
         Assert.Equal("Second", string.Concat(box.MessageSpans.Select(span => span.Text)));
     }
+
+    [Fact]
+    public void AWeathersEnterScriptRunsOnceBeforeItsOngoingScriptRepeatsUntilCleared()
+    {
+        using var game = NewGame.Begin();
+        // Enter adds 1 to global 1, ongoing adds 1 to global 2.
+        RPGAgent.Database.Weather.Items.Add(new Weather
+        {
+            EnterScript = new Script { Commands = { new VariableCommand { Index = 1, Operation = Operation.Add, Value = "1" } } },
+            OngoingScript = new Script { Commands = { new VariableCommand { Index = 2, Operation = Operation.Add, Value = "1" } } },
+        });
+        game.Run(new MapWeatherAddCommand { WeatherIndex = 0 });
+        game.Frames(10);
+        Assert.Equal(1, RPGAgent.Party.Variables[1].AsInteger);
+        Assert.InRange(RPGAgent.Party.Variables[2].AsInteger, 10, 12);
+        game.Run(new MapWeatherClearCommand());
+        game.Frames(2);
+        Assert.Empty(NewGame.Scene.WeatherEffects);
+    }
 }

@@ -71,17 +71,15 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
             // Execute the enter script if required..
             if (!skipEnterScript && Weather?.EnterScript?.Commands?.OptimizedAny() == true)
             {
-                // The enter script runs first and the on-going script is appended behind it, so
-                // both share one command list.
+                // The enter script runs first; the on-going script starts once it ends
+                // (OnScriptCompleted).
                 Execute(Weather.EnterScript);
             }
 
-            // Append on-going script if required..
-            if (Weather?.OngoingScript?.Commands?.OptimizedAny() == true)
+            // Start the on-going script if required and nothing runs..
+            if (!IsRunning && Weather?.OngoingScript?.Commands?.OptimizedAny() == true)
             {
-                // With no enter script, the appended on-going script becomes the only content of
-                // the current script.
-                Append(Weather.OngoingScript);
+                Execute(Weather.OngoingScript);
             }
         }
 
@@ -95,8 +93,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts
             // Continue to execute on ongoing script only if there is one defined..
             if (Weather?.OngoingScript?.Commands?.OptimizedAny() == true)
             {
-                // Continue to play the on-going script..
-                CurrentCommand = CurrentScript?.Commands[0];
+                // Continue to play the on-going script alone; the enter script ran once before it..
+                CurrentScript = Weather.OngoingScript;
+                CurrentCommand = CurrentScript.Commands[0];
             }
         }
 
