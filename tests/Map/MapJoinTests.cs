@@ -3,11 +3,13 @@ using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Movement;
 using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.RPGCore.Models.Natives;
+using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene;
 using BELTEZA.Game.RPGCore.Models.Scripts.Conditions;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
 using BELTEZA.Game.RPGCore.Models.Statistics;
@@ -171,5 +173,19 @@ public class MapJoinTests
         game.Run(new MapWeatherClearCommand());
         game.Frames(2);
         Assert.Empty(NewGame.Scene.WeatherEffects);
+    }
+
+    [Fact]
+    public void TheTitleReturnedToFromTheMapShowsOneMenuThatStartsANewGame()
+    {
+        using var game = NewGame.Begin("wait 10\nconfirm\n");
+        var map = NewGame.Scene;
+        game.Run(new SceneTitleCommand());
+        game.Frames(5);
+        var title = Assert.IsAssignableFrom<ISceneTitle>(GameAgent.SceneEngine.Current);
+        Assert.Single(title.UserInterfaceController.RegisteredUserInterfaces);
+        Assert.EndsWith("Sample Quest\nNew Game\nLoad Game\nExit\n", game.Output.ToString().ReplaceLineEndings("\n"));
+        game.Frames(40);
+        Assert.NotSame(map, Assert.IsAssignableFrom<SceneMap>(GameAgent.SceneEngine.Current));
     }
 }

@@ -52,7 +52,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
         }
 
         /// <summary>
-        /// Plays the music and opens the menu.
+        /// Plays the music and opens the menu; a scene resumed with its menu still open keeps it.
         /// </summary>
         public override void Start()
         {
@@ -61,7 +61,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
             var menu = GameAgent.Database.UserInterfaces.GetValueByIDOrDefault(MenuUserInterfaceID).GenerateInstance();
 
-            if (menu != null)
+            if (menu != null && UserInterfaceController.RegisteredUserInterfaces.Count == 0)
             {
                 UserInterfaceController.Register(menu);
             }
