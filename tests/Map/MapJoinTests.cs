@@ -188,4 +188,22 @@ public class MapJoinTests
         game.Frames(40);
         Assert.NotSame(map, Assert.IsAssignableFrom<SceneMap>(GameAgent.SceneEngine.Current));
     }
+
+    [Fact]
+    public void TheMapIsFirstDrawnWithItsFadeIn()
+    {
+        using var game = new GameSession("wait 2\nconfirm\n");
+        game.Frames(1);
+        // The title fades out and the map fades in over 100 ms; the map's enter script shows a message.
+        var settings = RPGAgent.Database.System;
+        settings.SceneTitle.ExitTransition.Duration = settings.SceneMap.EnterTransition.Duration = TimeSpan.FromMilliseconds(100);
+        settings.SceneMap.EnterMapScript = new Script { Commands = { new StaticMessageCommand { UserInterfaceID = new Guid("e8395702-b61d-429f-9366-e0539c699083"), Body = "Arrived" } } };
+        for (int frame = 0; frame < 60 && !game.Output.ToString().Contains("Arrived"); frame++)
+        {
+            game.Frames(1);
+        }
+
+        Assert.Contains("Arrived", game.Output.ToString());
+        Assert.True(NewGame.Scene.IsTransitioning);
+    }
 }

@@ -89,7 +89,8 @@ namespace BELTEZA.Game.RPGCore
         }
 
         /// <summary>
-        /// Renders the current scene, or its loading screen while it loads.
+        /// Renders the current scene, or its loading screen while it loads or waits for the engine
+        /// to start it (and queue its enter transition).
         /// </summary>
         public void Render(TimeSpan interval, TimeSpan total)
         {
@@ -99,7 +100,7 @@ namespace BELTEZA.Game.RPGCore
 
             if (GameAgent.IsWindowVisible && scene != null)
             {
-                if (scene.IsLoaded)
+                if (scene.IsLoaded && scene.IsActive)
                 {
                     scene.Render();
                 }
