@@ -4,8 +4,8 @@ using BELTEZA.Game.RPGCore.Models.Movement;
 using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scenes;
-using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
@@ -197,7 +197,7 @@ public class MapJoinTests
         // The title fades out and the map fades in over 100 ms; the map's enter script shows a message.
         var settings = RPGAgent.Database.System;
         settings.SceneTitle.ExitTransition.Duration = settings.SceneMap.EnterTransition.Duration = TimeSpan.FromMilliseconds(100);
-        settings.SceneMap.EnterMapScript = new Script { Commands = { new StaticMessageCommand { UserInterfaceID = new Guid("e8395702-b61d-429f-9366-e0539c699083"), Body = "Arrived" } } };
+        settings.SceneMap.EnterMapScript = new Script { Commands = { new StaticMessageCommand { UserInterfaceID = GameAgent.Database.UserInterfaces.Items.First(ui => ui.UserInterfaceType is MessageBoxType).ID, Body = "Arrived" } } };
         for (int frame = 0; frame < 60 && !game.Output.ToString().Contains("Arrived"); frame++)
         {
             game.Frames(1);
