@@ -8,6 +8,7 @@ using BELTEZA.Game.RPGCore.Models.Maps;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
+using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Agents;
@@ -547,8 +548,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
         /// <summary>
         /// Runs one frame: camera commands, the party's and the entities' movement, physics, the
-        /// entities' pages and interactions, scripts, weather, projections, animations, encounters
-        /// and the main menu. Nothing runs while a transition plays or a menu pauses the game.
+        /// active members' per-second trait effects, the entities' pages and interactions, scripts,
+        /// weather, projections, animations, encounters and the main menu. Nothing runs while a
+        /// transition plays or a menu pauses the game.
         /// </summary>
         public override void Update(TimeSpan interval, TimeSpan total)
         {
@@ -574,6 +576,10 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
             ActorController.Update(interval, total);
             GameAgent.Physics.Update(interval, total);
+            foreach (var hero in RPGAgent.Party.ActiveMembers)
+            {
+                hero.Statistics.Update(TraitEffectOccurrence.SecondInMap, (float)interval.TotalSeconds);
+            }
 
             UpdateEntities(interval, total, isPlayerFree);
             foreach (var vehicle in Vehicles.ToList())
@@ -632,12 +638,14 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
 
         /// <summary>
         /// Builds one box per tile of each layer, from a unit under the layer (or under the tile,
-        /// when lower) up to the tile's height. Positions are tile origins, so a tile spans half a
-        /// unit either side of its coordinates.
+        /// when lower) up to the tile's height, with the tile's collision type: the highest of its
+        /// corners' in the tileset, none when no corner has one. Positions are tile origins, so a
+        /// tile spans half a unit either side of its coordinates.
         /// </summary>
         private static List<Collider> GenerateMapColliders(Map map)
         {
             var colliders = new List<Collider>();
+            var tileset = RPGAgent.Database.Tilesets.GetValueAtIndexOrDefault(map.TilesetIndex);
             foreach (var layer in map.Layers.Where(layer => !layer.IsParallax))
             {
                 for (int z = 0; z < layer.Height; z++)
@@ -653,7 +661,9 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
                         float top = tile.CalculateHeight(null, layer.BaseHeight);
                         float bottom = MathF.Min(layer.BaseHeight, top) - 1f;
                         var corners = Enumerable.Range(0, 8).Select(corner => new Vector3D((corner & 1) == 0 ? -0.5f : 0.5f, (corner & 2) == 0 ? bottom : top, (corner & 4) == 0 ? -0.5f : 0.5f));
-                        colliders.Add(Collider.ConvexHull(corners.ToArray()).Translate(new Vector3D(x, 0, z)));
+                        var types = new[] { (tile.NorthwestSource, tile.Northwest), (tile.NortheastSource, tile.Northeast), (tile.SouthwestSource, tile.Southwest), (tile.SoutheastSource, tile.Southeast) }
+                            .Where(corner => corner.Item1 >= 0 && corner.Item1 < tileset?.AllSlots.Count && tileset.AllSlots[corner.Item1].CollisionTypes.ContainsKey(corner.Item2));
+                        colliders.Add(Collider.ConvexHull(corners.ToArray()).Translate(new Vector3D(x, 0, z)) with { CollisionType = types.Max(corner => (int?)tileset.AllSlots[corner.Item1].CollisionTypes[corner.Item2]) });
                     }
                 }
             }
