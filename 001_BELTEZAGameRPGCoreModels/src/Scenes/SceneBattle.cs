@@ -264,13 +264,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes
                 animation.Render(center);
             }
 
-            // A screen animation's colour mask (a flash), else the tint, fills the screen under
-            // the user interface, as the animation scene fills it.
-            var screenColor = Animations.Select(animation => animation.ScreenColorMask).LastOrDefault(color => color != null) ?? Tint;
-            if (screenColor?.Alpha > 0)
-            {
-                GameAgent.Graphics.Fill(GameAgent.Graphics.Resolution, screenColor.Value);
-            }
+            // A flash or the tint fills the screen under the user interface.
+            RenderScreenColor();
 
             if (IsRenderingUserInterface)
             {

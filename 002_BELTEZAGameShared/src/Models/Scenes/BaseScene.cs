@@ -11,6 +11,7 @@ using BELTEZA.Game.Shared.Models.Transitions.Scene;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace BELTEZA.Game.Shared.Models.Scenes
 {
@@ -287,6 +288,19 @@ namespace BELTEZA.Game.Shared.Models.Scenes
 						commandIndex--;
 					}
 				}
+			}
+		}
+
+		/// <summary>
+		/// Fills the screen with the latest screen animation's colour mask (a flash), else the tint,
+		/// as the animation scene fills it; a fully transparent colour draws nothing.
+		/// </summary>
+		protected void RenderScreenColor()
+		{
+			var screenColor = Animations.Select(animation => animation.ScreenColorMask).LastOrDefault(color => color != null) ?? Tint;
+			if (screenColor?.Alpha > 0)
+			{
+				GameAgent.Graphics.Fill(GameAgent.Graphics.Resolution, screenColor.Value);
 			}
 		}
 
