@@ -1,8 +1,8 @@
 // Stand-in for the host program's renderer (graphics device). Headless: it keeps the sizes the
 // game sets, measures text as characters × font size and textures by their stored size, and
 // writes the text drawn in each frame to standard output whenever it differs from the previous
-// frame's text. It also keeps, for the last frame, the textures drawn with an angle (the
-// overload pictures use) and the fills. Textures, render targets, cameras, models and lighting
+// frame's text. It also keeps, for the last frame and in drawing order, the textures drawn
+// with an angle (the overload pictures use), the fills and the text. Textures, render targets, cameras, models and lighting
 // draw nothing.
 using System;
 using System.Collections.Generic;
@@ -64,8 +64,8 @@ namespace BELTEZA.Game.Host
 		public int Height => height;
 
 		/// <summary>
-		/// Gets what the last frame drew with an angle or filled: the texture's source (null for a
-		/// fill), where, the colour and the angle.
+		/// Gets what the last frame drew with an angle, filled or wrote, in drawing order: the
+		/// texture's source (null for a fill, the text for text), where, the colour and the angle.
 		/// </summary>
 		public IReadOnlyList<(string Source, Rectangle2D Destination, Color Color, float Rotation)> Drawn { get; private set; } = [];
 
@@ -229,7 +229,7 @@ namespace BELTEZA.Game.Host
 		public void DrawIcon(int index, Rectangle2D destination, Color colorMask, float hueShift) { }
 
 		/// <summary>
-		/// Adds the text to the current frame's text.
+		/// Adds the text to the current frame's text and to <see cref="Drawn"/>.
 		/// </summary>
 		/// <param name="fontResource">The font resource, whose size measures the text.</param>
 		/// <param name="text">The text to draw.</param>
@@ -238,6 +238,7 @@ namespace BELTEZA.Game.Host
 		public void DrawString(FontResource fontResource, string text, Font font, Point2D position)
 		{
 			frameStrings.Add((position, text, fontResource.FontSize));
+			frameDraws.Add((text, MeasureString(text, fontResource).Translate(position.X, position.Y), font.Color, 0f));
 		}
 
 		/// <summary>

@@ -3,6 +3,7 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Animation;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
 using BELTEZA.Game.RPGCore.Models.UserInterfaces;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
@@ -56,6 +57,20 @@ public class InterfaceJoinTests
         var picture = NewGame.Scene.UserInterfaceController.UserPictures[1];
         Assert.Contains(("Face.png", new Rectangle2D(10, 20, 64, 32), new Color(1f, 0f, 0f, 0.5f), picture.Rotation), Graphics.Drawn);
         Assert.NotEqual(0f, picture.Rotation);
+    }
+
+    [Fact]
+    public void APictureOnTheUserInterfaceLayerIsDrawnOverTheOpenMessageBox()
+    {
+        using var game = NewGame.Begin();
+        // The lower key, so that only its layer draws it after the other picture.
+        var overlay = new ShowPictureCommand { ID = 0, RendersOnUserInterface = true, Image = new CharacterModel { Name = "Overlay.png", SpriteFrames = 1, SpriteOrientation = DirectionOrientation.None, SpriteRegion = new Rectangle2D(0, 0, 64, 32) } };
+        game.Run(ShowFace, overlay);
+        var handler = new SceneScriptHandler(NewGame.Scene, NewGame.Scene);
+        handler.Execute(new Script { Commands = { new StaticMessageCommand { UserInterfaceID = GameAgent.Database.UserInterfaces.Items.First(ui => ui.UserInterfaceType is MessageBoxType).ID, Body = "Layered" } } });
+        game.Frames(3, handler);
+
+        Assert.Equal(["Face.png", "Layered", "Overlay.png"], Graphics.Drawn.Select(draw => draw.Source).Where(source => source is "Face.png" or "Layered" or "Overlay.png"));
     }
 
     [Fact]

@@ -79,20 +79,18 @@ namespace BELTEZA.Game.Shared.Agents
         }
 
         /// <summary>
-        /// <para>Draws the pictures in key order with their position, size, angle, opacity and colour, then the user interfaces in registration order, the active one last.</para>
+        /// <para>Draws the pictures of the scene layer in key order with their position, size, angle, opacity and colour, then the user interfaces in registration order, the active one last, then the pictures of the user interface layer in key order.</para>
         /// </summary>
         public void Render()
         {
-            foreach (var picture in staticUserPictures.Concat(userPictures).OrderBy(pair => pair.Key).Select(pair => pair.Value))
-            {
-                var frame = picture.Image.GenerateSpritePattern().CurrentFrame;
-                GameAgent.Graphics.Draw(picture.Texture, frame, new Rectangle2D((int)picture.Position.X, (int)picture.Position.Y, (int)((picture.Width ?? frame.Width) * picture.Scale.X), (int)((picture.Height ?? frame.Height) * picture.Scale.Y)), picture.ColorMask.Multiply(1, 1, 1, picture.Opacity), picture.HueShift, picture.Rotation);
-            }
+            RenderPictures(false);
 
             for (var i = 0; i < registeredUserInterfaces.Count; i++)
             {
                 registeredUserInterfaces[i].Render();
             }
+
+            RenderPictures(true);
         }
 
         /// <summary>
@@ -192,6 +190,18 @@ namespace BELTEZA.Game.Shared.Agents
         {
             userInterface.TransitionEffect?.Dispose();
             userInterface.TransitionEffect = null;
+        }
+
+        /// <summary>
+        /// Draws the pictures of one layer in key order.
+        /// </summary>
+        private void RenderPictures(bool rendersOnUserInterface)
+        {
+            foreach (var picture in staticUserPictures.Concat(userPictures).OrderBy(pair => pair.Key).Select(pair => pair.Value).Where(picture => picture.RendersOnUserInterface == rendersOnUserInterface))
+            {
+                var frame = picture.Image.GenerateSpritePattern().CurrentFrame;
+                GameAgent.Graphics.Draw(picture.Texture, frame, new Rectangle2D((int)picture.Position.X, (int)picture.Position.Y, (int)((picture.Width ?? frame.Width) * picture.Scale.X), (int)((picture.Height ?? frame.Height) * picture.Scale.Y)), picture.ColorMask.Multiply(1, 1, 1, picture.Opacity), picture.HueShift, picture.Rotation);
+            }
         }
 
         /// <summary>
