@@ -67,6 +67,21 @@ public class BattleTests
     }
 
     [Fact]
+    public void ABattleLostWithNoDefeatScriptReturnsToTheMapWhenTheMapSettingsDisableGameOver()
+    {
+        using var game = NewGame.Begin();
+        var map = NewGame.Scene;
+        RPGAgent.Database.System.SceneMap.IsBattleDefeatEnabled = false;
+        RPGAgent.Database.System.SceneBattle.DefeatScript = new Script();
+        var manager = Start(game);
+        game.Run(new ChangeStatusCommand { IsAdd = true, StatusEffect = 0, Target = new ActorReference { IsPartyMember = true } });
+        game.Frames(30);
+        Assert.Equal(BattlePhase.Defeat, manager.Phase);
+        Assert.Same(map, GameAgent.SceneEngine.Current);
+        Assert.Empty(manager.Battlers);
+    }
+
+    [Fact]
     public void BattleCommandsScheduleShowAndClearTargetsChangeTheSpeedAndEndTheBattle()
     {
         using var game = NewGame.Begin();

@@ -206,6 +206,27 @@ public class ManagerTests
         Assert.Equal(mp - 5, hero.Statistics.Current["mp"]);
     }
 
+    [Fact]
+    public void AHealOnAHeroAtFullHpIsRefusedUnlessTheSettingsAllowPointlessUse()
+    {
+        using var game = new GameSession();
+        var hero = AddHero(game);
+        var heal = RPGAgent.Database.Skills.Items[1];
+        heal.UserEffectTable.Rows.Add(new TraitEffectRow { TraitType = TraitType.Statistic, FormulaName = "mp", ValueModifier = -5 });
+        Assert.True(RPGAgent.SkillManager.Teach(hero, heal));
+        var mp = hero.Statistics.Current["mp"];
+        var useHeal = new UseSkillCommand { SkillSlot = new SkillSlotModelReference { IsReferenceIndex = true, Identifier = 1 }, Target = FirstHero, StoreResults = true, ResultIndex = 2 };
+
+        game.Run(useHeal);
+        Assert.False(RPGAgent.Party.Switches[2]);
+        Assert.Equal(mp, hero.Statistics.Current["mp"]);
+
+        RPGAgent.Database.System.Skills.PreventPointlessUse = false;
+        game.Run(useHeal);
+        Assert.True(RPGAgent.Party.Switches[2]);
+        Assert.Equal((100, mp - 5), (hero.Statistics.Current["hp"], hero.Statistics.Current["mp"]));
+    }
+
     /// <summary>
     /// Adds the sample's character to the party on the title scene, as a script does.
     /// </summary>

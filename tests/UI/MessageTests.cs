@@ -1,11 +1,14 @@
+using BELTEZA.Game.Host;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Message;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
 using BELTEZA.Game.Shared.Models.UserInterfaces.Elements;
 using BELTEZA.Game.Shared.Models.UserInterfaces.Types;
+using BELTEZA.Game.Tests.Maps;
 using DialogueOptionsCommand = BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message.DialogueOptionsCommand;
 using Xunit;
 
@@ -35,6 +38,24 @@ public class MessageTests
         Assert.Empty(UiHost.Controller.RegisteredUserInterfaces);
         Assert.True(GameAgent.GlobalData.Switches[1]);
         Assert.False(handler.IsRunning);
+    }
+
+    [Fact]
+    public void AMessagesOffsetMovesItsBoxByThatManyPixels()
+    {
+        using var game = NewGame.Begin();
+        var box = GameAgent.Database.UserInterfaces.Items.First(ui => ui.UserInterfaceType is MessageBoxType).ID;
+        Rectangle2D Shown(StaticMessageCommand message)
+        {
+            var handler = new SceneScriptHandler(NewGame.Scene, NewGame.Scene);
+            handler.Execute(new Script { Commands = { message } });
+            game.Frames(3, handler);
+            return ((GraphicsAgent)GameAgent.Graphics).Drawn.Single(draw => draw.Source == message.Body).Destination;
+        }
+
+        var plain = Shown(new StaticMessageCommand { UserInterfaceID = box, Body = "Plain" });
+        var moved = Shown(new StaticMessageCommand { UserInterfaceID = box, Body = "Moved", Offset = new Point2D(30, 20) });
+        Assert.Equal(plain.Translate(30, 20), moved);
     }
 
     [Fact]

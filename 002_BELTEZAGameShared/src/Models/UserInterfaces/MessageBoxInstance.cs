@@ -23,6 +23,8 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
 
         private MessageCommand nextMessageCommand;
 
+        private Point2D offset;
+
         #endregion
 
         #region Properties
@@ -69,9 +71,10 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         }
 
         /// <summary>
-        /// Loads the definition the command names and shows the text in it. A message collated
-        /// with the prior command's is shown in the prior command's box instead, and this
-        /// instance, which the command then does not register, stays empty.
+        /// Loads the definition the command names, moved by the command's offset in pixels, and
+        /// shows the text in it. A message collated with the prior command's is shown in the prior
+        /// command's box instead, where it stands, and this instance, which the command then does
+        /// not register, stays empty.
         /// </summary>
         public void Load(MessageCommand command, MessageCommand priorMessageCommand, MessageCommand nextMessageCommand,
             string header, string body, CharacterModel portraitModel = null)
@@ -93,6 +96,13 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
             }
 
             Load(definition, command);
+
+            offset = command.Offset;
+            foreach (var control in Control.Controls)
+            {
+                control.X += offset.X;
+                control.Y += offset.Y;
+            }
 
             for (var i = 0; i < Control.Controls.Count; i++)
             {
@@ -179,8 +189,8 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
         }
 
         /// <summary>
-        /// Builds the spans of the text in the region of the text element with the ID; none
-        /// when there is no such element or no text.
+        /// Builds the spans of the text in the region of the text element with the ID, moved by
+        /// the box's offset; none when there is no such element or no text.
         /// </summary>
         private IReadOnlyList<IMessageSpan> GenerateSpans(Guid elementID, string text)
         {
@@ -192,7 +202,7 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
             return GameAgent.SceneEngine.Current.MessageSpanBuilder.GenerateMessageSpans(
                 this,
                 element.Font,
-                element.GetScreenRectangle(GameAgent.Graphics.Resolution),
+                element.GetScreenRectangle(GameAgent.Graphics.Resolution).Translate(offset.X, offset.Y),
                 element.WordWrap,
                 element.CharacterSound,
                 element.CharacterDelay,

@@ -669,7 +669,8 @@ public class BattleManager : IBattleManager
 
     /// <summary>
     /// Ends the battle when no enemy is left or the victory conditions hold (a victory), or when no
-    /// hero is left or the defeat conditions hold (a defeat).
+    /// hero is left or the defeat conditions hold (a defeat). A defeat with no defeat script goes
+    /// to the game over scene, or back to the prior scene when the map settings disable it.
     /// </summary>
     private bool CheckBattleEnd()
     {
@@ -688,6 +689,10 @@ public class BattleManager : IBattleManager
             {
                 PlayMusic(Settings.DefeatMusic);
                 RunClosingScript(DefeatScript);
+            }
+            else if (!RPGAgent.Database.System.SceneMap.IsBattleDefeatEnabled)
+            {
+                EndBattleScene(true);
             }
             else
             {

@@ -151,9 +151,9 @@ namespace BELTEZA.Game.RPGCore.Agents.Skills
 
         /// <summary>
         /// Uses the skill of the slot: its scope may widen or pick the targets, nothing happens if
-        /// the use would change nothing, each target then takes the target effects if its success
-        /// roll passes, and last the user pays the cost through the user effects. Returns true when
-        /// at least one target was affected.
+        /// the use would change nothing and the settings prevent pointless use, each target then
+        /// takes the target effects if its success roll passes, and last the user pays the cost
+        /// through the user effects. Returns true when at least one target was affected.
         /// </summary>
         public bool UseOnParty(SkillSlot slot, IEnumerable<IHero> targets)
         {
@@ -180,7 +180,7 @@ namespace BELTEZA.Game.RPGCore.Agents.Skills
             foreach (var target in targetList)
                 targetEffects[target] = skill.TargetEffectTable.CalculateTargetStatisticEffects(slot.Statistics, user?.Statistics, target.Statistics);
 
-            if (!TraitEffectTable.IsUseful(skill.UserEffectTable, skill.TargetEffectTable, targetEffects, user, targetList))
+            if (RPGAgent.Database.System.Skills.PreventPointlessUse && !TraitEffectTable.IsUseful(skill.UserEffectTable, skill.TargetEffectTable, targetEffects, user, targetList))
                 return false;
 
             var result = false;
