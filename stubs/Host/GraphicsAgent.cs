@@ -2,8 +2,8 @@
 // game sets, measures text as characters × font size and textures by their stored size, and
 // writes the text drawn in each frame to standard output whenever it differs from the previous
 // frame's text. It also keeps, for the last frame and in drawing order, the textures drawn
-// with an angle (the overload pictures use), the fills and the text. Textures, render targets, cameras, models and lighting
-// draw nothing.
+// with an angle (the overload pictures use), the fills and the text. Textures, render targets,
+// cameras, models and lighting draw nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;

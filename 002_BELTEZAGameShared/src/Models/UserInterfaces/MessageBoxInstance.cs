@@ -98,14 +98,11 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces
             Load(definition, command);
 
             offset = command.Offset;
-            foreach (var control in Control.Controls)
-            {
-                control.X += offset.X;
-                control.Y += offset.Y;
-            }
-
             for (var i = 0; i < Control.Controls.Count; i++)
             {
+                Control.Controls[i].X += offset.X;
+                Control.Controls[i].Y += offset.Y;
+
                 if (Control.Controls[i] is ICallbackControl callbackControl)
                 {
                     if (callbackControl.CallbackIdentifier == nameof(MessageBoxType.HeaderElementID))
