@@ -228,11 +228,13 @@ namespace BELTEZA.Game.Host
 		public TextureResource HueShiftTexture(TextureResource texture, float hueShift) => null;
 
 		/// <summary>
-		/// Prepares the JSON type registry, so that content can be read.
+		/// Prepares the JSON type registry, so that content can be read, and rebuilds the JSON
+		/// options, so that contracts resolved before the registry was complete are not reused.
 		/// </summary>
 		public void Initialize()
 		{
 			JsonExtensions.PrepareTypes();
+			JsonExtensions.ResetSerializationBehavior();
 		}
 
 		/// <inheritdoc/>
