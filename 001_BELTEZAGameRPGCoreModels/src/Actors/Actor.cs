@@ -508,7 +508,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
             }
 
             // Intended movement will usually get reset when you pick a direction in-game, this is to prevent actors from walking off ledges.
-            if ((deltaX != 0 || deltaY != 0 || deltaZ != 0) && !this.IsClipping && this.IgnoresGravity && this.PreventFalling)
+            if ((deltaX != 0 || deltaY != 0 || deltaZ != 0) && !this.IsClipping && !this.IgnoresGravity && this.PreventFalling)
             {
                 // This only runs when something would still move, so a standing actor never casts
                 // the ray. An empty result means nothing lies within SlopeTracingDistance below
