@@ -55,9 +55,8 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
         string IActor.Metadata { get => base.Metadata; set => base.Metadata = value; }
 
         /// <summary>
-        /// Enemies subscribe to StatusEffectsChanged on a container they own, so only that handler
-        /// is detached by enemy check; a hero's container outlives the battle and keeps the
-        /// hero-side subscription.
+        /// Handlers are detached for both heroes and enemies; a hero's container outlives the
+        /// battle, so it must not keep a reference to this actor.
         /// </summary>
         public override void Dispose()
         {
@@ -68,7 +67,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
 
             if (Statistics != null)
             {
-                if (IsEnemy)
+                if (IsEnemy || IsHero)
                 {
                     Statistics.StatusEffectsChanged -= OnStatusEffectsChanged;
                 }
@@ -261,9 +260,8 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
         }
 
         /// <summary>
-        /// Flags are reset to true then lowered by any effect. Because of the else-if chain, an
-        /// effect that disables actions is not also checked for counter growth or clearing
-        /// scheduled actions.
+        /// Flags are reset to true then lowered by any effect. Each effect is checked for every
+        /// flag, so one effect may disable actions, stop counter growth and clear scheduled actions.
         /// </summary>
         void CacheStatus()
         {
@@ -278,11 +276,11 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                 {
                     IsCapableOfActing = false;
                 }
-                else if (status.DisableBattleCounterGrowth)
+                if (status.DisableBattleCounterGrowth)
                 {
                     IsCounterActive = false;
                 }
-                else if (status.ClearBattleActions)
+                if (status.ClearBattleActions)
                 {
                     ScheduledBattleActions.Clear();
                 }
