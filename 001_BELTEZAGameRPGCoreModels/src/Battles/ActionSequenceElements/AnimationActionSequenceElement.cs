@@ -55,10 +55,10 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
             if (IsInDesignMode && element.IsFromAction)
                 isFinished = true; // Action animations aren't initialized in design mode and should be skipped
 
-            // IsTargetingScreen is not checked here; screen targeting falls through to
-            // action.Targets, and the animation goes to the scene only when those targets are
-            // null.
-            if (element.IsTargetingUser)
+            // Screen targeting leaves Targets null, so the animation goes to the scene.
+            if (element.IsTargetingScreen)
+                Targets = null!;
+            else if (element.IsTargetingUser)
             {
                 this.Targets = new[] { action.User };
             }
