@@ -52,6 +52,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
 
         public override void Update(TimeSpan interval, TimeSpan total)
         {
+            var previous = this.Elapsed;
             foreach (var target in this.Targets)
             {
                 if (this.IsInstant)
@@ -61,15 +62,14 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
                 {
                     // The first frame also adds a flash in the Start colour before the
                     // interpolated one.
-                    if (this.Elapsed == TimeSpan.Zero)
+                    if (previous == TimeSpan.Zero)
                     {
                         target.Animations.Add(AnimationInstance.FlashAnimationInstance(this.Start, target));
                     }
 
-                    // Elapsed is added once per target inside the loop, so with several targets
-                    // the fade moves faster than real time; with two targets and a 1 s duration it
-                    // ends after about 0.5 s.
-                    this.Elapsed += interval;
+                    // Elapsed is taken from its value at the start of this Update, so every target
+                    // sees the same progress and the fade follows real time.
+                    this.Elapsed = previous + interval;
                     if (this.Elapsed >= this.Duration)
                     {
                         // Clamping keeps IsFinished true and stops the fade overshooting End.
