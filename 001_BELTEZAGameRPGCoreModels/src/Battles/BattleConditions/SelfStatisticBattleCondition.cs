@@ -4,6 +4,7 @@ using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
+using System.Globalization;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
 {
@@ -43,7 +44,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.BattleConditions
                     // max_hp 200 and Value "0.5" compares hp against 100.
                     var fieldName = "max_" + FormulaName;
                     // A Value that does not parse as a float makes the scale comparison false.
-                    if (battler.Statistics.Current.ContainsKey(fieldName) && float.TryParse(Value, out float scale))
+                    if (battler.Statistics.Current.ContainsKey(fieldName) && float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float scale))
                     {
                         var variable = new Variable { Value = battler.Statistics.Current[fieldName].ToString() };
                         variable.Multiply(scale);

@@ -7,6 +7,7 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
+using System.Globalization;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleProgramElements;
 
@@ -69,11 +70,11 @@ public class GlobalVariableBattleProgramElement : BattleProgramElement
         // the float check gets a float roll.
         if (Variable.IsFloatingPointFormat(RandomStart) && Variable.IsFloatingPointFormat(RandomEnd))
         {
-            var rs = Convert.ToSingle(RandomStart);
-            var re = Convert.ToSingle(RandomEnd);
+            var rs = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+            var re = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
 
             var float_rolled_random = MathAgent.RandomFloat(rs, re);
-            ExecuteValue(variable, new Variable { Value = $"{float_rolled_random}" });
+            ExecuteValue(variable, new Variable { Value = float_rolled_random.ToString(CultureInfo.InvariantCulture) });
         }
         else if (Variable.IsIntegerFormat(RandomStart) && Variable.IsIntegerFormat(RandomEnd))
         {

@@ -6,6 +6,7 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
+using System.Globalization;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleProgramElements;
 
@@ -84,8 +85,8 @@ public class SelfStatisticBattleProgramElement : BattleProgramElement
                     if (IsRandomOperation && !string.IsNullOrEmpty(RandomStart) && !string.IsNullOrEmpty(RandomEnd) &&
                         Variable.IsFloatingPointFormat(RandomStart) && Variable.IsFloatingPointFormat(RandomEnd))
                     {
-                        var rs = Convert.ToSingle(RandomStart);
-                        var re = Convert.ToSingle(RandomEnd);
+                        var rs = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+                        var re = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
 
                         var float_rolled_random = MathAgent.RandomFloat(rs, re);
                         other.Multiply(float_rolled_random);
