@@ -45,7 +45,7 @@ public class SelfStatusEffectBattleProgramElement : BattleProgramElement
                 {
                     var value = RPGAgent.Database.StatusEffects.GetValueAtIndexOrDefault(index);
                     // Duplicate indexes yield a single entry, since each effect is added once.
-                    if (statusEffects != null &&
+                    if (value != null &&
                         !cachedStatusEffects.Contains(value))
                     {
                         cachedStatusEffects.Add(value);
