@@ -4,6 +4,7 @@ using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using System;
+using System.Globalization;
 
 namespace BELTEZA.Game.RPGCore.Models.Battles.BattleRewardElements
 {
@@ -236,14 +237,15 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.BattleRewardElements
             {
                 // Float bounds are tried first, so "1.5" to "3" takes the float branch only if
                 // both strings pass the float format check.
-                float start = Convert.ToSingle(RandomStart);
-                float end = Convert.ToSingle(RandomEnd);
+                float start = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+                float end = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
                 ValueAsFloatingPoint = MathAgent.RandomFloat(start, end);
             }
             else if (Variable.IsIntegerFormat(RandomStart) && Variable.IsIntegerFormat(RandomEnd))
             {
                 int start = Convert.ToInt32(RandomStart);
                 int end = Convert.ToInt32(RandomEnd);
+                ValueAsFloatingPoint = null;
                 ValueAsInteger = MathAgent.RandomInteger(start, end);
             }
         }
@@ -259,7 +261,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.BattleRewardElements
             ValueAsInteger = null;
             // A decimal point is required for the float path, so "3" is cached as the integer 3
             // and "3.0" as the float 3.0; text that parses as neither leaves both caches null.
-            if (Value.Contains(".") && float.TryParse(Value, out float fValue))
+            if (Value.Contains(".") && float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float fValue))
             {
                 ValueAsFloatingPoint = fValue;
             }
