@@ -97,7 +97,7 @@ public class BattleSummaryDataSource : DataSource
             case BattleSummaryProperty.ItemUniqueID:
                 if (integerValue >= 0 && integerValue < RPGAgent.BattleManager.BattleSummary.Items.Count)
                 {
-                    variable.Set(RPGAgent.BattleManager.BattleSummary.Equipment[integerValue.Value].UniqueID.ToString());
+                    variable.Set(RPGAgent.BattleManager.BattleSummary.Items[integerValue.Value].UniqueID.ToString());
                 }
                 break;
             case BattleSummaryProperty.StatisticsCount:
