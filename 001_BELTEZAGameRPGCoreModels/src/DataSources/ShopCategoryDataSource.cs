@@ -91,7 +91,7 @@ public class ShopCategoryDataSource : UniqueIDDataSource {
                         // Only the ItemUniqueID case evaluates the index, so the other properties
                         // do not depend on it.
                         var index = ParameterIndex.EvaluateInteger(localDataSource?.Variables, GameAgent.GlobalData.Variables);
-                        if (index >= 0 &&
+                        if (category.Items is not null && index >= 0 &&
                             index < category.Items.Count) {
                             variable.Set(category.Items[index].UniqueID.ToString());
                         } else {
