@@ -113,7 +113,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataSources
                         variable.Set(skillSlot.Statistics.Current.Count);
                         break;
                     case SkillProperty.UseScope:
-                        variable.Set((int)skillSlot.Skill?.UseScope);
+                        variable.Set((int?)skillSlot.Skill?.UseScope ?? -1);
                         break;
                     case SkillProperty.SoundID:
                         // Without a sound effect the defaults are an empty name, pan 0, pitch 0
