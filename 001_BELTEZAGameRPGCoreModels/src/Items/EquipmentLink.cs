@@ -149,7 +149,7 @@ public class EquipmentLink : Observable, IUniqueID
                     {
                         // An ItemType below zero means the piece has no type restriction.
                         // Otherwise the hero must allow that type, so Hero has to resolve here.
-                        if (equipment.ItemType >= 0 && !this.Hero.ItemTypes.ContainsItem(equipment.ItemType))
+                        if (equipment.ItemType >= 0 && this.Hero?.ItemTypes.ContainsItem(equipment.ItemType) != true)
                         {
                             continue;
                         }
@@ -219,7 +219,7 @@ public class EquipmentLink : Observable, IUniqueID
     /// </summary>
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public int Index => this.Hero.Equipment.OptimizedIndexOf(this);
+    public int Index => this.Hero?.Equipment.OptimizedIndexOf(this) ?? -1;
 
     /// <summary>
     /// Gets the icon model if the linked equipment exists.
