@@ -160,11 +160,11 @@ public class InventorySlot :
     public int Index => RPGAgent.Party.Inventory.Slots.IndexOf(this);
 
     /// <summary>
-    /// Determines if this inventory slot holds any items.
+    /// Determines if this inventory slot holds no items.
     /// </summary>
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public bool IsEmpty => this.items?.Count > 0;
+    public bool IsEmpty => !(this.items?.Count > 0);
 
     /// <summary>
     /// Determines if the item in this slot is an equipment.
