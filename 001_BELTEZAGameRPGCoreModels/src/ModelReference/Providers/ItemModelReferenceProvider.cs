@@ -88,9 +88,8 @@ internal class ItemModelReferenceProvider : ModelReferenceProvider
             for (int i = 0; i < RPGAgent.Party.Inventory.Slots.Count; i++)
             {
                 var slot = RPGAgent.Party.Inventory.Slots[i];
-                // The first slot whose base item has this item database index wins, even when its
-                // base is not an Item, in which case the cast yields null.
-                if (slot.ItemBase.ReferenceItemIndex == identifier)
+                // The first item slot whose base item has this item database index wins.
+                if (slot.IsItem && slot.ItemBase.ReferenceItemIndex == identifier)
                 {
                     return slot.ItemBase as Item;
                 }
