@@ -217,10 +217,10 @@ namespace BELTEZA.Game.RPGCore.Models.Movement.MovementElements
             Actors.IHero hero = RPGAgent.Party.ActiveMembers.OptimizedFirstOrDefault();
             if (hero is object)
             {
-                // The raw difference is not clamped to one tile: a hero 3 tiles away in X gives x
-                // = 3, scaled by StepFactor.
-                int x = (int)(hero.Position.X - this.Actor.Position.X);
-                int z = (int)(hero.Position.Z - this.Actor.Position.Z);
+                // The difference is clamped to one tile per axis: a hero 3 tiles away in X gives x
+                // = 1, scaled by StepFactor.
+                int x = Math.Sign((int)(hero.Position.X - this.Actor.Position.X));
+                int z = Math.Sign((int)(hero.Position.Z - this.Actor.Position.Z));
                 if (this.IsAwayFromHeroStep)
                 {
                     // Away steps just flip the sign; a zero component stays zero.
