@@ -104,11 +104,11 @@ namespace BELTEZA.Game.RPGCore.Models.Projections.Elements
                     var rotationMatrix = System.Numerics.Matrix4x4.CreateFromYawPitchRoll(Rotation.Y, Rotation.X, Rotation.Z);
                     // The offset is (Scale - 1), rotated, plus Translation. With zero rotation,
                     // Scale (3,1,1) and Translation (0,0,2), the offset is (2,0,2).
-                    Scale = Scale.Subtract(Vector3D.One);
+                    Vector3D baseOffset = Scale.Subtract(Vector3D.One);
                     Vector3D scale = new(
-                        rotationMatrix.M11 * Scale.X + rotationMatrix.M12 * Scale.Y + rotationMatrix.M13 * Scale.Z + Translation.X,
-                        rotationMatrix.M21 * Scale.X + rotationMatrix.M22 * Scale.Y + rotationMatrix.M23 * Scale.Z + Translation.Y,
-                        rotationMatrix.M31 * Scale.X + rotationMatrix.M32 * Scale.Y + rotationMatrix.M33 * Scale.Z + Translation.Z);
+                        rotationMatrix.M11 * baseOffset.X + rotationMatrix.M12 * baseOffset.Y + rotationMatrix.M13 * baseOffset.Z + Translation.X,
+                        rotationMatrix.M21 * baseOffset.X + rotationMatrix.M22 * baseOffset.Y + rotationMatrix.M23 * baseOffset.Z + Translation.Y,
+                        rotationMatrix.M31 * baseOffset.X + rotationMatrix.M32 * baseOffset.Y + rotationMatrix.M33 * baseOffset.Z + Translation.Z);
 
                     position = position.Translate(scale);
 
