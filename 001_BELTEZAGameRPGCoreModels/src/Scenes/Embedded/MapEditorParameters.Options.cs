@@ -81,6 +81,7 @@ public partial class MapEditorParameters
 			BoundariesBorderThickness = parameters.BoundariesBorderThickness;
 			ContextMode = parameters.ContextMode;
 			EntityAlphaMask = parameters.EntityAlphaMask;
+			HeightAlphaMask = parameters.HeightAlphaMask;
 			IsAdvancedMode = parameters.IsAdvancedMode;
 			IsObjectPlacementLockedToGrid = parameters.IsObjectPlacementLockedToGrid;
 			IsGridVisible = parameters.IsGridVisible;
@@ -88,6 +89,8 @@ public partial class MapEditorParameters
 			IsLayerAssistModeEnabled = parameters.IsLayerAssistModeEnabled;
 			IsRegionVisible = parameters.IsRegionVisible;
 			IsShapeVisible = parameters.IsShapeVisible;
+			LayerAssistLowerLayerAlphaMask = parameters.LayerAssistLowerLayerAlphaMask;
+			LayerAssistUpperLayerAlphaMask = parameters.LayerAssistUpperLayerAlphaMask;
 			LightAlphaMask = parameters.LightAlphaMask;
 			RegionAlphaMask = parameters.RegionAlphaMask;
 			ShapeAlphaMask = parameters.ShapeAlphaMask;
