@@ -200,8 +200,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             else
             {
                 // The reduced lighting target is used only when dynamic lighting is on and the map
-                // enables lighting; this branch reads the map without a null check.
-                if (RPGAgent.CoreParameters.UseDynamicLighting && this.Map.IsLightingEnabled)
+                // enables lighting; a null map uses the plain colour target.
+                if (RPGAgent.CoreParameters.UseDynamicLighting && this.Map != null && this.Map.IsLightingEnabled)
                 {
                     GameAgent.Graphics.RenderTargetToScreen(RenderTarget.PostDeferredScene);
                 }
