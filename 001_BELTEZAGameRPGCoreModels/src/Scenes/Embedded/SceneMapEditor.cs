@@ -339,15 +339,15 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             if (parameters.Is2D)
             {
                 var characterModel = GetDoodad(doodad);
-                // This assumes a model is found for the doodad.
-                var sizeZ = characterModel.SpriteFrameHeight * characterModel.Scale.Z / Tile.Dimension;
+                // A doodad without a model gets no height shift.
+                var sizeZ = (characterModel?.SpriteFrameHeight * characterModel?.Scale.Z ?? 0f) / Tile.Dimension;
 
                 var tileX = (int)result.Value.X;
                 var tileZ = (int)result.Value.Z;
 
-                // Advanced-mode positions are halved to whole tiles. Y is zeroed by this scale.
+                // Advanced-mode positions are halved to whole tiles. Y is kept by this scale.
                 if (parameters.Options.IsAdvancedMode)
-                    result = result.Value.Scale(0.5f, 0f, 0.5f);
+                    result = result.Value.Scale(0.5f, 1f, 0.5f);
 
                 var offset = Vector3D.Zero;
                 if (parameters.Options.IsObjectPlacementLockedToGrid)
@@ -562,9 +562,10 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 x += parameters.Pointer.X / (parameters.Options.IsAdvancedMode ? parameters.TileComponentDimension : parameters.TileDimension);
                 y += parameters.Pointer.Y / (parameters.Options.IsAdvancedMode ? parameters.TileComponentDimension : parameters.TileDimension);
 
-                // Y is the base-layer height at the pointer's cell. It is 0 where there is no
-                // tile.
-                var z = parameters.BaseMapLayer.Get((int)x, (int)y)?.CalculateHeight(RPGAgent.Database.Tilesets.GetValueAtIndexOrDefault(parameters.Map.TilesetIndex), parameters.BaseMapLayer.BaseHeight) ?? 0f;
+                // Y is the base-layer height of the tile under the pointer (in advanced mode the
+                // component is halved to its tile). It is 0 where there is no tile.
+                var tileScale = parameters.Options.IsAdvancedMode ? 2 : 1;
+                var z = parameters.BaseMapLayer.Get((int)x / tileScale, (int)y / tileScale)?.CalculateHeight(RPGAgent.Database.Tilesets.GetValueAtIndexOrDefault(parameters.Map.TilesetIndex), parameters.BaseMapLayer.BaseHeight) ?? 0f;
                 return new Vector3D(x, z, y);
             }
 
@@ -980,8 +981,8 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 // The top-left corner is the smaller coordinate of the two ends, so dragging in
                 // any direction gives the same rectangle. The MaxValue fallbacks cannot apply here
                 // because both ends were checked above.
-                var screenX = (int)(((int)(Math.Min(parameters.Selection.Start?.X ?? float.MaxValue, parameters.Selection.End?.X ?? float.MaxValue) - startX)) * dimension - xOffset);
-                var screenY = (int)(((int)(Math.Min(parameters.Selection.Start?.Z ?? float.MaxValue, parameters.Selection.End?.Z ?? float.MaxValue) - startZ)) * dimension - zOffset);
+                var screenX = (int)(((int)(Math.Min(parameters.Selection.Start?.X ?? float.MaxValue, parameters.Selection.End?.X ?? float.MaxValue) - startX * (parameters.Options.IsAdvancedMode ? 2 : 1))) * dimension - xOffset);
+                var screenY = (int)(((int)(Math.Min(parameters.Selection.Start?.Z ?? float.MaxValue, parameters.Selection.End?.Z ?? float.MaxValue) - startZ * (parameters.Options.IsAdvancedMode ? 2 : 1))) * dimension - zOffset);
 
                 // Sizes are counted in tile components: in normal mode one tile spans 2
                 // components, hence the factor 2. A single-point selection still covers at least
@@ -1400,7 +1401,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 var entityDatabase = RPGAgent.Database.Entities.GetValueAtIndexOrDefault(entityReference.Entity);
                 // Unlike the map's own entities, a reference is resolved through the entity
                 // database, and the first script supplies the character model.
-                var entityScript = entityDatabase.Scripts?.Length > 0 ? entityDatabase.Scripts[0] as EntityScript : null;
+                var entityScript = entityDatabase?.Scripts?.Length > 0 ? entityDatabase.Scripts[0] as EntityScript : null;
                 // Referenced entities register their texture even when the model is not a sprite.
                 if (!string.IsNullOrEmpty(entityScript?.CharacterModel?.Name))
                 {
