@@ -14,19 +14,19 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
 [JsonTypeRegistry(typeof(VehicleSpawnVehicleCommand), typeof(Command))]
 public class VehicleSpawnVehicleCommand : EntityCommand, ISystemCommand
 {
-	[JsonIgnore]
+	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
 	public override string HelpTopic => "Commands/Spawn Vehicle";
 
-	[JsonIgnore]
+	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
 	public override string Name => "Spawn Vehicle";
 
-	[JsonIgnore]
+	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
 	public override int SortOrder => 100;
 
-	[JsonIgnore]
+	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
 	public override string SubCategory => "Vehicles";
 
