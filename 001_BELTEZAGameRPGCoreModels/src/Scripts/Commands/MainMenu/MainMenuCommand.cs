@@ -23,15 +23,15 @@ public abstract class MainMenuCommand : RPGCommand
   protected int OpenMainMenuCommandOrder = 4;
   protected int SetMainMenuCommandOrder = 5;
 
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string Category => MainMenuGroup;
 
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override Color EditorColor { get; } = new(198, 255, 0);
 
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override int GroupOrder => 90;
 }
