@@ -12,15 +12,15 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.MainMenu;
 [JsonTypeRegistry(typeof(OpenMainMenuCommand), typeof(Command))]
 public class OpenMainMenuCommand : MainMenuCommand, ISystemCommand
 {
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string HelpTopic => "Commands/Open Main Menu";
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string Name => "Open Main Menu";
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override int SortOrder => OpenMainMenuCommandOrder;
 
