@@ -13,7 +13,7 @@ public class SetMainMenuCommand : MainMenuCommand, ISystemCommand
 {
   private Guid menuID;
 
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string HelpTopic => "Commands/Toggle Main Menu Lock";
 
@@ -23,11 +23,11 @@ public class SetMainMenuCommand : MainMenuCommand, ISystemCommand
         set => UpdateProperty(ref menuID, value);
     }
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string Name => "Change Main Menu";
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override int SortOrder => SetMainMenuCommandOrder;
 
