@@ -16,7 +16,7 @@ public class ToggleMainMenuCommand : MainMenuCommand, ISystemCommand
   /// </summary>
   private SwitchOrValue isEnabled = true;
 
-  [JsonIgnore]
+  [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string HelpTopic => "Commands/Toggle Main Menu Lock";
 
@@ -26,11 +26,11 @@ public class ToggleMainMenuCommand : MainMenuCommand, ISystemCommand
         set => UpdateProperty(ref isEnabled, value);
     }
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override string Name => "Toggle Main Menu Lock";
 
-    [JsonIgnore]
+    [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
   public override int SortOrder => ToggleMainMenuCommandOrder;
 
