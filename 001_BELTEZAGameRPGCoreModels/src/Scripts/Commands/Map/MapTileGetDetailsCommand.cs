@@ -153,7 +153,7 @@ public class MapTileGetDetailsCommand : MapCommand, Shared.Models.Scripts.Comman
         // X and Z select the tile column. Y is the reference height the strategies compare
         // against.
         var v = new Vector3D(X.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables), Y.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables), Z.EvaluateFloatingPoint((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables));
-        var map = (GameAgent.SceneEngine.Current as ISceneMapRendering)?.MapRenderAgent.Map;
+        var map = (GameAgent.SceneEngine.Current as ISceneMapRendering)?.MapRenderAgent?.Map;
         if (map is not null)
         {
             Tile bestTile = null;
