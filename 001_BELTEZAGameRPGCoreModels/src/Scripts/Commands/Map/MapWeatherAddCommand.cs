@@ -165,7 +165,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map
                     // The same index and null rules as for switches apply here.
                     if (variableOrValue.IsLocalVariable && variableOrValue.VariableIndex < localDataSource?.Variables.Length)
                     {
-                        weatherInstance.Variables[i].Set(localDataSource.Variables[variableOrValue.VariableIndex]);
+                        weatherInstance.Variables[i].Set(localDataSource.Variables[variableOrValue.VariableIndex].Value);
                     }
                     else if (variableOrValue.IsGlobalVariable && variableOrValue.VariableIndex < GameAgent.GlobalData?.Variables.Length)
                     {
