@@ -414,14 +414,23 @@ public class AlterPhysicsPropertiesCommand : PhysicsCommand, ISystemCommand
                 }
 
                 // A statistics container receives the ratio of new to current size, not the new
-                // size. For example, current X 2 and new X 5 records Scale.X 2.5. All three axes
-                // are always recorded, and an axis that is not enabled records its current value
-                // divided by itself.
+                // size. For example, current X 2 and new X 5 records Scale.X 2.5. An axis that is
+                // not enabled records its current value divided by itself, and an axis whose current
+                // size is 0 has no ratio and is skipped.
                 if (physicsObject is IStatisticsContainer statisticsContainer)
                 {
-                    statisticsContainer.Statistics.AddPhysicsProperty("Scale.X", newSizeX / physicsObject.Size.X);
-                    statisticsContainer.Statistics.AddPhysicsProperty("Scale.Y", newSizeY / physicsObject.Size.Y);
-                    statisticsContainer.Statistics.AddPhysicsProperty("Scale.Z", newSizeZ / physicsObject.Size.Z);
+                    if (physicsObject.Size.X != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Scale.X", newSizeX / physicsObject.Size.X);
+                    }
+                    if (physicsObject.Size.Y != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Scale.Y", newSizeY / physicsObject.Size.Y);
+                    }
+                    if (physicsObject.Size.Z != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Scale.Z", newSizeZ / physicsObject.Size.Z);
+                    }
                 }
                 else
                 {
@@ -463,9 +472,18 @@ public class AlterPhysicsPropertiesCommand : PhysicsCommand, ISystemCommand
                 // per axis. For example, current 4 and new 6 records 1.5.
                 if (physicsObject is IStatisticsContainer statisticsContainer)
                 {
-                    statisticsContainer.Statistics.AddPhysicsProperty("Speed.X", newSpeedX / physicsObject.Speed.X);
-                    statisticsContainer.Statistics.AddPhysicsProperty("Speed.Y", newSpeedY / physicsObject.Speed.Y);
-                    statisticsContainer.Statistics.AddPhysicsProperty("Speed.Z", newSpeedZ / physicsObject.Speed.Z);
+                    if (physicsObject.Speed.X != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Speed.X", newSpeedX / physicsObject.Speed.X);
+                    }
+                    if (physicsObject.Speed.Y != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Speed.Y", newSpeedY / physicsObject.Speed.Y);
+                    }
+                    if (physicsObject.Speed.Z != 0)
+                    {
+                        statisticsContainer.Statistics.AddPhysicsProperty("Speed.Z", newSpeedZ / physicsObject.Speed.Z);
+                    }
                 }
                 else
                 {
