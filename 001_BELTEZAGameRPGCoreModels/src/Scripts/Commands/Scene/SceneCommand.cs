@@ -75,7 +75,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
             // Cleared on every run, so a command executed again blocks again.
             this.UpdateActionExecuted = false;
 
-            if (this.UseTransition)
+            if (this.UseTransition && SceneEngine.Current != null)
             {
                 this.SetupTransition();
             }
