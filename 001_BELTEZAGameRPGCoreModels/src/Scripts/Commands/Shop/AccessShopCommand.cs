@@ -193,8 +193,9 @@ public class AccessShopCommand : ShopCommand, ISystemCommand, IContainerCommand
 
     public override void Execute(object parameter)
     {
-        // Blocking is cleared only by Update, once the follow-up commands stop.
+        // Blocking is cleared by Update once the follow-up commands stop, or here when no shop opens.
         blocking = true;
+        CurrentCommands = null;
 
         Parameter = parameter;
 
@@ -204,6 +205,7 @@ public class AccessShopCommand : ShopCommand, ISystemCommand, IContainerCommand
 
         if (definition is null)
         {
+            blocking = false;
             return;
         }
 
@@ -312,8 +314,8 @@ public class AccessShopCommand : ShopCommand, ISystemCommand, IContainerCommand
                 NextCommand = (index + 1) < CurrentCommands.Count ?
                     CurrentCommands[index + 1] : null;
 
-                // A break keeps CurrentCommands, so later Updates stay in the first branch with
-                // nothing to run.
+                // A break keeps CurrentCommands until the next Execute clears it, so the remaining
+                // Updates of this run stay in the first branch with nothing to run.
                 if (CurrentCommand.IsBreakCommand)
                 {
                     CurrentCommand = null;
