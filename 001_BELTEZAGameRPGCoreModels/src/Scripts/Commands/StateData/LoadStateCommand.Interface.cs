@@ -67,7 +67,7 @@ public class LoadStateCommand : RPGStateDataCommand
     // transition effect.
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public bool IsBlockedForTransition => UseTransition && (GameAgent.SceneEngine.Current?.QueuedTransitionEffects.Count > 0 || GameAgent.SceneEngine.Current.TransitionEffect != null);
+    public bool IsBlockedForTransition => UseTransition && (GameAgent.SceneEngine.Current?.QueuedTransitionEffects.Count > 0 || GameAgent.SceneEngine.Current?.TransitionEffect != null);
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
@@ -88,6 +88,7 @@ public class LoadStateCommand : RPGStateDataCommand
     {
         // Cleared first so that no match leaves Blocking off and stores false.
         IsLoading = false;
+        var found = false;
 
         var stateIndex = StateIndex?.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables);
 
@@ -100,7 +101,7 @@ public class LoadStateCommand : RPGStateDataCommand
                 // wins.
                 if (state.Index == stateIndexValue && !state.IsEmpty)
                 {
-                    IsLoading = true;
+                    IsLoading = found = true;
                     // Deferred so the exit transition can finish first. It returns to the title
                     // scene, pushes a load-game scene and hands that scene the loaded state.
                     UpdateAction = () =>
@@ -121,7 +122,7 @@ public class LoadStateCommand : RPGStateDataCommand
 
         if (StoreResults)
         {
-            SetSwitch(ResultIsLocal ? (parameter as ILocalDataSource)?.Switches : GameAgent.GlobalData.Switches, ResultIndex, IsLoading);
+            SetSwitch(ResultIsLocal ? (parameter as ILocalDataSource)?.Switches : GameAgent.GlobalData.Switches, ResultIndex, found);
         }
     }
 
