@@ -53,7 +53,7 @@ public class ShopSellItem : Observable, IUniqueID
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public int BaseSellPrice => InventorySlot!.ItemBase?.Cost ?? 0;
+    public int BaseSellPrice => InventorySlot?.ItemBase?.Cost ?? 0;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
