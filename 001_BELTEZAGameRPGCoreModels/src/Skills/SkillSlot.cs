@@ -331,9 +331,8 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
                     var row = Skill.StatisticsTable.Rows[i];
                     if (row.Rank == Statistics.Rank + 1)
                     {
-                        // Takes column 1 of the next rank's row and subtracts the current rank,
-                        // not the current growth.
-                        growthToNextRank = row.Values[1] - Statistics.Rank;
+                        // Takes column 1 of the next rank's row and subtracts the current growth.
+                        growthToNextRank = row.Values[1] - Statistics.Growth;
                         break;
                     }
                 }
