@@ -11,9 +11,8 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
         public string Description
         {
             get => description;
-            // Writes the field directly, so unlike the other properties, changing the description
-            // raises no change notification.
-            set => description = value;
+            // Like the other properties, changing the description raises a change notification.
+            set => UpdateProperty(ref description, value);
         }
 
         /// <summary>
