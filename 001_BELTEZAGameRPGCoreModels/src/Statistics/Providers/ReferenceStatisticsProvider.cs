@@ -486,12 +486,12 @@ public abstract class ReferenceStatisticsProvider<T> : BaseStatisticsProvider wh
     
     #region Fields
 
-    Dictionary<int, int> cachedEquipmentSlots;
-    Dictionary<int, int> cachedItemTypes;
+    Dictionary<int, int> cachedEquipmentSlots = [];
+    Dictionary<int, int> cachedItemTypes = [];
     Dictionary<string, float> cachedPhysicalProperties = [];
     Dictionary<string, float> cachedScaleModifiers = [];
-    Dictionary<int, int> cachedSkillTypes;
-    Dictionary<int, int> cachedTileTags;
+    Dictionary<int, int> cachedSkillTypes = [];
+    Dictionary<int, int> cachedTileTags = [];
     Dictionary<string, int> cachedValueModifiers = [];
     int growth;
     int index = -1;
