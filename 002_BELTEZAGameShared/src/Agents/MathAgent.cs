@@ -297,6 +297,6 @@ namespace BELTEZA.Game.Shared.Agents
 		/// </summary>
 		/// <param name="target">The target success rate as a whole integer in the range of [1, 100]. Values less than or equal to <c>0</c> will return <c>false</c>; <c>100</c> will return <c>true</c>.</param>
 		/// <returns><c>true</c> if the <paramref name="target"/> rate of success was a success, <c>false</c> otherwise.</returns>
-		public static bool RandomSuccessCheck(int target) => target > 0 && RandomInteger(100) <= target;
+		public static bool RandomSuccessCheck(int target) => target > 0 && RandomInteger(100) < target;
 	}
 }
