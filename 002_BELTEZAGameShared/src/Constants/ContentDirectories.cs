@@ -98,6 +98,7 @@ namespace BELTEZA.Game.Shared.Constants
         public static IEnumerable<string> Directories = new string[]
         {
             Animations,
+            Battlers,
             Cores,
             Characters,
             Doodads,
