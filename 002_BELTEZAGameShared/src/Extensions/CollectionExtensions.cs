@@ -289,8 +289,8 @@ namespace BELTEZA.Game.Shared.Extensions
         }
 
         /// <summary>
-        /// Move is used instead of clearing and adding again, so bound views see moves. IndexOf
-        /// finds the first equal item, so duplicates may not end up in sorted order.
+        /// Move is used instead of clearing and adding again, so bound views see moves. Each item
+        /// is sought from its target place onward, so duplicates also end up in sorted order.
         /// </summary>
         public static void Sort<T>(this ObservableCollection<T> collection, IComparer<T> comparison)
         {
@@ -300,7 +300,14 @@ namespace BELTEZA.Game.Shared.Extensions
 
             for (int i = 0; i < sorted.Count; i++)
             {
-                collection.Move(collection.IndexOf(sorted[i]), i);
+                var j = i;
+
+                while (!EqualityComparer<T>.Default.Equals(collection[j], sorted[i]))
+                {
+                    j++;
+                }
+
+                collection.Move(j, i);
             }
         }
     }
