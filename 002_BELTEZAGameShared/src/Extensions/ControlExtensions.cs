@@ -52,12 +52,14 @@ namespace BELTEZA.Game.Shared.Extensions
             foreach (Assembly assembly in assemblies)
             {
                 // GetTypes throws ReflectionTypeLoadException if any type in an assembly fails to
-                // load, and nothing here catches it.
-                Type[] types = assembly.GetTypes();
+                // load; the types that did load are used, and null entries are skipped below.
+                Type[] types;
+                try { types = assembly.GetTypes(); }
+                catch (ReflectionTypeLoadException ex) { types = ex.Types; }
                 foreach (Type type in types)
                 {
                     // Types are sealed without a nested type, and not the same type as this(excluding possible recursiviness)
-                    if (type.IsSealed && !type.IsGenericType && !type.IsNested && type != typeof(ControlExtensions))
+                    if (type != null && type.IsSealed && !type.IsGenericType && !type.IsNested && type != typeof(ControlExtensions))
                     {
                         MethodInfo[] methods = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
                         foreach (MethodInfo methodInfo in methods)

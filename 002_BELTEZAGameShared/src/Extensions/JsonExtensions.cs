@@ -30,7 +30,8 @@ public static class JsonExtensions {
 
     foreach (var assembly in assemblies)
     {
-      types.AddRange(assembly.GetTypes());
+      try { types.AddRange(assembly.GetTypes()); }
+      catch (ReflectionTypeLoadException exception) { types.AddRange(Array.FindAll(exception.Types, type => type != null)); }
     }
 
     foreach (var type in types)
@@ -289,7 +290,8 @@ public static class JsonExtensions {
 
         foreach (var assembly in assemblies)
         {
-          types.AddRange(assembly.GetTypes());
+          try { types.AddRange(assembly.GetTypes()); }
+          catch (ReflectionTypeLoadException exception) { types.AddRange(Array.FindAll(exception.Types, type => type != null)); }
         }
 
         foreach (var type in types)

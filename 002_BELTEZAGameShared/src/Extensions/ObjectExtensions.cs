@@ -16,7 +16,11 @@ public static class ObjectExtensions {
 
     foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
     {
-      foreach (var assemblyType in assembly.GetTypes())
+      Type[] assemblyTypes;
+      try { assemblyTypes = assembly.GetTypes(); }
+      catch (System.Reflection.ReflectionTypeLoadException exception) { assemblyTypes = Array.FindAll(exception.Types, type => type != null); }
+
+      foreach (var assemblyType in assemblyTypes)
       {
         if (type.IsAssignableFrom(assemblyType) && !assemblyType.IsInterface && !assemblyType.IsAbstract)
         {
