@@ -116,6 +116,14 @@ public static class JsonExtensions {
     SerializationSettings.Converters.Add(new TypeConverter());
     SerializationSettings.Converters.Add(new Vector2DJsonConverter());
     SerializationSettings.Converters.Add(new Vector3DJsonConverter());
+
+    foreach (var registration in DerivedTypeInfoResolver.Converters)
+    {
+      foreach (var derivedType in registration.Value)
+      {
+        RegisterType(derivedType, registration.Key);
+      }
+    }
   }
 
   public static void RegisterType(this Type type, Type baseType) => DerivedTypeInfoResolver.Instance.RegisterType(type, baseType);
@@ -153,9 +161,10 @@ public static class JsonExtensions {
 
     object value;
 
-    // Value types and strings are replaced outright. Other types are filled in place through their
-    // current instance, recursively, and then assigned back.
-    if (targetPropertyType.IsValueType || targetPropertyType == typeof(string))
+    // Value types, strings, non-object JSON values and null current values are replaced outright.
+    // Other types are filled in place through their current instance, recursively, and then
+    // assigned back.
+    if (targetPropertyType.IsValueType || targetPropertyType == typeof(string) || updatedProperty.Value.ValueKind != JsonValueKind.Object || targetProperty.GetValue(target) == null)
     {
       value = JsonSerializer.Deserialize(updatedProperty.Value.GetRawText(), targetPropertyType, SerializationSettings);
     }
