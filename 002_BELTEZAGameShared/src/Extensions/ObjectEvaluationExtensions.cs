@@ -1,6 +1,7 @@
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Natives;
 using System;
+using System.Globalization;
 
 namespace BELTEZA.Game.Shared.Extensions;
 
@@ -32,7 +33,7 @@ public static class ObjectEvaluationExtensions {
       // Double sources are narrowed to float before comparing.
       var sourceValue = Convert.ToSingle(source);
 
-      if (float.TryParse(value, out var doubleValue))
+      if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue))
       {
         return operand switch {
           Operand.DoesNotEqual => sourceValue != doubleValue,
@@ -87,8 +88,8 @@ public static class ObjectEvaluationExtensions {
       || sourceType == typeof(short)
       || sourceType == typeof(short?)
     ) {
-      // Long values must lie within the int range, or Convert.ToInt32 throws.
-      var sourceValue = Convert.ToInt32(source);
+      // Integer sources are widened to long before comparing.
+      var sourceValue = Convert.ToInt64(source);
 
       if (int.TryParse(value, out var intValue))
       {
@@ -105,7 +106,7 @@ public static class ObjectEvaluationExtensions {
 
       // Fractional values use MathAgent.AreAboutEqual with 0.0001 for Equals and DoesNotEqual;
       // ordering operands compare directly.
-      if (float.TryParse(value, out var doubleValue))
+      if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var doubleValue))
       {
         return operand switch {
           Operand.DoesNotEqual => !MathAgent.AreAboutEqual(sourceValue, doubleValue, 0.0001f),
