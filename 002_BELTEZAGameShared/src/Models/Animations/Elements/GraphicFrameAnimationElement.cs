@@ -266,9 +266,8 @@ public class GraphicFrameAnimationElementInstance : AnimationElementInstance
             {
                 case AnimationTargetLocation.Bottom:
                     translated = translated.Translate(0, -BoundingBoxCallback().Height / 2, 0);
-                    // The new Y is added as an offset to the rectangle's existing Y rather than
-                    // replacing it.
-                    region = region.Translate(0, (int)(translated.Y - TextureRegion.Height / 2 * Scale.Y));
+                    // The bottom shift is added as an offset to the rectangle's existing Y.
+                    region = region.Translate(0, (int)(-BoundingBoxCallback().Height / 2));
                     break;
             }
 
