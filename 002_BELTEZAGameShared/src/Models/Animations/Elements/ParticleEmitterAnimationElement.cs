@@ -333,10 +333,9 @@ public class ParticleEmitterAnimationElementInstance : AnimationElementInstance
             // pool is empty.
             while ((ParticleCounter >= ParticlesPerSecondRate && UnusedParticles?.Count > 0) || ActiveParticles.Count < MinimumParticles)
             {
-                // The subtraction uses a strict comparison, so a counter exactly equal to the rate
-                // is not consumed. Minimum top-ups taken before the interval has elapsed do not
-                // use up spawn time either.
-                if (ParticleCounter > ParticlesPerSecondRate)
+                // The subtraction consumes a counter that has reached the rate. Minimum top-ups
+                // taken before the interval has elapsed do not use up spawn time.
+                if (ParticleCounter >= ParticlesPerSecondRate)
                 {
                     ParticleCounter -= ParticlesPerSecondRate;
                 }
@@ -354,6 +353,10 @@ public class ParticleEmitterAnimationElementInstance : AnimationElementInstance
 
         ActiveParticles.ForEach((i) => i.Update(interval, total));
 
+        BirthEffects.ForEach((effect) => effect.Update(interval, total));
+        OngoingEffects.ForEach((effect) => effect.Update(interval, total));
+        DeathEffects.ForEach((effect) => effect.Update(interval, total));
+
         // The states are tested one after another, so a particle can advance through several
         // phases in a single update when a phase's duration is already reached. Each transition
         // resets Age and applies the next phase's effects.
@@ -363,9 +366,8 @@ public class ParticleEmitterAnimationElementInstance : AnimationElementInstance
 
             if (ActiveParticles[index].State == ParticleState.Birth)
             {
-                // Shared effect state is updated once per particle in this phase, so effect-level
-                // time advances once for each such particle in every update.
-                BirthEffects.ForEach((effect) => effect.Update(interval, total));
+                // Shared effect state is updated once per update above, so effect-level time
+                // advances once per update regardless of particle count.
                 BirthEffects.ForEach((effect) => effect.Update(ActiveParticles[index], interval, total));
 
                 if (ActiveParticles[index].Age >= MaximumBirthDuration)
@@ -378,7 +380,6 @@ public class ParticleEmitterAnimationElementInstance : AnimationElementInstance
 
             if (ActiveParticles[index].State == ParticleState.Alive)
             {
-                OngoingEffects.ForEach((effect) => effect.Update(interval, total));
                 OngoingEffects.ForEach((effect) => effect.Update(ActiveParticles[index], interval, total));
 
                 if (ActiveParticles[index].Age >= MaximumOngoingDuration)
@@ -391,7 +392,6 @@ public class ParticleEmitterAnimationElementInstance : AnimationElementInstance
 
             if (ActiveParticles[index].State == ParticleState.Death)
             {
-                DeathEffects.ForEach((effect) => effect.Update(interval, total));
                 DeathEffects.ForEach((effect) => effect.Update(ActiveParticles[index], interval, total));
 
                 if (ActiveParticles[index].Age >= MaximumDeathDuration)
