@@ -5,7 +5,7 @@ using System;
 namespace BELTEZA.Game.Shared.Models.Animations.ParticleEffects;
 
 /// <summary>
-/// Moves ColorMask from Start toward End by a fixed step on each update while the effect is active.
+/// Moves ColorMask from Start toward End at a fixed rate per millisecond while the effect is active.
 /// </summary>
 [JsonTypeRegistry(typeof(ColorEffect), typeof(ParticleEffect))]
 public class ColorEffect : ParticleEffect
@@ -31,9 +31,9 @@ public class ColorEffect : ParticleEffect
             return;
         }
 
-        // The step is counted per update, not per millisecond, so the colour only reaches End if
-        // there is about one update per millisecond.
-        particle.ColorMask = particle.ColorMask.Add(ColorStep.Red, ColorStep.Green, ColorStep.Blue, ColorStep.Alpha); ;
+        // The step is counted per millisecond and scaled by the elapsed interval of this update.
+        var ms = interval.TotalMilliseconds;
+        particle.ColorMask = particle.ColorMask.Add((float)(ColorStep.Red * ms), (float)(ColorStep.Green * ms), (float)(ColorStep.Blue * ms), (float)(ColorStep.Alpha * ms)); ;
     }
 
     protected override void OnDurationUpdated() => UpdateColorStep();
