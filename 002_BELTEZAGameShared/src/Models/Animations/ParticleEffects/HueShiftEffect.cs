@@ -4,7 +4,7 @@ using System;
 namespace BELTEZA.Game.Shared.Models.Animations.ParticleEffects;
 
 /// <summary>
-/// Moves HueShift from Start toward End by a fixed step on each update while the effect is active.
+/// Moves HueShift from Start toward End at a fixed rate per millisecond while the effect is active.
 /// </summary>
 [JsonTypeRegistry(typeof(HueShiftEffect), typeof(ParticleEffect))]
 public class HueShiftEffect : ParticleEffect
@@ -30,16 +30,15 @@ public class HueShiftEffect : ParticleEffect
             return;
         }
 
-        // The step does not depend on the interval, so the shift only reaches End in time if there
-        // is about one update per millisecond.
-        particle.HueShift += HueShiftStep;
+        // The step is per millisecond, so it is scaled by the interval to reach End over the duration.
+        particle.HueShift += HueShiftStep * (float)interval.TotalMilliseconds;
     }
 
     protected override void OnDurationUpdated() => UpdateHueShiftStep();
 
     /// <summary>
     /// A Duration of zero or less is treated as 1 ms, e.g. Start 0, End 90 and Duration 1 s give
-    /// 0.09 per update.
+    /// 0.09 per millisecond.
     /// </summary>
     private void UpdateHueShiftStep() => HueShiftStep = (float)((End - Start) / (Duration.TotalMilliseconds > 0 ? Duration.TotalMilliseconds : 1));
 }
