@@ -69,7 +69,7 @@ public class VelocityEffect : ParticleEffect
     {
         // When the effect is not continuous, IsEffectActive is always false, because Duration then
         // reads as zero.
-        if (!IsContinuous && !IsEffectActive(particle))
+        if (!IsContinuous || !IsEffectActive(particle))
         {
             return;
         }
