@@ -221,6 +221,9 @@ namespace BELTEZA.Game.Shared.Models.Animations
             }
 
             this.ActiveParticles.ForEach(i => i.Update(interval, total));
+            var birthEffectsUpdated = false;
+            var ongoingEffectsUpdated = false;
+            var deathEffectsUpdated = false;
 
             for (var particleIndex = 0; particleIndex < this.ActiveParticles.Count; particleIndex++)
             {
@@ -229,9 +232,13 @@ namespace BELTEZA.Game.Shared.Models.Animations
                 this.ActiveParticles[particleIndex].Age += interval;
                 if (this.ActiveParticles[particleIndex].State == ParticleState.Birth)
                 {
-                    // The phase effects are updated once per particle in this phase, not once per
-                    // frame. More particles therefore advance these shared effects more times.
-                    this.BirthEffects.ForEach(effect => effect.Update(interval, total));
+                    // The shared phase effects are updated once per frame, by the first particle
+                    // found in this phase.
+                    if (!birthEffectsUpdated)
+                    {
+                        this.BirthEffects.ForEach(effect => effect.Update(interval, total));
+                        birthEffectsUpdated = true;
+                    }
                     this.BirthEffects.ForEach(effect => effect.Update(this.ActiveParticles[particleIndex], interval, total));
 
                     if (this.ActiveParticles[particleIndex].Age >= this.MaximumBirthDuration)
@@ -250,7 +257,11 @@ namespace BELTEZA.Game.Shared.Models.Animations
 
                 if (this.ActiveParticles[particleIndex].State == ParticleState.Alive)
                 {
-                    this.OngoingEffects.ForEach(effect => effect.Update(interval, total));
+                    if (!ongoingEffectsUpdated)
+                    {
+                        this.OngoingEffects.ForEach(effect => effect.Update(interval, total));
+                        ongoingEffectsUpdated = true;
+                    }
                     this.OngoingEffects.ForEach(effect => effect.Update(this.ActiveParticles[particleIndex], interval, total));
 
                     if (this.ActiveParticles[particleIndex].Age >= this.MaximumOngoingDuration)
@@ -267,7 +278,11 @@ namespace BELTEZA.Game.Shared.Models.Animations
 
                 if (this.ActiveParticles[particleIndex].State == ParticleState.Death)
                 {
-                    this.DeathEffects.ForEach(effect => effect.Update(interval, total));
+                    if (!deathEffectsUpdated)
+                    {
+                        this.DeathEffects.ForEach(effect => effect.Update(interval, total));
+                        deathEffectsUpdated = true;
+                    }
                     this.DeathEffects.ForEach(effect => effect.Update(this.ActiveParticles[particleIndex], interval, total));
 
                     if (this.ActiveParticles[particleIndex].Age >= this.MaximumDeathDuration)
