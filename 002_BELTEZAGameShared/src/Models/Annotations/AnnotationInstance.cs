@@ -94,10 +94,10 @@ namespace BELTEZA.Game.Shared.Models.Annotations
                 }
             }
 
-            // Clamps Elapsed so it never exceeds Total.
+            // Clamps Elapsed so it never exceeds Total, or restarts it from zero when recycling.
             if (Elapsed > Total)
             {
-                Elapsed = Total;
+                Elapsed = IsRecycling ? TimeSpan.Zero : Total;
             }
         }
 
