@@ -26,10 +26,11 @@ namespace BELTEZA.Game.Shared.Models.Annotations
             Color = annotation.Font.Color;
             Font = annotation.Font;
             Text = annotation.Text;
-            // Called before FontResource is set, so this call produces no spans; the Font setter
-            // has already built them.
+            // The Font and Text setters have already built the spans, so this rebuild changes
+            // nothing; the font resource is fetched here only if the Font setter did not.
             UpdateMessageSpans();
-            FontResource = Font.GetFontResource();
+            if (FontResource == null)
+                FontResource = Font.GetFontResource();
         }
 
         /// <summary>
@@ -117,6 +118,12 @@ namespace BELTEZA.Game.Shared.Models.Annotations
         private List<Point2D> MessageSpanPositions { get; set; }
         protected FontResource FontResource { get; private set; }
 
+        public override void Dispose()
+        {
+            base.Dispose();
+            FontResource?.Dispose();
+        }
+
         public override void Render(Point2D position)
         {
             if (MessageSpans?.Count > 0)
@@ -128,7 +135,7 @@ namespace BELTEZA.Game.Shared.Models.Annotations
                     // and height 20 start at anchor x-40, y-20.
                     var centerOffset = -Width / 2;
                     var messageSpanPosition = MessageSpanPositions[i];
-                    messageSpanPosition = position.Translate(centerOffset + messageSpanPosition.X, -Height);
+                    messageSpanPosition = position.Translate(centerOffset + messageSpanPosition.X, messageSpanPosition.Y - Height);
                     span.Position = messageSpanPosition.Translate(PixelOffset);
 
                     MessageSpans[i].Render(null);
