@@ -144,6 +144,14 @@ namespace BELTEZA.Game.Shared.Models.Controls
         private Margin margin = new Margin(0);
 
         /// <summary>
+        /// Subscribes to the default <see cref="Margin"/> so its changes reach this control.
+        /// </summary>
+        protected Control()
+        {
+            margin.ValueChanged += OnMarginValueChanged;
+        }
+
+        /// <summary>
         /// <inheritdoc cref="IControl.Margin"/>
         /// </summary>
         public Margin Margin
