@@ -441,7 +441,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
             }
 
             //Figure out the percentage so we can detirmine fill length...
-            float length2width = MathF.Abs((current - minimum) / (float)delta);
+            float length2width = MathF.Max(0, (current - minimum) / (float)delta);
 
             //Apply maintain-limits behavior
             if (MaintainLimits)
@@ -561,7 +561,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
             }
 
             //Figure out the percentage so we can detirmine fill length...
-            float length2height = MathF.Abs((current - minimum) / (float)delta);
+            float length2height = MathF.Max(0, (current - minimum) / (float)delta);
 
             //Apply maintain-limits behavior
             if (MaintainLimits)
