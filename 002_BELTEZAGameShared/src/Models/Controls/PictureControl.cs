@@ -110,6 +110,7 @@ public class PictureControl : ContextualControl, IPictureControl, IControl, IUni
                     }
                     else
                     {
+                        Icon = null;
                         Image.Source = result;
                     }
 
@@ -138,9 +139,9 @@ public class PictureControl : ContextualControl, IPictureControl, IControl, IUni
         {
             // Without content the last computed position is kept, since there is no natural size
             // to align.
-            if (Image?.Value == null && !Icon.HasValue) return;
+            if (Image?.Value == null && !(Icon.HasValue && Icon.Value >= 0)) return;
 
-            if (Icon.HasValue)
+            if (Icon.HasValue && Icon.Value >= 0)
             {
                 ActualWidth = ActualHeight = GameAgent.Graphics.IconDimension;
             }
