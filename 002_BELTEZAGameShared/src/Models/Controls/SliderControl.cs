@@ -434,6 +434,8 @@ namespace BELTEZA.Game.Shared.Models.Controls
         private void RenderCursor(int x, int y)
         {
             // The cursor frame is centred on the given point.
+            if (CursorPattern == null)
+                return;
             GameAgent.Graphics.Draw(CursorImage, CursorPattern.CurrentFrame, new Rectangle2D(x - (CursorPattern.CurrentFrame.Width / 2), y - (CursorPattern.CurrentFrame.Height / 2), CursorPattern.CurrentFrame.Width, CursorPattern.CurrentFrame.Height), ColorMask, CursorSprite.HueShift);
         }
 
@@ -497,7 +499,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
             var fillY = Y + Margin.Top;
             // When inverted, the gauge starts further right so that it stays anchored to the right
             // edge. With a length of 200 and a percentage of 0.25 it starts 150 pixels in.
-            RenderHorizontalFillGauge(fillX + (IsDirectionInverted ? (int)((1.0f - percentage) * directionLength) : 0), fillY, percentage, directionLength);
+            RenderHorizontalFillGauge(fillX + (IsDirectionInverted ? (int)((1.0f - percentage) * directionLength) : 0), fillY, percentage, (int)(percentage * directionLength));
 
             if (HideCursorWhenUnfocused && !IsFocused)
             {
@@ -554,7 +556,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
 
             var fillX = X + Margin.Left;
             var fillY = Y + Margin.Top;
-            RenderVerticalFillGauge(fillX, fillY + (IsDirectionInverted ? (int)((1.0f - percentage) * directionLength) : 0), percentage, directionLength);
+            RenderVerticalFillGauge(fillX, fillY + (IsDirectionInverted ? (int)((1.0f - percentage) * directionLength) : 0), percentage, (int)(percentage * directionLength));
 
             if (HideCursorWhenUnfocused && !IsFocused)
             {
@@ -602,6 +604,9 @@ namespace BELTEZA.Game.Shared.Models.Controls
             {
                 inputDirection *= -1;
             }
+            // Nothing moves without input; a value outside the range is clamped on the next press.
+            if (inputDirection == 0)
+                return false;
 
             // The value is always read as a float, even in integer mode, so the clamp and the
             // comparison work on one type.
@@ -619,9 +624,8 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     CurrentVariable?.Set(finalValue);
                 else
                     CurrentVariable?.Set((int)finalValue);
-                // Each direction registers its own cooldown code. directionalState is null only
-                // when inputDirection is 0, and in that case the value cannot change, so this cast
-                // is reached only with a value.
+                // Each direction registers its own cooldown code. Without input the method has
+                // already returned, so directionalState always has a value here.
                 GameAgent.Input.RegisterInputCooldown((int)directionalState);
                 return true;
             }
