@@ -56,9 +56,10 @@ namespace BELTEZA.Game.Shared.Models.DataManipulation.String
 
             if (!string.IsNullOrEmpty(variable.Value))
             {
-                // Substring throws if index is negative or index plus length runs past the end;
-                // "abc" with index 2 and length 2 throws.
-                variable.Set(variable.Value.Substring(index, length));
+                // Index and length are clamped to the string so that Substring stays in range;
+                // "abc" with index 2 and length 2 gives "c".
+                int start = System.Math.Min(System.Math.Max(index, 0), variable.Value.Length);
+                variable.Set(variable.Value.Substring(start, System.Math.Min(System.Math.Max(length, 0), variable.Value.Length - start)));
             }
         }
         #endregion
