@@ -47,9 +47,6 @@ namespace BELTEZA.Game.Shared.Models.Projections.Elements
             // Clear collisions so that they are refreshed.
             Collisions.Clear();
 
-            // The yaw comes from the base Update, which derives it from the source's facing
-            // direction before the modifiers run.
-            Matrix4x4 orientationMatrix = Matrix4x4.CreateFromYawPitchRoll(Rotation.Y, Rotation.X, Rotation.Z);
             Vector3D directionVector = Vector3D.Zero;
 
             // CachedPhysicsObject is taken from the source as IPhysicsObject, and this line
@@ -81,6 +78,12 @@ namespace BELTEZA.Game.Shared.Models.Projections.Elements
                     directionVector = new(-Distance, 0, 0);
                     break;
             }
+
+            // The base Update puts the source's facing into Rotation.Y before the modifiers run,
+            // but the direction vector above already points that way, so the facing is taken out
+            // and only the modifiers' rotation turns the line.
+            float facingYaw = MathAgent.ConvertDirectionToRadians(CachedPhysicsObject.Direction);
+            Matrix4x4 orientationMatrix = Matrix4x4.CreateFromYawPitchRoll(Rotation.Y - facingYaw, Rotation.X, Rotation.Z);
 
             // Applies scale, then rotation, then translation from the modifiers, in that order.
             Vector3D scaledVector = directionVector.Scale(Scale);
