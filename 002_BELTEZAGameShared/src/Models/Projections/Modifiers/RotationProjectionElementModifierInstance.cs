@@ -29,9 +29,10 @@ namespace BELTEZA.Game.Shared.Models.Projections.Modifiers
                 return;
             }
 
-            // On each active update the element's rotation is multiplied by these converted values
-            // rather than added to.
-            ProjectionElementInstance.Rotation = ProjectionElementInstance.Rotation.Scale(Rotation);
+            // On each active update these converted values are added to the element's rotation.
+            ProjectionElementInstance.Rotation = new Vector3D(ProjectionElementInstance.Rotation.X + Rotation.X,
+                                                              ProjectionElementInstance.Rotation.Y + Rotation.Y,
+                                                              ProjectionElementInstance.Rotation.Z + Rotation.Z);
         }
     }
 }
