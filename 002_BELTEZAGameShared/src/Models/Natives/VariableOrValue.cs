@@ -1,5 +1,6 @@
 using BELTEZA.Game.Shared.Models.Scripts;
 using Newtonsoft.Json;
+using System.Globalization;
 
 namespace BELTEZA.Game.Shared.Models.Natives
 {
@@ -41,8 +42,10 @@ namespace BELTEZA.Game.Shared.Models.Natives
             get
             {
                 // A failed parse leaves the result at 0, so non-numeric or empty text reads as 0.
-                // Parsing uses the current culture.
-                float.TryParse(Value, out float floatingPointValue);
+                // A dot is the decimal separator; text that only the current culture reads, such
+                // as "0,5" written on a comma-decimal machine, is read with that culture.
+                if (!float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float floatingPointValue))
+                    float.TryParse(Value, out floatingPointValue);
 
                 return floatingPointValue;
             }
@@ -233,9 +236,8 @@ namespace BELTEZA.Game.Shared.Models.Natives
         /// </summary>
         public static implicit operator VariableOrValue(float value)
         {
-            // The float is formatted with the current culture, and AsFloatingPoint parses with the
-            // current culture as well, so the round trip stays consistent within one culture.
-            return new VariableOrValue { Value = $"{value}" };
+            // The float is written with a dot as the decimal separator, as AsFloatingPoint reads it.
+            return new VariableOrValue { Value = value.ToString(CultureInfo.InvariantCulture) };
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using BELTEZA.Game.Shared.Models.Resources;
 using Newtonsoft.Json;
 
 using System;
+using System.Globalization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -191,7 +192,7 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
             // gives 1.5 s, while "" or "abc" leaves the value null.
             var timeValue = VariableLoopLength.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables);
 
-            if (float.TryParse(timeValue, out var timeMilliseconds))
+            if (float.TryParse(timeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var timeMilliseconds))
             {
                 loopLength = TimeSpan.FromMilliseconds(timeMilliseconds);
             }
@@ -199,7 +200,7 @@ public class PlayBackgroundEffectCommand : AudioCommand, ISystemCommand
             timeValue = VariableLoopStart.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables);
 
             // timeMilliseconds is reused and only read when this parse succeeds.
-            if (float.TryParse(timeValue, out timeMilliseconds))
+            if (float.TryParse(timeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out timeMilliseconds))
             {
                 loopStart = TimeSpan.FromMilliseconds(timeMilliseconds);
             }

@@ -5,6 +5,7 @@ using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 
 using System;
+using System.Globalization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Audio;
 
@@ -138,14 +139,14 @@ public class PlayMusicCommand : AudioCommand, ISystemCommand
             // Unparsable loop text leaves the loop setting null rather than zero.
             var timeValue = VariableLoopLength.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables);
 
-            if (float.TryParse(timeValue, out var timeMilliseconds))
+            if (float.TryParse(timeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out var timeMilliseconds))
             {
                 loopLength = TimeSpan.FromMilliseconds(timeMilliseconds);
             }
 
             timeValue = VariableLoopStart.EvaluateString((parameter as ILocalDataSource)?.Variables, GameAgent.GlobalData.Variables);
 
-            if (float.TryParse(timeValue, out timeMilliseconds))
+            if (float.TryParse(timeValue, NumberStyles.Float, CultureInfo.InvariantCulture, out timeMilliseconds))
             {
                 loopStart = TimeSpan.FromMilliseconds(timeMilliseconds);
             }

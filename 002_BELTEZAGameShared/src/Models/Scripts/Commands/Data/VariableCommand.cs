@@ -1,6 +1,7 @@
 #nullable enable
 
 using System;
+using System.Globalization;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Natives;
@@ -169,7 +170,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
 
             // Only text containing "." is tried as a float, so "3" caches as an integer and "3.0"
             // as a float. Text that parses as neither stays a string.
-            if (Value.Contains(".") && float.TryParse(Value, out float floatingPoint))
+            if (Value.Contains(".") && float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out float floatingPoint))
             {
                 ValueAsFloatingPoint = floatingPoint;
             }
@@ -205,14 +206,14 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
             // branch and do nothing.
             if (Variable.IsFloatingPointFormat(RandomStart) && Variable.IsFloatingPointFormat(RandomEnd))
             {
-                float start = Convert.ToSingle(RandomStart);
-                float end = Convert.ToSingle(RandomEnd);
+                float start = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+                float end = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
 
                 float result = MathAgent.RandomFloat(start, end);
 
                 // The random result is wrapped in a temporary Variable so it reuses the variable
                 // operations.
-                ExecuteWithVariable(variables, localDataSource, new Variable { Value = $"{result}" });
+                ExecuteWithVariable(variables, localDataSource, new Variable { Value = result.ToString(CultureInfo.InvariantCulture) });
             }
             else if (Variable.IsIntegerFormat(RandomStart) && Variable.IsIntegerFormat(RandomEnd))
             {
