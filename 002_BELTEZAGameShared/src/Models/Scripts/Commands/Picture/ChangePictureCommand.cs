@@ -420,12 +420,12 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Picture
           // harmless because a disabled property has a zero delta.
           if (IsHeightEnabled)
           {
-            userPicture.Height += deltaHeight * (float)interval.TotalMilliseconds;
+            userPicture.Height = (userPicture.Height ?? userPicture.Image.SpriteFrameHeight) + deltaHeight * (float)interval.TotalMilliseconds;
           }
 
           if (IsWidthEnabled)
           {
-            userPicture.Width += deltaWidth * (float)interval.TotalMilliseconds;
+            userPicture.Width = (userPicture.Width ?? userPicture.Image.SpriteFrameWidth) + deltaWidth * (float)interval.TotalMilliseconds;
           }
         }
       }
