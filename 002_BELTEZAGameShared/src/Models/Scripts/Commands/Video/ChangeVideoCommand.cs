@@ -371,7 +371,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
 
             // When nothing is left to interpolate, Elapsed jumps to the end so the wait is not
             // spent idle.
-            if (finalColorMaskB == null && finalColorMaskG == null && finalColorMaskR == null && finalHueShift == null && finalOpacity == null && finalRotation == null && finalWidth == null && finalHeight == null && finalX == null && finalY == null)
+            if (finalColorMaskB == null && finalColorMaskG == null && finalColorMaskR == null && finalHueShift == null && finalOpacity == null && finalRotation == null && finalVolume == null && finalWidth == null && finalHeight == null && finalX == null && finalY == null)
             {
                 Elapsed = ActualDuration;
             }
