@@ -43,11 +43,23 @@ public class MoneyCondition : Condition
         // 500 compares money against "500".
         if (ComparisonGlobalVariableIndex != null)
         {
-            comparisonValue = GetGlobalVariable(ComparisonGlobalVariableIndex.Value).Value;
+            var comparisonVariable = GetGlobalVariable(ComparisonGlobalVariableIndex.Value);
+            if (comparisonVariable == null)
+            {
+                return false;
+            }
+
+            comparisonValue = comparisonVariable.Value;
         }
         else if (ComparisonLocalVariableIndex != null)
         {
-            comparisonValue = GetLocalVariable(parameter, ComparisonLocalVariableIndex.Value).Value;
+            var comparisonVariable = GetLocalVariable(parameter, ComparisonLocalVariableIndex.Value);
+            if (comparisonVariable == null)
+            {
+                return false;
+            }
+
+            comparisonValue = comparisonVariable.Value;
         }
 
         return currentMoney.AsInteger.Evaluate(Operand, comparisonValue);
@@ -67,7 +79,7 @@ public class MoneyCondition : Condition
     private Variable GetLocalVariable(object parameter, int index)
     {
         var localDataSource = parameter as ILocalDataSource;
-        if (index >= 0 && index < localDataSource.Variables.Length)
+        if (localDataSource != null && index >= 0 && index < localDataSource.Variables.Length)
         {
             return localDataSource.Variables[index];
         }

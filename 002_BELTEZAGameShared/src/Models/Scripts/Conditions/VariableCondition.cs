@@ -4,6 +4,7 @@ using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Natives;
 using Newtonsoft.Json;
 using System;
+using System.Globalization;
 
 namespace BELTEZA.Game.Shared.Models.Scripts.Conditions
 {
@@ -95,12 +96,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Conditions
             {
                 // The global comparison index takes precedence; the local one is consulted only
                 // when no global index is set.
-                comparison = GetGlobalVariable((int)ComparisonGlobalVariableIndex).Value;
+                var comparisonVariable = GetGlobalVariable((int)ComparisonGlobalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
             // Check to see if the comparison variable is explicitly set at the condition level.
             else if (ComparisonLocalVariableIndex.HasValue)
             {
-                comparison = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex).Value;
+                var comparisonVariable = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
 
             // Return the evaluated value.
@@ -120,12 +125,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Conditions
             // Check to see if the comparison variable is explicitly set on at the condition level.
             if (ComparisonGlobalVariableIndex.HasValue)
             {
-                comparison = GetGlobalVariable((int)ComparisonGlobalVariableIndex).Value;
+                var comparisonVariable = GetGlobalVariable((int)ComparisonGlobalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
             // Check to see if the comparison variable is explicitly set at the condition level.
             else if (ComparisonLocalVariableIndex.HasValue)
             {
-                comparison = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex).Value;
+                var comparisonVariable = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
 
             // Return the evaluated value.
@@ -145,12 +154,16 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Conditions
             // Check to see if the comparison variable is explicitly set on at the condition level.
             if (ComparisonGlobalVariableIndex.HasValue)
             {
-                comparison = GetGlobalVariable((int)ComparisonGlobalVariableIndex).Value;
+                var comparisonVariable = GetGlobalVariable((int)ComparisonGlobalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
             // Check to see if the comparison variable is explicitly set at the condition level.
             else if (ComparisonLocalVariableIndex.HasValue)
             {
-                comparison = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex).Value;
+                var comparisonVariable = GetLocalVariable(parameter, (int)ComparisonLocalVariableIndex);
+                if (comparisonVariable == null) return false;
+                comparison = comparisonVariable.Value;
             }
 
             // Return the evaluated value.
@@ -202,9 +215,8 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Conditions
 
             if (Variable.IsFloatingPointFormat(Value))
             {
-                // Convert.ToSingle parses with the current culture, so the decimal separator
-                // follows the machine's settings.
-                AsFloatingPoint = Convert.ToSingle(Value);
+                // Stored values use a dot as the decimal separator on every machine.
+                AsFloatingPoint = Convert.ToSingle(Value, CultureInfo.InvariantCulture);
             }
             else if (Variable.IsIntegerFormat(Value))
             {
