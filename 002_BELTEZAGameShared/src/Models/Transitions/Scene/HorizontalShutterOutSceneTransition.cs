@@ -51,9 +51,9 @@ public class HorizontalShutterOutSceneTransition : BaseSceneTransition
             // Each side bar starts at half the width and shrinks to zero; at 25% elapsed on a 1280
             // width each bar is 480 wide.
             int width = (int)(GameAgent.Graphics.Width / 2 * (1f - (float)(Elapsed.TotalSeconds / Duration.TotalSeconds)));
-            // The tint is black; the colour comes from the Pixel texture.
-            GameAgent.Graphics.Draw(Pixel, new(0, 0, width, GameAgent.Graphics.Height), Color.Black);
-            GameAgent.Graphics.Draw(Pixel, new(GameAgent.Graphics.Width - width, 0, width, GameAgent.Graphics.Height), Color.Black);
+            // The tint is white; the colour comes from the Pixel texture.
+            GameAgent.Graphics.Draw(Pixel, new(0, 0, width, GameAgent.Graphics.Height), Color.White);
+            GameAgent.Graphics.Draw(Pixel, new(GameAgent.Graphics.Width - width, 0, width, GameAgent.Graphics.Height), Color.White);
         }
     }
 }
