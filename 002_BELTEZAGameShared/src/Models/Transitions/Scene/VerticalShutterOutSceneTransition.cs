@@ -52,8 +52,8 @@ public class VerticalShutterOutSceneTransition : BaseSceneTransition
             // is 270 tall.
             int height = (int)(GameAgent.Graphics.Height / 2 * (1f - (float)(Elapsed.TotalSeconds / Duration.TotalSeconds)));
             // Top bar; the bottom bar mirrors it from the lower edge.
-            GameAgent.Graphics.Draw(Pixel, new(0, 0, GameAgent.Graphics.Width, height), Color.Black);
-            GameAgent.Graphics.Draw(Pixel, new(0, GameAgent.Graphics.Height - height, GameAgent.Graphics.Width, height), Color.Black);
+            GameAgent.Graphics.Draw(Pixel, new(0, 0, GameAgent.Graphics.Width, height), Color.White);
+            GameAgent.Graphics.Draw(Pixel, new(0, GameAgent.Graphics.Height - height, GameAgent.Graphics.Width, height), Color.White);
         }
     }
 }
