@@ -176,7 +176,7 @@ public class ListUserInterfaceElement : UserInterfaceElement, IFocusableUserInte
                 // disabled stay in the list so their effect can still be shown.
                 if (Items[i].DisabledEffect.IsEnabled && !Items[i].DisabledEffect.Visibility)
                 {
-                    if (!IsItemDisabledEffectActive(Items[i]))
+                    if (!Items[i].DisabledEffect.UseSwitchCondition || !IsItemDisabledEffectActive(Items[i]))
                     {
                         applicableItems.Add(Items[i]);
                     }
