@@ -99,7 +99,7 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces.Elements
                 sprite.IsInDesignMode = GameAgent.IsEmbedded;
                 sprite.IsLinkedToSelectionContext = IsLinkedToSelectionContext;
                 sprite.IsLinkedToUserInterfaceContext = IsLinkedToUserInterfaceContext;
-                // Only the sprite branch copies IsVisible. The picture branch never sets it.
+                // Both branches copy IsVisible from the element.
                 sprite.IsVisible = IsVisible;
                 sprite.StretchToDimensions = StretchToDimensions;
                 sprite.VerticalAlignment = VerticalAlignment;
@@ -138,6 +138,7 @@ namespace BELTEZA.Game.Shared.Models.UserInterfaces.Elements
                 picture.IsInDesignMode = GameAgent.IsEmbedded;
                 picture.IsLinkedToSelectionContext = IsLinkedToSelectionContext;
                 picture.IsLinkedToUserInterfaceContext = IsLinkedToUserInterfaceContext;
+                picture.IsVisible = IsVisible;
                 picture.StretchToDimensions = StretchToDimensions;
                 picture.VerticalAlignment = VerticalAlignment;
                 picture.Width = screenRectangle.Width;
