@@ -6,6 +6,7 @@ using BELTEZA.Game.RPGCore.Models.Movement.MovementElements;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Projection;
 using BELTEZA.Game.RPGCore.Models.Scripts.Interactions;
@@ -93,6 +94,25 @@ public class EntityTests
         Assert.Equal((2f, 4f), (villager.Position.X, MathF.Round(villager.Position.Z, 2)));
         Assert.Equal(CardinalDirection.West, villager.Direction);
         Assert.Equal((true, 5), (RPGAgent.Party.Switches[2], RPGAgent.Party.Variables[3].AsInteger));
+    }
+
+    [Fact]
+    public void StepsAwayFromAndTowardTheHeroMoveTheVillagerOneTile()
+    {
+        using var game = NewGame.Begin();
+        // The hero stands three tiles north of the villager at (2,3); a one-tile step takes about a second.
+        game.Run(new MapTeleportCommand { MapID = 1, X = 2, Z = 0 });
+        var villager = NewGame.Scene.Entities[0];
+        // Returns whether the step still runs and where the villager stands after it.
+        (bool, float, float) Step(bool isAway)
+        {
+            var step = new StepMovementElement { IsAwayFromHeroStep = isAway, IsTowardHeroStep = !isAway };
+            var move = new EntityMovementCommand { Target = new ActorReference { Identifier = 1 }, MovementCollection = new MovementCollection { Elements = { step } }, IsRequiringMovementToComplete = true };
+            var handler = game.Run(new Script { Commands = { move } }, maxFrames: 120);
+            return (handler.IsRunning, villager.Position.X, MathF.Round(villager.Position.Z, 2));
+        }
+        Assert.Equal((false, 2f, 4f), Step(isAway: true));
+        Assert.Equal((false, 2f, 3f), Step(isAway: false));
     }
 
     [Fact]

@@ -1,9 +1,11 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.ModelReference;
+using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Party;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Physics;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Shop;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Skill;
 using BELTEZA.Game.RPGCore.Models.Shops;
@@ -136,6 +138,37 @@ public class RuleSlipTests
         Assert.Equal(new[] { 0, 1 }, hero.Statistics.EquipmentSlots);
         Assert.True(RPGAgent.Party.Switches[4]);
         Assert.Equal(7, RPGAgent.Party.Variables[5].AsInteger);
+    }
+
+    [Fact]
+    public void AlteringOneAxisWhileAnotherIsStoppedLeavesTheStoppedAxisWhole()
+    {
+        using var game = NewGame.Begin();
+        var hero = Assert.Single(RPGAgent.Party.ActiveMembers);
+        var width = hero.Size.X;
+        // While the effect lasts the hero's speed and size in X are 0.
+        RPGAgent.Database.StatusEffects.Items.Insert(0, new StatusEffect
+        {
+            Name = "Stop",
+            EnterEffectTable = new TraitEffectTable
+            {
+                Rows =
+                {
+                    new TraitEffectRow { TraitType = TraitType.PhysicalProperty, FormulaName = "Speed.X", ScaleModifier = 0 },
+                    new TraitEffectRow { TraitType = TraitType.PhysicalProperty, FormulaName = "Scale.X", ScaleModifier = 0 },
+                },
+            },
+        });
+        var leader = new RenderedPhysicsObjectReference { IsPartyMember = true };
+
+        game.Run(new ChangeStatusCommand { IsAdd = true, StatusEffect = 0 });
+        Assert.Equal((0f, 0f), (hero.Speed.X, hero.Size.X));
+        game.Run(
+            new AlterPhysicsPropertiesCommand { Target = leader, IsSpeedYEnabled = true, SpeedY = 2f },
+            new AlterPhysicsPropertiesCommand { Target = leader, IsSizeYEnabled = true, SizeY = 1f });
+        game.Run(new ChangeStatusCommand { IsRemove = true, StatusEffect = 0 });
+
+        Assert.Equal((1f, 3f, width), (hero.Speed.X, hero.Speed.Y, hero.Size.X));
     }
 
     /// <summary>
