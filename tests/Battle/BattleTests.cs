@@ -1,14 +1,19 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Agents.Battle;
 using BELTEZA.Game.RPGCore.Models.Actors;
+using BELTEZA.Game.RPGCore.Models.Battles.BattleRewardElements;
+using BELTEZA.Game.RPGCore.Models.DataSources;
 using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
 using BELTEZA.Game.RPGCore.Models.Skills;
+using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Animations;
+using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
+using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
 using BELTEZA.Game.Tests.Maps;
 using BELTEZA.Game.Tests.Program;
@@ -43,6 +48,31 @@ public class BattleTests
         Assert.Same(map, GameAgent.SceneEngine.Current);
         Assert.Equal((120, 20), (RPGAgent.Party.Money, manager.BattleSummary.Money));
         Assert.Equal(2, RPGAgent.Party.Inventory.Slots.Where(slot => slot.Name == "Potion").Sum(slot => slot.Items.Count));
+    }
+
+    [Fact]
+    public void AfterAVictoryTheBattleSummaryDataSourceGivesTheIDOfAnItemWon()
+    {
+        // The slimes drop Potions and no equipment.
+        using var game = NewGame.Begin("wait 10\nconfirm\nwait 40\nconfirm\n");
+        var manager = Start(game);
+        game.Frames(55);
+        Assert.Equal(BattlePhase.Victory, manager.Phase);
+        Assert.Empty(manager.BattleSummary.Equipment);
+
+        game.Run(new SaveValueCommand { Index = 1, Source = new BattleSummaryDataSource { BattleSummaryProperty = BattleSummaryProperty.ItemUniqueID, ParameterIndex = new VariableOrValue { Value = "0" } } });
+        Assert.Equal(manager.BattleSummary.Items[0].UniqueID.ToString(), GameAgent.GlobalData.Variables[1].Value);
+    }
+
+    [Fact]
+    public void AVictorysGlobalVariableRewardWithARandomWholeNumberSetsThatNumberOverItsDecimalValue()
+    {
+        using var game = NewGame.Begin("wait 10\nconfirm\nwait 40\nconfirm\n");
+        RPGAgent.Database.Enemies.Items[0].BattleRewards[0].Elements.Add(new GlobalVariableBattleRewardElement { Index = 1, Value = "1.5", Random = true, RandomStart = "4", RandomEnd = "4" });
+        var manager = Start(game);
+        game.Frames(55);
+        Assert.Equal(BattlePhase.Victory, manager.Phase);
+        Assert.Equal("4", GameAgent.GlobalData.Variables[1].Value);
     }
 
     [Fact]
@@ -172,6 +202,24 @@ public class BattleTests
         Assert.Equal(90, hero.Statistics.Current["hp"]);
         Assert.Single(manager.Enemies, slime => slime.Statistics.Current["hp"] == 0);
         Assert.All(manager.Battlers, battler => Assert.InRange(battler.Counter, 0, 20));
+    }
+
+    [Fact]
+    public void AnEffectThatDisablesBothActionsAndCounterGrowthStopsTheSlimesCounter()
+    {
+        using var game = NewGame.Begin();
+        RPGAgent.Database.System.SceneBattle.IsCounterBasedBattle = true;
+        var effect = new StatusEffect { Name = "Frozen", DisableBattleActions = true, DisableBattleCounterGrowth = true };
+        RPGAgent.Database.StatusEffects.Items.Add(effect);
+        var manager = Start(game);
+        var (frozen, other) = (manager.Enemies[0], manager.Enemies[1]);
+        RPGAgent.StatusEffectManager.Apply(frozen.Statistics, effect);
+        var counter = frozen.Counter;
+
+        game.Frames(55);
+        Assert.False(frozen.IsSchedulable);
+        Assert.Equal(counter, frozen.Counter);
+        Assert.InRange(other.Counter, 40, 60);
     }
 
     /// <summary>
