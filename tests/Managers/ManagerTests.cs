@@ -13,6 +13,7 @@ using BELTEZA.Game.RPGCore.Models.UserInterfaces.Types;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
+using BELTEZA.Game.Shared.Models.Scripts.Commands.Flow;
 using BELTEZA.Game.Shared.Models.UserInterfaces;
 using BELTEZA.Game.Tests.Program;
 using Xunit;
@@ -146,6 +147,35 @@ public class ManagerTests
         Assert.Null(RPGAgent.ShopManager.Shop);
         game.Frames(1, access);
         Assert.False(access.IsRunning);
+    }
+
+    [Fact]
+    public void AShopCommandRunAgainAfterABreakRunsTheBoughtScriptAgain()
+    {
+        using var game = new GameSession();
+        game.Frames(1);
+        var menu = new UserInterface { UserInterfaceType = new ShopType() };
+        GameAgent.Database.UserInterfaces.Items.Add(menu);
+        var script = new ShopItem { IsItem = false, IsScript = true, Commands = { new VariableCommand { Index = 5, Operation = Operation.Add, Value = "1" }, new BreakCommand() } };
+        var shop = new Shop { Categories = { new ShopCategory { Items = { script } } } };
+        var accessShop = new AccessShopCommand { ShopID = menu.ID, Shop = shop };
+
+        // Each time, the bought script runs once the menu is gone, up to its break.
+        for (var visit = 0; visit < 2; visit++)
+        {
+            var access = game.Run(accessShop);
+            Assert.True(access.IsRunning);
+
+            script.Quantity = 1;
+            game.Run(
+                new VariableCommand { Index = 3, Operation = Operation.Set, Value = script.UniqueID.ToString() },
+                new BuyShopItemCommand { ShopItemIndex = 3 });
+            Assert.True(RPGAgent.ShopManager.CloseShop());
+            game.Frames(2, access);
+            Assert.False(access.IsRunning);
+        }
+
+        Assert.Equal(2, RPGAgent.Party.Variables[5].AsInteger);
     }
 
     [Fact]

@@ -1,8 +1,10 @@
 using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.DataManagement;
+using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.StateData;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Scripts;
+using BELTEZA.Game.Tests.Maps;
 using Xunit;
 
 namespace BELTEZA.Game.Tests.Program;
@@ -53,5 +55,19 @@ public class StateDataTests
         handler.Execute(new() { Commands = { new LoadStateCommand { StateIndex = 1, StoreResults = true, ResultIndex = 2 } } });
         Assert.True(RPGAgent.Party.Switches[2]);
         Assert.True(handler.IsRunning);
+    }
+
+    [Fact]
+    public void LoadStateWithoutATransitionLoadsAtOnceAndStoresTrue()
+    {
+        using var game = NewGame.Begin();
+        var money = RPGAgent.Party.Money;
+        Save(1);
+        RPGAgent.Party.Money += 50;
+
+        game.Run(new LoadStateCommand { StateIndex = 1, UseTransition = false, StoreResults = true, ResultIndex = 2 });
+        Assert.IsAssignableFrom<SceneMap>(GameAgent.SceneEngine.Current);
+        Assert.Equal(money, RPGAgent.Party.Money);
+        Assert.True(GameAgent.GlobalData.Switches[2]);
     }
 }
