@@ -13,9 +13,11 @@ using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Projection;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Animations;
 using BELTEZA.Game.Shared.Models.Animations.Elements;
+using BELTEZA.Game.Shared.Models.Animations.ParticleEffects;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Projections;
 using BELTEZA.Game.Shared.Models.Projections.Elements;
+using BELTEZA.Game.Shared.Models.Projections.Modifiers;
 using BELTEZA.Game.Shared.Models.Scenes.Embedded;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
@@ -84,6 +86,25 @@ public class AnimationSlipTests
         // The animation lasts as long as its emitter: 300 ms, 18 frames of 1/60 s, or more.
         Assert.True(emitter.IsFinished);
         Assert.True(instance.Elapsed >= TimeSpan.FromMilliseconds(300));
+    }
+
+    [Fact]
+    public void AnEmitterSpawnsOneParticleForEachSpawnInterval()
+    {
+        // 50 particles a second is one each 20 ms; the opacity effect keeps them alive for 1 s.
+        var animation = new Animation();
+        animation.KeyFrames.Add(new KeyFrame { Elements = [new ParticleEmitterAnimationElement { ParticlesPerSecond = 50, MinimumParticles = 0, Duration = TimeSpan.FromSeconds(1), OngoingEffects = [new OpacityEffect()] }] });
+        animation.EnsureIntervals();
+        var instance = animation.GetInstance(null, null, true);
+        var emitter = (ParticleEmitterAnimationElementInstance)instance.KeyFrames[0].Item2[0];
+        var counts = new List<int>();
+        for (var update = 1; update <= 2; update++)
+        {
+            instance.Update(TimeSpan.FromMilliseconds(20), TimeSpan.FromMilliseconds(20 * update));
+            counts.Add(emitter.ActiveParticles.Count);
+        }
+
+        Assert.Equal(new[] { 1, 2 }, counts);
     }
 
     [Fact]
@@ -158,6 +179,34 @@ public class AnimationSlipTests
         game.Frames(5);
         Assert.True(RPGAgent.Party.Variables[6].AsInteger > 0);
         Assert.Equal(0, RPGAgent.Party.Variables[7].AsInteger);
+    }
+
+    [Theory]
+    [InlineData(CardinalDirection.North, 0, CardinalDirection.North)]
+    [InlineData(CardinalDirection.East, 0, CardinalDirection.East)]
+    [InlineData(CardinalDirection.South, 0, CardinalDirection.South)]
+    [InlineData(CardinalDirection.West, 0, CardinalDirection.West)]
+    [InlineData(CardinalDirection.North, 90, CardinalDirection.West)]
+    public void ALineProjectionHitsAlongTheHerosFacingTurnedByItsRotation(CardinalDirection facing, float yaw, CardinalDirection side)
+    {
+        using var game = NewGame.Begin();
+        var hero = RPGAgent.Party.ActiveMembers[0];
+        hero.Direction = facing;
+        // Variable 6 counts the hits on an entity 1.5 from the hero on the given side.
+        var offset = MathAgent.ConvertDirectionToVector3D(side).Scale(1.5f);
+        RPGAgent.Database.Entities.Items.Add(new RPGEntity { Scripts = [new EntityScript { Interactions = { new ProjectionInteraction() }, Commands = { new VariableCommand { Index = 6, Operation = Operation.Add, Value = "1" } } }] });
+        game.Run(new EntitySpawnEntityCommand { EntityDefinitionID = RPGAgent.Database.Entities.Items.Count - 1, X = hero.Position.X + offset.X, Z = hero.Position.Z + offset.Z });
+
+        var element = new LineProjectionElement { Distance = 3, Duration = TimeSpan.FromSeconds(5) };
+        if (yaw != 0)
+        {
+            element.Modifiers.Add(new RotationProjectionElementModifier { Rotation = new Vector3D(0, yaw, 0) });
+        }
+
+        GameAgent.Database.Projections.Items.Add(new Projection { Elements = { element } });
+        game.Run(new ProjectionSpawnProjectionCommand { ProjectionID = 0, Target = new ActorReference { IsPartyMember = true, Identifier = 0 } });
+        game.Frames(5);
+        Assert.True(RPGAgent.Party.Variables[6].AsInteger > 0);
     }
 
     [Fact]
