@@ -1,17 +1,22 @@
+using System.Globalization;
 using BELTEZA.Game.RPGCore.Agents;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Models.DataManipulation.String;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
+using BELTEZA.Game.Shared.Models.Scripts.Commands.Flow;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.System;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Video;
+using BELTEZA.Game.Shared.Models.Scripts.Conditions;
 using BELTEZA.Game.Tests.Program;
 using Xunit;
 
 namespace BELTEZA.Game.Tests.Shared;
 
 /// <summary>
-/// Variable, switch and video commands run by a script on the started program.
+/// Variable, switch, video and battle speed commands run by a script on the started program.
 /// </summary>
 public class CommandSlipTests
 {
@@ -30,6 +35,60 @@ public class CommandSlipTests
             new VariableCommand { Index = 3, Operation = Operation.Multiply });
 
         Assert.Equal(new[] { "10", "10", "0" }, RPGAgent.Party.Variables[1..4].Select(variable => variable.Value));
+    }
+
+    [Fact]
+    public void DecimalTextIsReadWithADotOnACommaDecimalMachine()
+    {
+        using var game = new GameSession();
+        game.Frames(1);
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            game.Run(
+                new VariableCommand { Index = 1, Value = "1.5" },
+                new VariableCommand { Index = 1, Operation = Operation.Add, Value = "0.25" },
+                new VariableCommand { Index = 2, RandomStart = "1.5", RandomEnd = "2.5" },
+                new ConditionalCommand
+                {
+                    Conditions = { new GlobalVariableCondition { Index = 1, Operand = Operand.Equals, Value = "1.75" } },
+                    SuccessCommands = { new SwitchCommand { Index = 1, Value = true } },
+                },
+                new ChangeBattleSpeedCommand { Multiplier = "1.5" });
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+
+        Assert.Equal("1.75", RPGAgent.Party.Variables[1].Value);
+        Assert.InRange(RPGAgent.Party.Variables[2].AsFloatingPoint, 1.5f, 2.5f);
+        Assert.True(RPGAgent.Party.Switches[1]);
+        Assert.Equal(1.5f, RPGAgent.BattleManager.UpdateTimeScalar);
+    }
+
+    [Fact]
+    public void SubstringPastTheEndKeepsWhatIsLeft()
+    {
+        using var game = new GameSession();
+        game.Frames(1);
+
+        game.Run(
+            new VariableCommand { Index = 1, Value = "abc" },
+            new VariableCommand { Index = 2, Value = "abc" },
+            new VariableManipulationCommand
+            {
+                Target = new VariableOrValue { IsGlobalVariable = true, VariableIndex = 1 },
+                Manipulator = new SubstringVariableManipulator { Index = 2, Length = 2 },
+            },
+            new VariableManipulationCommand
+            {
+                Target = new VariableOrValue { IsGlobalVariable = true, VariableIndex = 2 },
+                Manipulator = new SubstringVariableManipulator { Index = 5 },
+            });
+
+        Assert.Equal(new[] { "c", "" }, RPGAgent.Party.Variables[1..3].Select(variable => variable.Value));
     }
 
     [Fact]

@@ -1,5 +1,7 @@
+using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Agents;
 using BELTEZA.Game.RPGCore.Models.Database;
+using BELTEZA.Game.RPGCore.Models.Scripts.Conditions;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Models.Agents;
 using BELTEZA.Game.Shared.Models.Natives;
@@ -7,6 +9,7 @@ using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Flow;
 using BELTEZA.Game.Shared.Models.Scripts.Conditions;
+using BELTEZA.Game.Tests.Program;
 using Xunit;
 
 namespace BELTEZA.Game.Tests.Shared;
@@ -106,6 +109,28 @@ public class ScriptHandlerTests
 
         Assert.True(data.Switches[0]);
         Assert.False(data.Switches[1]);
+    }
+
+    [Fact]
+    public void ComparisonWithAMissingVariableIsFalse()
+    {
+        using var game = new GameSession();
+        game.Frames(1);
+        Condition[] conditions =
+        {
+            new GlobalVariableCondition { Index = 1, Operand = Operand.DoesNotEqual, Value = "1", ComparisonGlobalVariableIndex = 99999 },
+            new GlobalVariableCondition { Index = 1, Operand = Operand.DoesNotEqual, Value = "1", ComparisonLocalVariableIndex = 99999 },
+            new MoneyCondition { Operand = Operand.DoesNotEqual, Value = 1, ComparisonGlobalVariableIndex = 99999 },
+            new MoneyCondition { Operand = Operand.DoesNotEqual, Value = 1, ComparisonLocalVariableIndex = 99999 },
+        };
+
+        game.Run(conditions.Select((condition, index) => (Command)new ConditionalCommand
+        {
+            Conditions = { condition },
+            FailureCommands = { new SwitchCommand { Index = index, Value = true } },
+        }).ToArray());
+
+        Assert.Equal(new[] { true, true, true, true }, RPGAgent.Party.Switches[0..4]);
     }
 
     [Fact]
