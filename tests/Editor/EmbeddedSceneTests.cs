@@ -121,6 +121,26 @@ public class EmbeddedSceneTests
     }
 
     [Fact]
+    public void MapEditorPlacesADoodadInAdvancedModeOnTheRaisedTileUnderThePointer()
+    {
+        using var host = new EditorHost();
+        var map = GameAgent.Resources.GetData<Map>("Maps/1");
+        var scene = host.Push(GameAgent.Composer.CreateNew<ISceneMapEditor>());
+        var parameters = new MapEditorParameters { Map = map, BaseMapLayer = map.BaseLayer, Zoom = 1, Viewport = new Rectangle2D(0, 0, 480, 480) };
+        scene.Update(parameters);
+        host.Frames(1);
+
+        // In advanced mode the pointer is read in tile components; the one at (3, 3) is in tile (1, 1).
+        map.BaseLayer.Get(1, 1).Height = 2;
+        parameters.Options.IsAdvancedMode = true;
+        parameters.Pointer = new Point2D((int)(1.5f * parameters.TileDimension), (int)(1.5f * parameters.TileDimension));
+        // A doodad with a sprite, and one with no model at all.
+        var tree = new Doodad { Visual = new CharacterModel { Name = "Tree.png", SpriteFrames = 1, SpriteOrientation = DirectionOrientation.None, SpriteRegion = new Rectangle2D(0, 0, 32, 64) } };
+        Assert.Equal(2f, scene.GetDoodadPlacementPosition(parameters, tree)?.Y);
+        Assert.Equal(2f, scene.GetDoodadPlacementPosition(parameters, new Doodad())?.Y);
+    }
+
+    [Fact]
     public void BattlePreviewShowsTheFormationOnTheMapWithItsOverlay()
     {
         using var host = new EditorHost();
@@ -135,5 +155,28 @@ public class EmbeddedSceneTests
 
         Assert.Equal(2, RPGAgent.BattleManager.Battlers.Count(b => b.Enemy == database.Enemies.Items[0]));
         Assert.StartsWith("Sample Quest", host.LastFrame);
+    }
+
+    [Fact]
+    public void BattlePreviewWithDynamicLightingRendersWithoutAMap()
+    {
+        using var host = new EditorHost();
+        var database = RPGAgent.Database;
+        var scene = host.Push(GameAgent.Composer.CreateNew<ISceneBattlePreview>());
+        host.Frames(1);
+
+        var enemies = database.Enemies.Items.Select((enemy, index) => (enemy, index)).ToDictionary(e => e.index, e => e.enemy);
+        var lighting = RPGAgent.CoreParameters.UseDynamicLighting;
+        RPGAgent.CoreParameters.UseDynamicLighting = true;
+        try
+        {
+            scene.SetupEnemyFormation(new BattleBackdrop(), database.EnemyFormations.Items[0], enemies, map: null, Vector3D.Null, database.UserInterfaces.Items[0]);
+            host.Frames(2);
+            Assert.StartsWith("Sample Quest", host.LastFrame);
+        }
+        finally
+        {
+            RPGAgent.CoreParameters.UseDynamicLighting = lighting;
+        }
     }
 }

@@ -144,6 +144,19 @@ public class InterfaceJoinTests
     }
 
     [Fact]
+    public void ASliderHoldingAValueBelowItsMinimumKeepsItUntilADirectionIsPressed()
+    {
+        using var game = NewGame.Begin("menu\nwait 10\nright\n");
+        var slider = new SliderUserInterfaceElement { CurrentValue = new VariableOrValue { IsGlobalVariable = true, VariableIndex = 4 }, MinimumValue = 1, MaximumValue = 10, Change = 1 };
+        OpenMenu(game, new UserInterface { UserInterfaceType = new MenuType(), Elements = { slider } }, 10);
+        Assert.Single(NewGame.Scene.UserInterfaceController.RegisteredUserInterfaces);
+        Assert.Equal(0, GameAgent.GlobalData.Variables[4].AsInteger);
+
+        game.Frames(3);
+        Assert.Equal(1, GameAgent.GlobalData.Variables[4].AsInteger);
+    }
+
+    [Fact]
     public void AMenuPlaysTheTransitionsItsDefinitionNames()
     {
         using var game = NewGame.Begin("menu\nwait 22\ncancel\n");
