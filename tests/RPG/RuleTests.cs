@@ -24,7 +24,7 @@ namespace BELTEZA.Game.Tests.RPG;
 /// Shop, equipment, skill, class and status effect rules, reached through the commands that a
 /// script runs in the started program.
 /// </summary>
-public class RuleSlipTests
+public class RuleTests
 {
     private static readonly HeroModelReference FirstHero = new() { IsInstanceIndex = true, Identifier = 0 };
 

@@ -18,7 +18,7 @@ namespace BELTEZA.Game.Tests.Shared;
 /// <summary>
 /// Variable, switch, video and battle speed commands run by a script on the started program.
 /// </summary>
-public class CommandSlipTests
+public class CommandTests
 {
     [Fact]
     public void TheDefaultValueZeroIsTheNumberZero()

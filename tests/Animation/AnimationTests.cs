@@ -33,7 +33,7 @@ namespace BELTEZA.Game.Tests.Animations;
 /// Animations played on the start map's villager and in the editor's animation preview, the
 /// villager's steps and rotation, a projection from the hero, and a battle move of the hero.
 /// </summary>
-public class AnimationSlipTests
+public class AnimationTests
 {
     private static readonly ActorReference Villager = new() { Identifier = 1 };
 
