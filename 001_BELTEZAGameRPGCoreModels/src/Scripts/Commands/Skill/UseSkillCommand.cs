@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 
 using BELTEZA.Game.RPGCore.Agents;
+using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.RPGCore.Models.ModelReference;
 using BELTEZA.Game.RPGCore.Models.Skills;
 using BELTEZA.Game.Shared.Agents;
@@ -8,7 +9,6 @@ using BELTEZA.Game.Shared.Attributes;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
 
-using Actor = BELTEZA.Game.RPGCore.Models.Actors.IHero;
 using JsonSystemIgnore = System.Text.Json.Serialization.JsonIgnoreAttribute;
 
 namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Skill;
@@ -99,9 +99,9 @@ public class UseSkillCommand :
     /// </summary>
     public override void Execute(object parameter)
     {
-        // Target Actor
-        var subject = Target?.
-            Get<Actor>(parameter as ILocalDataSource);
+        // Target Hero
+        var hero = Target?.
+            Get<IHero>(parameter as ILocalDataSource);
 
         // Skill Slot
         var slot = SkillSlot?.
@@ -109,13 +109,13 @@ public class UseSkillCommand :
 
         var result = false;
 
-        if (subject is not null &&
+        if (hero is not null &&
             slot is not null)
         {
             // The single target is wrapped in a one-element array because UseOnParty takes a
             // group.
             result = RPGAgent.SkillManager.
-                UseOnParty(slot, new[] { subject });
+                UseOnParty(slot, new[] { hero });
         }
 
         // Store result in Switch
