@@ -70,19 +70,19 @@ public class GlobalVariableBattleProgramElement : BattleProgramElement
         // the float check gets a float roll.
         if (Variable.IsFloatingPointFormat(RandomStart) && Variable.IsFloatingPointFormat(RandomEnd))
         {
-            var rs = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
-            var re = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
+            var start = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+            var end = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
 
-            var float_rolled_random = MathAgent.RandomFloat(rs, re);
-            ExecuteValue(variable, new Variable { Value = float_rolled_random.ToString(CultureInfo.InvariantCulture) });
+            var roll = MathAgent.RandomFloat(start, end);
+            ExecuteValue(variable, new Variable { Value = roll.ToString(CultureInfo.InvariantCulture) });
         }
         else if (Variable.IsIntegerFormat(RandomStart) && Variable.IsIntegerFormat(RandomEnd))
         {
-            var rs = Convert.ToInt32(RandomStart);
-            var re = Convert.ToInt32(RandomEnd);
+            var start = Convert.ToInt32(RandomStart);
+            var end = Convert.ToInt32(RandomEnd);
 
-            var int_rolled_random = MathAgent.RandomInteger(rs, re);
-            ExecuteValue(variable, new Variable { Value = $"{int_rolled_random}" });
+            var roll = MathAgent.RandomInteger(start, end);
+            ExecuteValue(variable, new Variable { Value = $"{roll}" });
         }
     }
 

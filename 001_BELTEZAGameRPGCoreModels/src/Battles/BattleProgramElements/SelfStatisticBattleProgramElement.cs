@@ -64,11 +64,11 @@ public class SelfStatisticBattleProgramElement : BattleProgramElement
                     if (IsRandomOperation && !string.IsNullOrEmpty(RandomStart) && !string.IsNullOrEmpty(RandomEnd) &&
                         Variable.IsIntegerFormat(RandomStart) && Variable.IsIntegerFormat(RandomEnd))
                     {
-                        var rs = Convert.ToInt32(RandomStart);
-                        var re = Convert.ToInt32(RandomEnd);
+                        var start = Convert.ToInt32(RandomStart);
+                        var end = Convert.ToInt32(RandomEnd);
 
-                        var int_rolled_random = MathAgent.RandomInteger(rs, re);
-                        other.Value = int_rolled_random.ToString();
+                        var roll = MathAgent.RandomInteger(start, end);
+                        other.Value = roll.ToString();
                     }
 
                     //Perform the operation
@@ -85,11 +85,11 @@ public class SelfStatisticBattleProgramElement : BattleProgramElement
                     if (IsRandomOperation && !string.IsNullOrEmpty(RandomStart) && !string.IsNullOrEmpty(RandomEnd) &&
                         Variable.IsFloatingPointFormat(RandomStart) && Variable.IsFloatingPointFormat(RandomEnd))
                     {
-                        var rs = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
-                        var re = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
+                        var start = Convert.ToSingle(RandomStart, CultureInfo.InvariantCulture);
+                        var end = Convert.ToSingle(RandomEnd, CultureInfo.InvariantCulture);
 
-                        var float_rolled_random = MathAgent.RandomFloat(rs, re);
-                        other.Multiply(float_rolled_random);
+                        var roll = MathAgent.RandomFloat(start, end);
+                        other.Multiply(roll);
                     }
                     else
                     {

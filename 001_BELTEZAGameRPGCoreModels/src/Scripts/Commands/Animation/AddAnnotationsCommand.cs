@@ -92,17 +92,17 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Animation
             {
                 // The actor is resolved from the parameter at execution time. When it cannot be
                 // resolved, nothing is added.
-                var sut = Target.GetActor(parameter);
-                if (sut is not null)
+                var actor = Target.GetActor(parameter);
+                if (actor is not null)
                 {
                     // Existing annotations on the actor are neither removed nor checked for
                     // duplicates here, so each run adds one new instance per configured
                     // annotation.
-                    foreach (var i in Annotations)
+                    foreach (var annotation in Annotations)
                     {
                         // The parameter is passed as a local data source, or as null when it is
                         // not one.
-                        sut.Annotations.Add(i.GetInstance(parameter as ILocalDataSource));
+                        actor.Annotations.Add(annotation.GetInstance(parameter as ILocalDataSource));
                     }
                 }
             }

@@ -80,17 +80,17 @@ public class RemoveAnnotationsCommand : AnimationCommand
       {
         for (int index = 0; index < actor.Annotations.Count; index++)
         {
-          var animation =
+          var annotation =
             actor.Annotations[index];
 
-          if (!this.IncludeScriptAnnotations && animation.Tag == "ESP")
+          if (!this.IncludeScriptAnnotations && annotation.Tag == "ESP")
           {
             continue;
           }
 
           // Each annotation is disposed before it leaves the list, so removed entries release
           // their resources.
-          animation.Dispose();
+          annotation.Dispose();
 
           actor.Annotations.RemoveAt(index);
 

@@ -48,14 +48,14 @@ public class RestorePartyCommand : PartyCommand, ISystemCommand
 
         for (var index = 0; index < RPGAgent.Party.ActiveMembers.Count; index++)
         {
-            var prop = RPGAgent.Party.ActiveMembers[index];
+            var hero = RPGAgent.Party.ActiveMembers[index];
 
             if (IncludeStatus.Evaluate(localSwitches, GameAgent.GlobalData.Switches))
             {
                 // Always removes the first entry rather than using foreach, because each removal
                 // changes the collection being read.
-                while (prop.Statistics.StatusEffects.Count > 0)
-                    RPGAgent.StatusEffectManager.Remove(prop.Statistics, prop.Statistics.StatusEffects[0]);
+                while (hero.Statistics.StatusEffects.Count > 0)
+                    RPGAgent.StatusEffectManager.Remove(hero.Statistics, hero.Statistics.StatusEffects[0]);
             }
 
             if (IncludeStatistics.Evaluate(localSwitches, GameAgent.GlobalData.Switches))
@@ -66,16 +66,16 @@ public class RestorePartyCommand : PartyCommand, ISystemCommand
 
                     // Only statistics with a matching "max_" entry are refilled. For example, "hp"
                     // needs "max_hp", and any other key is left unchanged.
-                    if (!prop.Statistics.Current.ContainsKey(maxKey))
+                    if (!hero.Statistics.Current.ContainsKey(maxKey))
                         continue;
 
                     // This is the missing amount, not the target value. For example, max_hp 120
                     // and hp 45 gives 75.
-                    var restoreValue = prop.Statistics.Current[maxKey] - prop.Statistics.Current[key];
+                    var restoreValue = hero.Statistics.Current[maxKey] - hero.Statistics.Current[key];
 
                     // We can just add the missing statistics. This will allow for potential secondary effects to trigger but,
                     // still ensure the primary stats are updated during the execution.
-                    prop.Statistics.AddValue(key, restoreValue);
+                    hero.Statistics.AddValue(key, restoreValue);
                 }
             }
         }

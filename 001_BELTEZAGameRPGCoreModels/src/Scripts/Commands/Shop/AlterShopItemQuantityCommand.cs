@@ -117,27 +117,27 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Shop
 
         public override void Execute(object parameter)
         {
-            var broke = false;
+            var changed = false;
 
             // ShopItemIndex picks a variable slot, not a list position. That variable's text must
             // be a GUID, or nothing is adjusted and the result stays false.
-            var shopItem = this.GetVariable(this.ShopItemIsLocal ? (parameter as ILocalDataSource)?.Variables : GlobalData.Variables, this.ShopItemIndex)?.Value;
-            if (Guid.TryParse(shopItem, out var shopItemIndex))
+            var shopItemIDText = this.GetVariable(this.ShopItemIsLocal ? (parameter as ILocalDataSource)?.Variables : GlobalData.Variables, this.ShopItemIndex)?.Value;
+            if (Guid.TryParse(shopItemIDText, out var shopItemID))
             {
                 // Buy items are searched before sell items, so an ID present in both lists only
                 // changes the buy entry.
-                var shopItemMatch = ShopManager.Shop.Items.FirstOrDefault(x => x.UniqueID == shopItemIndex);
+                var shopItemMatch = ShopManager.Shop.Items.FirstOrDefault(x => x.UniqueID == shopItemID);
                 if (shopItemMatch != null)
                 {
                     var lastValue = shopItemMatch.Quantity;
                     // Buy entries take the plain sum with no bounds applied.
                     shopItemMatch.Quantity = shopItemMatch.Quantity + this.Quantity.EvaluateInteger((parameter as ILocalDataSource)?.Variables, GlobalData.Variables);
                     // True only when the value moved. Adding zero gives false.
-                    broke = !(lastValue == shopItemMatch.Quantity);
+                    changed = !(lastValue == shopItemMatch.Quantity);
                 }
                 else
                 {
-                    var sellItemMatch = ShopManager.Shop.SellItems.FirstOrDefault(x => x.UniqueID == shopItemIndex);
+                    var sellItemMatch = ShopManager.Shop.SellItems.FirstOrDefault(x => x.UniqueID == shopItemID);
                     if (sellItemMatch != null)
                     {
                         var lastValue = sellItemMatch.Quantity;
@@ -157,7 +157,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Shop
                         }
 
                         // A clamp that lands back on the old value counts as no change.
-                        broke = !(lastValue == sellItemMatch.Quantity);
+                        changed = !(lastValue == sellItemMatch.Quantity);
                     }
                 }
             }
@@ -165,7 +165,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Shop
             if (this.StoreResults)
             {
                 // The switch is written even when no entry matched, so it then holds false.
-                this.SetSwitch(this.ResultIsLocal ? (parameter as ILocalDataSource)?.Switches : GlobalData.Switches, this.ResultIndex, broke);
+                this.SetSwitch(this.ResultIsLocal ? (parameter as ILocalDataSource)?.Switches : GlobalData.Switches, this.ResultIndex, changed);
             }
         }
 
