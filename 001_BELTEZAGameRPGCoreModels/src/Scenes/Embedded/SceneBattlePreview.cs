@@ -417,23 +417,23 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             this.EnemyActors.Clear();
             if (this.EnemyFormation != null)
             {
-                var indeces = new List<int>();
+                var indices = new List<int>();
                 for (int i = 0; i < this.EnemyFormation.Enemies.Count; i++)
                 {
-                    indeces.Add(this.EnemyFormation.Enemies[i].EnemyIndex);
+                    indices.Add(this.EnemyFormation.Enemies[i].EnemyIndex);
                 }
                 // Enemy indices come from the formation entries and are looked up through
                 // GetSafeValues, so the number of actors can differ from the number of formation
                 // entries.
-                IEnumerable<Enemy> enums = enemies.GetSafeValues(indeces);
-                foreach (Enemy item in enums)
+                IEnumerable<Enemy> formationEnemies = enemies.GetSafeValues(indices);
+                foreach (Enemy enemyDefinition in formationEnemies)
                 {
-                    var enemy = GameAgent.Composer.CreateNew<IBattler>();
+                    var battler = GameAgent.Composer.CreateNew<IBattler>();
                     // When the battle scene is interface based, battlers are flagged as ignored.
-                    enemy.IsIgnored = this.BattleDatabase.IsUserInterfaceBased;
+                    battler.IsIgnored = this.BattleDatabase.IsUserInterfaceBased;
                     // Enemies start at the starting rank of their own statistics table.
-                    enemy.Initialize(item, item.StatisticsTable.StartingRank);
-                    this.EnemyActors.Add(enemy);
+                    battler.Initialize(enemyDefinition, enemyDefinition.StatisticsTable.StartingRank);
+                    this.EnemyActors.Add(battler);
                 }
             }
         }
@@ -451,19 +451,19 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             this.HeroActors.Clear();
             foreach (var kvp in characters)
             {
-                var character = GameAgent.Composer.CreateNew<IHero>();
+                var hero = GameAgent.Composer.CreateNew<IHero>();
                 // Heroes are built from the characters in dictionary enumeration order.
-                character.Initialize(kvp.Value, false);
-                this.Heroes.Add(character); 
-                RPGAgent.Party.ActiveMembers.Add(character);
+                hero.Initialize(kvp.Value, false);
+                this.Heroes.Add(hero); 
+                RPGAgent.Party.ActiveMembers.Add(hero);
             }
             // Battler wrappers are made after all heroes exist, one per hero, in the same order.
-            foreach (var h in this.Heroes)
+            foreach (var hero in this.Heroes)
             {
-                var hero = GameAgent.Composer.CreateNew<IBattler>();
-                hero.IsIgnored = this.BattleDatabase.IsUserInterfaceBased;
-                hero.Initialize(h);
-                this.HeroActors.Add(hero);
+                var battler = GameAgent.Composer.CreateNew<IBattler>();
+                battler.IsIgnored = this.BattleDatabase.IsUserInterfaceBased;
+                battler.Initialize(hero);
+                this.HeroActors.Add(battler);
             }
         }
 
