@@ -264,14 +264,14 @@ public class Hero : Actor, IHero
                 // class listed twice in the template counts once.
                 if (@class != null && Statistics.Classes.ContainsItem(@class) == false)
                 {
-                    var p = new ClassStatisticsProvider()
+                    var provider = new ClassStatisticsProvider()
                     {
                         GrowthFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(@class.StatisticsTable.GrowthIndex)?.FormulaName?.ToLower(),
                         RankFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(@class.StatisticsTable.RankIndex)?.FormulaName?.ToLower(),
                         Index = classIndex,
                     };
-                    p.Rank = classRank;
-                    Statistics.Add(p);
+                    provider.Rank = classRank;
+                    Statistics.Add(provider);
                 }
             }
         }
@@ -417,7 +417,7 @@ public class Hero : Actor, IHero
         // as long as the index exists in the database.
         var equipmentSlots = new List<int>(Statistics.EquipmentSlots);
         var unsynched = new List<int>(equipmentSlots);
-        var invalidEquipment = new List<int>();
+        var invalidSlots = new List<int>();
         foreach (var e in equipment)
         {
             // Remove takes out only one matching entry, so a slot listed twice in EquipmentSlots
@@ -425,10 +425,10 @@ public class Hero : Actor, IHero
             unsynched.Remove(e.Slot);
             if (!equipmentSlots.Contains(e.Slot))
             {
-                invalidEquipment.Add(e.Slot);
+                invalidSlots.Add(e.Slot);
             }
         }
-        foreach (var slot in invalidEquipment)
+        foreach (var slot in invalidSlots)
         {
             for (int i = 0; i < equipment.Count; i++)
             {

@@ -115,11 +115,11 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
             {
                 // The old container is kept so that its event can be unhooked after UpdateProperty
                 // has swapped the field.
-                var e = statisticsContainer;
+                var previousContainer = statisticsContainer;
                 if (UpdateProperty(ref statisticsContainer, value))
                 {
-                    if (e != null)
-                        e.StatisticsRecalculated -= StatisticsChanged;
+                    if (previousContainer != null)
+                        previousContainer.StatisticsRecalculated -= StatisticsChanged;
 
                     if (statisticsContainer != null)
                         statisticsContainer.StatisticsRecalculated += StatisticsChanged;

@@ -546,21 +546,21 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
             }
 
             // Parsing transient modifiers and trait effects last to properly override values
-            var tiScales = new Dictionary<string, float>();
+            var transientAndTraitScales = new Dictionary<string, float>();
             // Transient and trait scales are collected in a separate dictionary. They are
             // multiplied in only after every transient value has been added, so they scale the
             // full total and not a partial one.
-            foreach (var od in TransientModifiers)
+            foreach (var transientModifier in TransientModifiers)
             {
-                Apply(od, current, tiScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
+                Apply(transientModifier, current, transientAndTraitScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
             }
-            foreach (var te in TraitEffectProviders)
+            foreach (var traitEffectProvider in TraitEffectProviders)
             {
                 // This cast assumes every trait effect provider is also an IStatisticsProvider.
                 // Add only registers trait providers that came in as IStatisticsProvider.
-                Apply((IStatisticsProvider)te, current, tiScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
+                Apply((IStatisticsProvider)traitEffectProvider, current, transientAndTraitScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
             }
-            foreach (var scale in tiScales)
+            foreach (var scale in transientAndTraitScales)
             {
                 if (current.ContainsKey(scale.Key))
                     current[scale.Key] = (int)(current[scale.Key] * scale.Value);
@@ -600,63 +600,63 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
             }
 
             // Check for the equipment slot change first
-            var newEquipmentSlots = new List<int>();
+            var presentKeys = new List<int>();
 
             // A slot is only available when its summed count is positive. With +1 from a class and
             // -1 from a status effect the count is 0, so the slot is dropped.
             foreach (var slot in currentEquipmentSlots)
             {
                 if (slot.Value > 0)
-                    newEquipmentSlots.Add(slot.Key);
+                    presentKeys.Add(slot.Key);
             }
 
             // The event is raised only when the ordered list of slots differs. A change in order
             // alone also counts as a change, because the comparison is a sequence comparison.
-            if (!newEquipmentSlots.SequenceEquals(equipmentSlots))
+            if (!presentKeys.SequenceEquals(equipmentSlots))
             {
-                equipmentSlots = new List<int>(newEquipmentSlots);
+                equipmentSlots = new List<int>(presentKeys);
                 EquipmentSlotsChanged?.Invoke(this, EventArgs.Empty);
             }
 
             // Check for the item types change
-            newEquipmentSlots.Clear();
-            foreach (var slot in currentItemTypes)
+            presentKeys.Clear();
+            foreach (var entry in currentItemTypes)
             {
-                if (slot.Value > 0)
-                    newEquipmentSlots.Add(slot.Key);
+                if (entry.Value > 0)
+                    presentKeys.Add(entry.Key);
             }
 
-            if (!newEquipmentSlots.SequenceEquals(itemTypes))
+            if (!presentKeys.SequenceEquals(itemTypes))
             {
-                itemTypes = new List<int>(newEquipmentSlots);
+                itemTypes = new List<int>(presentKeys);
                 ItemTypesChanged?.Invoke(this, EventArgs.Empty);
             }
 
             // Check for the skill types change
-            newEquipmentSlots.Clear();
-            foreach (var slot in currentSkillTypes)
+            presentKeys.Clear();
+            foreach (var entry in currentSkillTypes)
             {
-                if (slot.Value > 0)
-                    newEquipmentSlots.Add(slot.Key);
+                if (entry.Value > 0)
+                    presentKeys.Add(entry.Key);
             }
 
-            if (!newEquipmentSlots.SequenceEquals(skillTypes))
+            if (!presentKeys.SequenceEquals(skillTypes))
             {
-                skillTypes = new List<int>(newEquipmentSlots);
+                skillTypes = new List<int>(presentKeys);
                 SkillTypesChanged?.Invoke(this, EventArgs.Empty);
             }
 
             // Check for the tile tags change
-            newEquipmentSlots.Clear();
-            foreach (var slot in currentTileTags)
+            presentKeys.Clear();
+            foreach (var entry in currentTileTags)
             {
-                if (slot.Value > 0)
-                    newEquipmentSlots.Add(slot.Key);
+                if (entry.Value > 0)
+                    presentKeys.Add(entry.Key);
             }
 
-            if (!newEquipmentSlots.SequenceEquals(tileTags))
+            if (!presentKeys.SequenceEquals(tileTags))
             {
-                tileTags = new List<int>(newEquipmentSlots);
+                tileTags = new List<int>(presentKeys);
                 TileTagsChanged?.Invoke(this, EventArgs.Empty);
             }
 

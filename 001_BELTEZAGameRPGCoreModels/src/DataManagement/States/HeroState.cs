@@ -142,13 +142,13 @@ namespace BELTEZA.Game.RPGCore.Models.DataManagement.States
                 if (!updated)
                 {
                     // Get the class fron the database
-                    Class primative = RPGAgent.Database.Classes.GetValueAtIndexOrDefault(Classes[x].ReferenceIndex);
+                    Class heroClass = RPGAgent.Database.Classes.GetValueAtIndexOrDefault(Classes[x].ReferenceIndex);
 
                     // Create the new provider
                     ClassStatisticsProvider provider = new ClassStatisticsProvider()
                     {
-                        GrowthFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(primative.StatisticsTable.GrowthIndex)?.FormulaName?.ToLower(),
-                        RankFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(primative.StatisticsTable.RankIndex)?.FormulaName?.ToLower(),
+                        GrowthFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(heroClass.StatisticsTable.GrowthIndex)?.FormulaName?.ToLower(),
+                        RankFormulaName = RPGAgent.Database.Statistics.GetValueAtIndexOrDefault(heroClass.StatisticsTable.RankIndex)?.FormulaName?.ToLower(),
                         Index = Classes[x].ReferenceIndex
                     };
                     // Rank and growth are set only after the formula names are in the initializer,

@@ -402,9 +402,9 @@ public abstract class ReferenceStatisticsProvider<T> : BaseStatisticsProvider wh
                     {
                         // A skill row reports its modifier as level or charge depending on its
                         // flags, else 0.
-                        var oldSkillLevel = traitRow.IsRank ? traitRow.ValueModifier : 0;
-                        var oldSkillCharge = traitRow.IsGrowth ? traitRow.ValueModifier : 0;
-                        RaiseSkillChanged(new SkillChangedEventArgs(traitRow.TraitIndex, oldSkillLevel, oldSkillCharge));
+                        var skillRank = traitRow.IsRank ? traitRow.ValueModifier : 0;
+                        var skillGrowth = traitRow.IsGrowth ? traitRow.ValueModifier : 0;
+                        RaiseSkillChanged(new SkillChangedEventArgs(traitRow.TraitIndex, skillRank, skillGrowth));
                     }
                 }
             }
