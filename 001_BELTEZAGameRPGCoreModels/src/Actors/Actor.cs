@@ -383,8 +383,8 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                 // Only one animation of a status effect should be played at a time.
                 for (int i = 0; i < this.Animations.Count; i++)
                 {
-                    AnimationInstance temp = this.Animations[i];
-                    if (temp.Tag == tag)
+                    AnimationInstance animation = this.Animations[i];
+                    if (animation.Tag == tag)
                     {
                         return;
                     }
@@ -963,20 +963,20 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
 
                     if (isBasicallyZero && tagInstance.UseIdleAnimation && idle == null)
                     {
-                        Animation temp = RPGAgent.Database.Animations.GetValueAtIndexOrDefault(tagInstance.IdleAnimation);
-                        if (temp != null)
+                        Animation idleAnimation = RPGAgent.Database.Animations.GetValueAtIndexOrDefault(tagInstance.IdleAnimation);
+                        if (idleAnimation != null)
                         {
-                            AnimationInstance instance = temp.GetInstance(() => GameAgent.SceneEngine.Current.Camera, this, false);
+                            AnimationInstance instance = idleAnimation.GetInstance(() => GameAgent.SceneEngine.Current.Camera, this, false);
                             instance.Tag = idleTag;
                             this.Animations.Add(instance);
                         }
                     }
                     else if (!isBasicallyZero && tagInstance.UseMovementAnimation && movement == null)
                     {
-                        Animation temp = RPGAgent.Database.Animations.GetValueAtIndexOrDefault(tagInstance.MovementAnimation);
-                        if (temp != null)
+                        Animation movementAnimation = RPGAgent.Database.Animations.GetValueAtIndexOrDefault(tagInstance.MovementAnimation);
+                        if (movementAnimation != null)
                         {
-                            AnimationInstance instance = temp.GetInstance(() => GameAgent.SceneEngine.Current.Camera, this, false);
+                            AnimationInstance instance = movementAnimation.GetInstance(() => GameAgent.SceneEngine.Current.Camera, this, false);
                             instance.Tag = movementTag;
                             this.Animations.Add(instance);
                         }

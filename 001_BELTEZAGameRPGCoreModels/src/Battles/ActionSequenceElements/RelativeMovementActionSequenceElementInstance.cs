@@ -174,10 +174,10 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
             {
                 // In the 3D view the height is the target's bottom plus half the user's height, so
                 // the user stays on the target's ground level whichever way it comes from.
-                var dY = target.BoundingBox.MinimumY + (user.BoundingBox.Height / 2);
+                var standingY = target.BoundingBox.MinimumY + (user.BoundingBox.Height / 2);
                 if (includeCenter)
                 {
-                    return new Vector3D(target.Position.X, dY, target.Position.Z);
+                    return new Vector3D(target.Position.X, standingY, target.Position.Z);
                 } else
                 {
                     // Here the ground plane is X and Z, so Z takes the place of Y when choosing
@@ -185,9 +185,9 @@ namespace BELTEZA.Game.RPGCore.Models.Battles.ActionSequenceElements
                     var isWidth = Math.Abs(target.Position.X - this.StartPosition.X) > Math.Abs(target.Position.Z - this.StartPosition.Z);
                     var dX = isWidth ? (target.BoundingBox.Width / 2) : 0;
                     if (target.Position.X > this.StartPosition.X) dX *= -1;
-                    var dY2 = isWidth ? 0 : (target.BoundingBox.Depth / 2);
-                    if (target.Position.Z > this.StartPosition.Z) dY2 *= -1;
-                    return new Vector3D(target.Position.X + dX, dY, target.Position.Z + dY2);
+                    var dZ = isWidth ? 0 : (target.BoundingBox.Depth / 2);
+                    if (target.Position.Z > this.StartPosition.Z) dZ *= -1;
+                    return new Vector3D(target.Position.X + dX, standingY, target.Position.Z + dZ);
                 }
             }
         }

@@ -1952,34 +1952,34 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
             // leave one-pixel seams at fractional zoom. For example, with screenX 10.4 and a
             // component dimension of 16: the west quarter gets x 10 and width ceil(26.4 - 10) =
             // 17; the east quarter gets x ceil(26.4) = 27 and width 16.
-            int bigX, bigY, smallX, smallY;
+            int destinationX, destinationY, destinationWidth, destinationHeight;
             if (isHorizontalEnd)
             {
                 screenX += parameters.TileComponentDimension;
-                bigX = (int)MathF.Ceiling(screenX);
-                smallX = (int)MathF.Floor(parameters.TileComponentDimension);
+                destinationX = (int)MathF.Ceiling(screenX);
+                destinationWidth = (int)MathF.Floor(parameters.TileComponentDimension);
             }
             else
             {
-                bigX = (int)MathF.Floor(screenX);
-                smallX = (int)MathF.Ceiling(screenX + parameters.TileComponentDimension - bigX);
+                destinationX = (int)MathF.Floor(screenX);
+                destinationWidth = (int)MathF.Ceiling(screenX + parameters.TileComponentDimension - destinationX);
             }
             if (isVerticalEnd)
             {
                 screenY += parameters.TileComponentDimension;
-                bigY = (int)MathF.Ceiling(screenY);
-                smallY = (int)MathF.Floor(parameters.TileComponentDimension);
+                destinationY = (int)MathF.Ceiling(screenY);
+                destinationHeight = (int)MathF.Floor(parameters.TileComponentDimension);
             }
             else
             {
-                bigY = (int)MathF.Floor(screenY);
-                smallY = (int)MathF.Ceiling(screenY + parameters.TileComponentDimension - bigY);
+                destinationY = (int)MathF.Floor(screenY);
+                destinationHeight = (int)MathF.Ceiling(screenY + parameters.TileComponentDimension - destinationY);
             }
 
             // The source is one fixed-size component cell in the tileset image, addressed in cell
             // units, not pixels.
             var source = new Rectangle2D(sourceX * Tile.ComponentDimension, sourceY * Tile.ComponentDimension, Tile.ComponentDimension, Tile.ComponentDimension);
-            var destination = new Rectangle2D(bigX, bigY, smallX, smallY);
+            var destination = new Rectangle2D(destinationX, destinationY, destinationWidth, destinationHeight);
             GameAgent.Graphics.Draw(TilesetDetails[slotIndex].Value, source, destination, colorMask);
         }
 

@@ -126,9 +126,9 @@ namespace BELTEZA.Game.Shared.Models.Agents
         {
             if (Is3D)
             {
-                var da = System.MathF.Sin(CurrentRotation.Y);
+                var sinYaw = System.MathF.Sin(CurrentRotation.Y);
 
-                var g = System.MathF.Cos(CurrentRotation.Y);
+                var cosYaw = System.MathF.Cos(CurrentRotation.Y);
 
                 Vector3D vector = new Vector3D(0, translation.Y, 0);
 
@@ -138,20 +138,20 @@ namespace BELTEZA.Game.Shared.Models.Agents
 
                 if (translation.X < 0)
                 {
-                    vector = vector.Translate(da * absx, 0, -g * absx);
+                    vector = vector.Translate(sinYaw * absx, 0, -cosYaw * absx);
                 }
                 else if (translation.X > 0)
                 {
-                    vector = vector.Translate(-da * absx, 0, g * absx);
+                    vector = vector.Translate(-sinYaw * absx, 0, cosYaw * absx);
                 }
 
                 if (translation.Z < 0)
                 {
-                    vector = vector.Translate(g * absz, 0, da * absz);
+                    vector = vector.Translate(cosYaw * absz, 0, sinYaw * absz);
                 }
                 else if (translation.Z > 0)
                 {
-                    vector = vector.Translate(-g * absz, 0, -da * absz);
+                    vector = vector.Translate(-cosYaw * absz, 0, -sinYaw * absz);
                 }
 
                 return GetTranslationInPixelSpace(vector);

@@ -112,10 +112,10 @@ namespace BELTEZA.Game.Shared.Models.Annotations
                 var total = Effects[0].Duration + Effects[0].Start;
                 for (var i = 1; i < Effects.Count; i++)
                 {
-                    var total2 = Effects[i].Start + Effects[i].Duration;
-                    if (total2 > total)
+                    var effectEnd = Effects[i].Start + Effects[i].Duration;
+                    if (effectEnd > total)
                     {
-                        total = total2;
+                        total = effectEnd;
                     }
                 }
 
