@@ -14,7 +14,7 @@ public static class ObjectEvaluationExtensions {
   /// always gets defaultReturn.
   /// </summary>
   public static bool Evaluate(this object source, Operand operand, string value, bool defaultReturn = true) => source.EvaluateFloatingPoint(operand, value)
-    ?? source.EvaluteInteger(operand, value)
+    ?? source.EvaluateInteger(operand, value)
     ?? source.EvaluateString(operand, value)
     ?? source.EvaluateBool(operand, value)
     ?? defaultReturn;
@@ -71,7 +71,7 @@ public static class ObjectEvaluationExtensions {
     return null;
   }
 
-  private static bool? EvaluteInteger(this object source, Operand operand, string value) {
+  private static bool? EvaluateInteger(this object source, Operand operand, string value) {
     if (source is null)
       return null;
 
