@@ -48,7 +48,7 @@ namespace BELTEZA.Game.RPGCore.Models.Battles
         {
             // The effects collection is copied, so changing the annotation's effects leaves this
             // template as it is.
-            AnnotationInstance instance = ((Annotation)new TextAnnotation()
+            AnnotationInstance instance = (new TextAnnotation()
             {
                 Color = Font.Color,
                 Font = this.Font,

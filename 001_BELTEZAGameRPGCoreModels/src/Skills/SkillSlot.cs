@@ -58,7 +58,7 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
                     if (hero == null)
                         return null;
 
-                    ((IStatisticsContainer)hero).Statistics.StatisticsRecalculated += StatisticsChanged;
+                    hero.Statistics.StatisticsRecalculated += StatisticsChanged;
                     // CacheValues reads Hero, but hero is already assigned at this point, so this
                     // does not search the party again.
                     CacheValues();
@@ -70,7 +70,7 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
                 // Unhook from the previous hero so that its recalculations stop refreshing this
                 // slot.
                 if (hero != null)
-                    ((IStatisticsContainer)hero).Statistics.StatisticsRecalculated -= StatisticsChanged;
+                    hero.Statistics.StatisticsRecalculated -= StatisticsChanged;
 
                 hero = value;
                 // Keeps the serialized parent ID in line with the hero. The backing field is
@@ -80,7 +80,7 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
 
                 if (hero != null)
                 {
-                    ((IStatisticsContainer)hero).Statistics.StatisticsRecalculated += StatisticsChanged;
+                    hero.Statistics.StatisticsRecalculated += StatisticsChanged;
                     CacheValues();
                 }
             }
@@ -280,11 +280,11 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
             if (Skill == null || Statistics == null || Hero == null)
                 return;
 
-            var equipStats = Skill.UserEffectTable.CalculateUserStatisticEffects(Statistics, ((IStatisticsContainer)Hero)?.Statistics, null);
+            var equipStats = Skill.UserEffectTable.CalculateUserStatisticEffects(Statistics, Hero?.Statistics, null);
             IsUseable = true;
 
             // A copy of the hero's current stats, so the trial costs never change the real values.
-            var clonedStats = new Dictionary<string, int>(((IStatisticsContainer)Hero).Statistics.Current);
+            var clonedStats = new Dictionary<string, int>(Hero.Statistics.Current);
             foreach (var e in equipStats)
             {
                 // The effect is added to whatever the stat already holds. For example, hp 10 with

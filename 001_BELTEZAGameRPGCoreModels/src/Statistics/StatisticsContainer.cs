@@ -556,9 +556,7 @@ namespace BELTEZA.Game.RPGCore.Models.Statistics
             }
             foreach (var traitEffectProvider in TraitEffectProviders)
             {
-                // This cast assumes every trait effect provider is also an IStatisticsProvider.
-                // Add only registers trait providers that came in as IStatisticsProvider.
-                Apply((IStatisticsProvider)traitEffectProvider, current, transientAndTraitScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
+                Apply(traitEffectProvider, current, transientAndTraitScales, currentEquipmentSlots, currentItemTypes, currentPhysicsProperties, currentSkillTypes, currentTileTags);
             }
             foreach (var scale in transientAndTraitScales)
             {

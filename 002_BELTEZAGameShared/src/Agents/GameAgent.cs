@@ -222,7 +222,7 @@ namespace BELTEZA.Game.Shared.Agents
         /// <typeparam name="T">The game database derivative.</typeparam>
         public static void LoadDatabase<T>() where T : GameDatabase
         {
-            Database = (GameDatabase)Resources.GetDatabase<T>();
+            Database = Resources.GetDatabase<T>();
         }
 
         /// <summary>

@@ -139,7 +139,7 @@ namespace BELTEZA.Game.Shared.Engines
                     Pop();
                 }
 
-                return scene as T;
+                return scene;
             }
             else
             {

@@ -54,7 +54,7 @@ namespace BELTEZA.Game.RPGCore.Models.DataManagement.States
         /// <param name="actor">The actor to set the properties from.</param>
         public void SetData(IActor actor)
         {
-            base.SetData((BELTEZA.Game.Shared.Agents.IPhysicsObject)actor);
+            base.SetData(actor);
 
             // Copies the model so later changes to the live actor do not alter the saved state.
             CharacterModel = actor.CharacterModel.Duplicate();

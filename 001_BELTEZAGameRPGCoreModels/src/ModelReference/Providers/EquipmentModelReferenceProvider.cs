@@ -102,7 +102,7 @@ public class EquipmentModelReferenceProvider : ModelReferenceProvider
                 // equipment wins, so a slot with no equipped piece does not stop the search.
                 if (slot.ItemBase.ReferenceEquipmentIndex == identifier)
                 {
-                    var equipment = (Equipment)CheckForFlags(slot, firstEquipped, firstUnequipped);
+                    var equipment = CheckForFlags(slot, firstEquipped, firstUnequipped);
                     if (equipment is not null)
                     {
                         return equipment;

@@ -1008,7 +1008,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scenes.Embedded
                 width *= parameters.TileComponentDimension;
                 height *= parameters.TileComponentDimension;
 
-                return new Rectangle2D((int)screenX, (int)screenY, (int)width, (int)height);
+                return new Rectangle2D(screenX, screenY, (int)width, (int)height);
             }
             else
                 return null;

@@ -291,11 +291,11 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     {
                         if (IsFocused)
                         {
-                            Items[SelectedItemIndex]?.FocusCallback((IUserInterface)Container);
+                            Items[SelectedItemIndex]?.FocusCallback(Container);
                         }
                         else
                         {
-                            Items[SelectedItemIndex]?.UnfocusCallback((IUserInterface)Container);
+                            Items[SelectedItemIndex]?.UnfocusCallback(Container);
                         }
                     }
                 }
@@ -377,7 +377,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     if (IsSelectionValid && Container != null && IsFocused)
                     {
                         //Unfocus the original control.
-                        Items[SelectedItemIndex]?.UnfocusCallback((IUserInterface)Container);
+                        Items[SelectedItemIndex]?.UnfocusCallback(Container);
                     }
 
                     //Update the selection.
@@ -386,7 +386,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                     if (IsSelectionValid && Container != null && IsFocused)
                     {
                         //Focus on the new control.
-                        Items[SelectedItemIndex]?.FocusCallback((IUserInterface)Container);
+                        Items[SelectedItemIndex]?.FocusCallback(Container);
                     }
 
                     // Clamping happens after the callbacks. With Items.Count 3, a value of 7 is
@@ -653,7 +653,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                         GameAgent.Audio.Play(CursorConfirmSoundEffectResource);
                     }
 
-                    Items[SelectedItemIndex]?.SelectCallback((IUserInterface)Container);
+                    Items[SelectedItemIndex]?.SelectCallback(Container);
 
                     //Check if the active list control is this.
                     if (GameAgent.SceneEngine.Current?.UserInterfaceController.RegisteredUserInterfaces.Count > 0 && Container == GameAgent.SceneEngine.Current.UserInterfaceController.RegisteredUserInterfaces[^1])

@@ -42,7 +42,7 @@ public class ToggleControlsCommand : FlowCommand, ISystemCommand
         {
             for (int i = 0; i < RPGAgent.Party.ActiveMembers.Count; i++)
             {
-                ((IPhysicsObject)RPGAgent.Party.ActiveMembers[i]).IntendedMovement = Vector3D.Zero;
+                RPGAgent.Party.ActiveMembers[i].IntendedMovement = Vector3D.Zero;
             }
         }
     }

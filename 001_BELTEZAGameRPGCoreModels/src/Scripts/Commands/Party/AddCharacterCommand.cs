@@ -2,7 +2,6 @@ using BELTEZA.Game.RPGCore.Agents;
 using BELTEZA.Game.RPGCore.Models.Actors;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Attributes;
-using BELTEZA.Game.Shared.Models;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands;
@@ -166,7 +165,7 @@ public class AddCharacterCommand : PartyCommand, ISystemCommand
                 var variable = GetVariable(IsLocal ? (parameter as ILocalDataSource)?.Variables : GameAgent.GlobalData.Variables, Index);
                 // The ID is stored as text. RemoveCharacterCommand parses such text back with
                 // Guid.TryParse when it finds a hero by unique ID.
-                variable?.Set(((IUniqueID)hero).UniqueID.ToString());
+                variable?.Set(hero.UniqueID.ToString());
             }
         }
     }

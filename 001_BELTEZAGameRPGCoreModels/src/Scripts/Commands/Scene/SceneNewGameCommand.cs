@@ -3,7 +3,6 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
     #region Usings
 
     using BELTEZA.Game.Shared.Agents;
-    using BELTEZA.Game.Shared.Models.Scenes;
 
     using Newtonsoft.Json;
 
@@ -28,7 +27,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
                 // two calls changes which scene is current.
                 SceneEngine.PopOrResetToScene<Models.Scenes.ISceneTitle>();
                 // Composer builds a fresh new-game scene on every run.
-                SceneEngine.Push((IScene)Composer.CreateNew<Scenes.ISceneNewGame>());
+                SceneEngine.Push(Composer.CreateNew<Scenes.ISceneNewGame>());
             };
         }
 

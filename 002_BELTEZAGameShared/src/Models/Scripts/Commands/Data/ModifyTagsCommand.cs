@@ -72,7 +72,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Data
 
                     // Works on a clone so that Parse resolves values for this run only and leaves
                     // the stored ChangedTags untouched.
-                    var changedTags = ChangedTags.Clone() as Tags;
+                    var changedTags = ChangedTags.Clone();
                     changedTags!.Parse(parameter as ILocalDataSource);
 
                     // Assigning by key adds or overwrites a tag. Removals run afterwards, so a tag
