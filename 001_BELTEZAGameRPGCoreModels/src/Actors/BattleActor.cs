@@ -292,9 +292,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
         /// </summary>
         List<IBattleCommand> GetEnemyBattleCommands()
         {
-            List<IBattleCommand> battleCommands = new List<IBattleCommand>();
-
-            return battleCommands;
+            return new List<IBattleCommand>();
         }
 
         List<IBattleCommand> GetHeroBattleCommands() => GetOrganizedBattleCommands(Hero?.Skills);

@@ -206,10 +206,7 @@ public class GaugeUserInterfaceElement : UserInterfaceElement, ITemplatableUserI
     /// </summary>
     public override UserInterfaceElement Duplicate()
     {
-        // Serialize the current instance to JSON
-        string json = this.Serialize();
-        // Deserialize the JSON back to a new GaugeUserInterfaceElement
-        return json.Deserialize<GaugeUserInterfaceElement>();
+        return this.Serialize().Deserialize<GaugeUserInterfaceElement>();
     }
     /// <summary>
     /// Generates a user interface element based on the current state and configuration of the object.
