@@ -45,7 +45,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Animation
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int GroupOrder => 20;
+        public override int GroupOrder => AnimationGroupOrder;
 
         /// <summary>
         /// Gets the <see cref="Color" /> object used to denote this instance in UI controls.

@@ -87,7 +87,7 @@ public class HideScreenCommand : AnimationCommand, ISystemCommand
 
     [@JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 51;
+    public override int SortOrder => HideScreenCommandOrder;
 
     [@JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

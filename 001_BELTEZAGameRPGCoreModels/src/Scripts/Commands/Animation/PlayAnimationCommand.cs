@@ -78,7 +78,7 @@ public class PlayAnimationCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 0;
+  public override int SortOrder => PlayAnimationCommandOrder;
 
 
 

@@ -59,7 +59,7 @@ public class RemoveAnnotationsCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 6;
+  public override int SortOrder => RemoveAnnotationsCommandOrder;
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]

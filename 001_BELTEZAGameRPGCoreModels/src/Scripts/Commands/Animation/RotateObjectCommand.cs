@@ -216,7 +216,7 @@ public class RotateObjectCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 11;
+  public override int SortOrder => RotateObjectCommandOrder;
 
 
 

@@ -77,7 +77,7 @@ public class SetActorPoseCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 10;
+  public override int SortOrder => SetActorPoseCommandOrder;
 
 
 

@@ -131,7 +131,7 @@ public class ShakeScreenCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 20;
+  public override int SortOrder => ShakeScreenCommandOrder;
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]

@@ -76,7 +76,7 @@ public class ShowScreenCommand : AnimationCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 50;
+  public override int SortOrder => ShowScreenCommandOrder;
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]

@@ -33,7 +33,7 @@ public abstract class BattleCommand : RPGCommand
 
 	[JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
-	public override int GroupOrder => 30;
+	public override int GroupOrder => BattleGroupOrder;
 
 	/// <summary>
 	/// Depth-first search through scheduled commands and their children; returns the first match,

@@ -55,7 +55,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 110;
+        public override int SortOrder => EndBattleCommandOrder;
 
         #endregion
 

@@ -101,7 +101,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 100;
+        public override int SortOrder => ScheduleBattleCommandCommandOrder;
 
         #endregion
 

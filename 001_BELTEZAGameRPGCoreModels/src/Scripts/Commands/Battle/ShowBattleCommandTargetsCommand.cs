@@ -87,7 +87,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 101;
+        public override int SortOrder => ShowBattleCommandTargetsCommandOrder;
 
         #endregion
 

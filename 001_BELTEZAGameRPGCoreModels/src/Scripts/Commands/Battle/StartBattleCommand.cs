@@ -67,7 +67,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 0;
+        public override int SortOrder => StartBattleCommandOrder;
 
         #endregion
 

@@ -34,5 +34,5 @@ public abstract class CharacterCommand : RPGCommand
 
 	[JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
-	public override int GroupOrder => 12;
+	public override int GroupOrder => CharacterGroupOrder;
 }

@@ -15,7 +15,7 @@ public abstract class EntityCommand : RPGCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int GroupOrder => 24;
+    public override int GroupOrder => EntityGroupOrder;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

@@ -66,7 +66,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]
-            public override int SortOrder => 21;
+            public override int SortOrder => EntityLocalSwitchAccessCommandOrder;
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]

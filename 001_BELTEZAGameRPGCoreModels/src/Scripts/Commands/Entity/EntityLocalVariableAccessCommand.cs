@@ -63,7 +63,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]
-            public override int SortOrder => 20;
+            public override int SortOrder => EntityLocalVariableAccessCommandOrder;
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]

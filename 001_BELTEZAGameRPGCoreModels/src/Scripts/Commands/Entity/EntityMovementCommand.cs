@@ -47,7 +47,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]
-            public override int SortOrder => 10;
+            public override int SortOrder => EntityMovementCommandOrder;
 
             [JsonIgnore]
             [System.Text.Json.Serialization.JsonIgnore]

@@ -65,7 +65,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 1;
+        public override int SortOrder => EntityRemoveEntityCommandOrder;
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

@@ -70,7 +70,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 0;
+        public override int SortOrder => EntitySpawnEntityCommandOrder;
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

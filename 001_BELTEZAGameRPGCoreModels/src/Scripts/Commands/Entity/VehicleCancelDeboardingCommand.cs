@@ -23,7 +23,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Entity
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 120;
+        public override int SortOrder => VehicleCancelDeboardingCommandOrder;
 
         [Newtonsoft.Json.JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

@@ -31,7 +31,7 @@ public class VehicleRemoveVehicleCommand : EntityCommand, ISystemCommand
 
 	[JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
-	public override int SortOrder => 101;
+	public override int SortOrder => VehicleRemoveVehicleCommandOrder;
 
 	[JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]

@@ -24,7 +24,7 @@ public class VehicleSpawnVehicleCommand : EntityCommand, ISystemCommand
 
 	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]
-	public override int SortOrder => 100;
+	public override int SortOrder => VehicleSpawnVehicleCommandOrder;
 
 	[System.Text.Json.Serialization.JsonIgnore]
 	[Newtonsoft.Json.JsonIgnore]

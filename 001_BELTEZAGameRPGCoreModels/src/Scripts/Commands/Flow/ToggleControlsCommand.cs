@@ -28,7 +28,7 @@ public class ToggleControlsCommand : FlowCommand, ISystemCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 5;
+    public override int SortOrder => ToggleControlsOrder;
 
     public override void Execute(object parameter)
     {

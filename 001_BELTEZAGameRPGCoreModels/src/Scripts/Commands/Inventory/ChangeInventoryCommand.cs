@@ -114,7 +114,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 0;
+        public override int SortOrder => ChangeInventoryOrder;
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

@@ -32,7 +32,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 10;
+        public override int SortOrder => ChangeMoneyOrder;
 
         public override void Execute(object parameter)
         {

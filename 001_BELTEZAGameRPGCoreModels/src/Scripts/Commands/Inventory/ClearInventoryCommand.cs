@@ -36,7 +36,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory
         /// </summary>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 1;
+        public override int SortOrder => ClearInventoryOrder;
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

@@ -15,7 +15,7 @@ public abstract class InventoryCommand : RPGCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int GroupOrder => 11;
+    public override int GroupOrder => InventoryGroupOrder;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

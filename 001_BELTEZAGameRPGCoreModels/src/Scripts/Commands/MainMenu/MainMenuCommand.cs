@@ -33,5 +33,5 @@ public abstract class MainMenuCommand : RPGCommand
 
   [Newtonsoft.Json.JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int GroupOrder => 90;
+  public override int GroupOrder => MainMenuGroupOrder;
 }

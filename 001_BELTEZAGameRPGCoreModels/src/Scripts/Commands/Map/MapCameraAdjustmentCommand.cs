@@ -215,7 +215,7 @@ public class MapCameraAdjustmentCommand : MapCommand, ISystemCommand
 
 	[JsonIgnore]
 	[System.Text.Json.Serialization.JsonIgnore]
-	public override int SortOrder => 100;
+	public override int SortOrder => CameraAdjustmentCommandOrder;
 
 	[JsonIgnore]
 	[System.Text.Json.Serialization.JsonIgnore]

@@ -72,7 +72,7 @@ public class MapCameraSetTargetCommand : MapCommand, ISystemCommand
 
 	[JsonIgnore]
 	[System.Text.Json.Serialization.JsonIgnore]
-	public override int SortOrder => 110;
+	public override int SortOrder => CameraSetTargetCommandOrder;
 	[JsonIgnore]
 	[System.Text.Json.Serialization.JsonIgnore]
 	public override string SubCategory => "Camera";

@@ -33,7 +33,7 @@ public abstract class MapCommand : RPGCommand
 
     [Newtonsoft.Json.JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int GroupOrder => 22;
+    public override int GroupOrder => MapGroupOrder;
 
     [Newtonsoft.Json.JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

@@ -48,7 +48,7 @@ public class MapTilesetImageChangeCommand : MapCommand, ISystemCommand
 
   [JsonIgnore]
   [System.Text.Json.Serialization.JsonIgnore]
-  public override int SortOrder => 10;
+  public override int SortOrder => MapTilesetImageChangeCommandOrder;
 
   public BELTEZA.Game.Shared.Models.Natives.VariableOrValue SlotSource
   {

@@ -48,7 +48,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Map
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 200;
+        public override int SortOrder => WeatherAddCommandOrder;
 
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]

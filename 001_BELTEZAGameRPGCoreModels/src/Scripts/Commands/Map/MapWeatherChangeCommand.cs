@@ -45,7 +45,7 @@ public class MapWeatherChangeCommand : MapCommand, ISystemCommand
   [System.Text.Json.Serialization.JsonIgnore]
   public override int SortOrder
     {
-        get => 201;
+        get => WeatherChangeCommandOrder;
     }
 
     [JsonIgnore]

@@ -29,7 +29,7 @@ public class MapWeatherClearCommand : MapCommand, ISystemCommand
   [System.Text.Json.Serialization.JsonIgnore]
   public override int SortOrder
     {
-        get => 203;
+        get => WeatherClearCommandOrder;
     }
 
     [JsonIgnore]

@@ -35,7 +35,7 @@ public class MapWeatherDeleteCommand : MapCommand, ISystemCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 202;
+    public override int SortOrder => WeatherDeleteCommandOrder;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

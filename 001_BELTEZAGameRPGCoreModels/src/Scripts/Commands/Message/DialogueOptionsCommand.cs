@@ -96,7 +96,7 @@ public class DialogueOptionsCommand : MessageCommand, IContainerCommand, ISystem
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 2;
+    public override int SortOrder => DialogueOptionsCommandOrder;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]

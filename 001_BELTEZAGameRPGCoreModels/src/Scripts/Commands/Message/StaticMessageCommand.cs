@@ -86,7 +86,7 @@ public class StaticMessageCommand : MessageCommand, ISystemCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 0;
+    public override int SortOrder => StaticMessageCommandOrder;
 
     public override void Execute(object parameter)
     {

@@ -49,7 +49,7 @@ public abstract class PartyCommand : RPGCommand
 
     /// <inheritdoc/>
     [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
-    public override int GroupOrder => 13;
+    public override int GroupOrder => PartyGroupOrder;
     #endregion
 
     #region Methods

@@ -36,7 +36,7 @@ public class RestorePartyCommand : PartyCommand, ISystemCommand
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 3;
+    public override int SortOrder => RestorePartyCommandOrder;
 
     /// <summary>
     /// Each active member is handled on its own; both switches are evaluated again per member.

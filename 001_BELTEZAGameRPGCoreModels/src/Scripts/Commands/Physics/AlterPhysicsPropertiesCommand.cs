@@ -320,7 +320,7 @@ public class AlterPhysicsPropertiesCommand : PhysicsCommand, ISystemCommand
 
     /// <inheritdoc/>
     [JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 1;
+    public override int SortOrder => AlterPhysicsPropertiesCommandOrder;
 
     #endregion
 

@@ -33,7 +33,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Projection
         /// <inheritdoc/>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int GroupOrder => 25;
+        public override int GroupOrder => ProjectionGroupOrder;
 
         /// <inheritdoc/>
         [JsonIgnore]

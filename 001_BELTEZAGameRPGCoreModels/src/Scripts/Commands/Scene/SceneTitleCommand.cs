@@ -28,7 +28,7 @@ namespace BELTEZA.Game.RPGCore.Models.Scripts.Commands.Scene
         /// <inheritdoc/>
         [JsonIgnore]
         [System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 00;
+        public override int SortOrder => SceneTitleOrder;
 
         /// <summary>
         /// Creates a new instance of the <see cref="SceneTitleCommand"/> class.

@@ -161,7 +161,7 @@ public class AccessShopCommand : ShopCommand, ISystemCommand, IContainerCommand
 
     [JsonIgnore]
     [JsonSystemIgnore]
-    public override int SortOrder => 0;
+    public override int SortOrder => AccessShopCommandOrder;
 
     #region Fields
 

@@ -26,7 +26,7 @@ public abstract class SkillCommand : RPGCommand
 
     [JsonIgnore]
     [JsonSystemIgnore]
-    public override int GroupOrder => 13;
+    public override int GroupOrder => SkillGroupOrder;
 
     #endregion Properties
 

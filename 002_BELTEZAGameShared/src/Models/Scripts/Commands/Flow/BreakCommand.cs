@@ -22,7 +22,7 @@ public class BreakCommand : FlowCommand, ISystemCommand
 
     [Newtonsoft.Json.JsonIgnore]
     [global::System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 20;
+    public override int SortOrder => BreakLoopCommandOrder;
 
     [Newtonsoft.Json.JsonIgnore]
     [global::System.Text.Json.Serialization.JsonIgnore]

@@ -122,7 +122,7 @@ public class CodeBlockCommand : FlowCommand, IContainerCommand, ISystemCommand
 
     public override string Name => "Code Block";
 
-    public override int SortOrder => 99;
+    public override int SortOrder => CodeBlockCommandOrder;
 
     private TimeSpan Total;
 

@@ -29,7 +29,7 @@ public class CommentCommand : FlowCommand, ISystemCommand
 
     [Newtonsoft.Json.JsonIgnore]
     [global::System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 100;
+    public override int SortOrder => CommentCommandOrder;
 
     public override void Execute(object parameter)
     {

@@ -148,7 +148,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public override string Name => "Conditional (If/Then/Else)";
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 0;
+        public override int SortOrder => ConditionalCommandOrder;
 
         #endregion Overrides
 

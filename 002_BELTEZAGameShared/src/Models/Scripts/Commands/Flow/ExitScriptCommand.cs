@@ -24,7 +24,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public override string Name => "Exit Script";
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 21;
+        public override int SortOrder => ExitScriptCommandOrder;
 
         #endregion Properties
 

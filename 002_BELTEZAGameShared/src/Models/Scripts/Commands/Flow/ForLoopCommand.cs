@@ -147,7 +147,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public override string Name => "Fixed Loop";
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 10;
+        public override int SortOrder => ForLoopCommandOrder;
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string SubCategory => "Looping";

@@ -9,7 +9,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public SwitchOrValue IsEnabled { get => isEnabled; set => UpdateProperty(ref isEnabled, value); }
         public override string HelpTopic => "Commands/Toggle Controls";
         public override string Name => "Toggle Controls";
-        public override int SortOrder => 5;
+        public override int SortOrder => ToggleControlsOrder;
 
         /// <summary>
         /// The evaluated value is assigned to DisableControls, so a true result disables controls

@@ -69,7 +69,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public override string Name => "Wait";
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 3;
+        public override int SortOrder => WaitCommandOrder;
 
         #endregion Overrides
 

@@ -125,7 +125,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Flow
         public override string Name => "Conditional Loop";
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 11;
+        public override int SortOrder => WhileLoopCommandOrder;
 
         [JsonIgnore, global::System.Text.Json.Serialization.JsonIgnore]
         public override string SubCategory => "Looping";

@@ -36,7 +36,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Message
         public override bool Blocking => isBlocking;
         public override string HelpTopic => "Commands/Display Dialogue Options";
         public override string Name => "Display Dialogue Options";
-        public override int SortOrder => 2;
+        public override int SortOrder => DialogueOptionsCommandOrder;
         public IEnumerable<Command> Children => Options.SelectMany(i => i.Commands).Concat(Options.SelectMany(i => i.Commands).OfType<IContainerCommand>().SelectMany(i => i.Children));
         [JsonIgnore] public List<Command> CurrentCommands { get; private set; }
 

@@ -18,7 +18,7 @@ public class DisplayAllMessageCommand : MessageCommand, ISystemCommand
 
     public override string Name => "Display All Messages";
 
-    public override int SortOrder => 10;
+    public override int SortOrder => DisplayAllMessageCommandOrder;
 
     /// <summary>
     /// Calls DisplayAll on every registered interface that is a message box; any other kind of

@@ -134,7 +134,7 @@ public class ShowPictureCommand : PictureCommand, ISystemCommand
 
     [Newtonsoft.Json.JsonIgnore]
     [global::System.Text.Json.Serialization.JsonIgnore]
-    public override int SortOrder => 0;
+    public override int SortOrder => ShowPictureOrder;
 
     /// <summary>
     /// Builds a fresh UserPicture from the settings evaluated against local and global data, then

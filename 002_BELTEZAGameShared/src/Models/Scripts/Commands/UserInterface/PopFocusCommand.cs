@@ -32,7 +32,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.UserInterface
         /// <value>The sort order.</value>
         [JsonIgnore]
         [global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 11;
+        public override int SortOrder => PopFocusOrder;
 
         #endregion Properties
 

@@ -205,7 +205,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
 
         [Newtonsoft.Json.JsonIgnore]
         [JsonIgnore]
-        public override int SortOrder => 1;
+        public override int SortOrder => ChangeVideoOrder;
 
         public VariableOrValue Rotation
         {

@@ -47,7 +47,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// <returns>The <see cref="int" /> sort value.</returns>
         [JsonIgnore]
         [global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 1; // in the middle
+        public override int SortOrder => PauseVideoOrder; // in the middle
 
         #endregion Properties
 

@@ -126,7 +126,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// <returns>The <see cref="int" /> sort value.</returns>
         [JsonIgnore]
         [global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 0; // first in group
+        public override int SortOrder => PlayVideoOrder; // first in group
 
         #endregion Properties
 

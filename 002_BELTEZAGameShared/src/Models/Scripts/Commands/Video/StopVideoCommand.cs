@@ -47,7 +47,7 @@ namespace BELTEZA.Game.Shared.Models.Scripts.Commands.Video
         /// <returns>The <see cref="int" /> sort value.</returns>
         [JsonIgnore]
         [global::System.Text.Json.Serialization.JsonIgnore]
-        public override int SortOrder => 3; // last in group
+        public override int SortOrder => StopVideoOrder; // last in group
 
         #endregion Properties
 
