@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BELTEZA.Game.Shared.Agents;
+using BELTEZA.Game.Shared.Constants;
 using BELTEZA.Game.Shared.Extensions;
 using BELTEZA.Game.Shared.Models.Database;
 using BELTEZA.Game.Shared.Models.Natives;
@@ -69,7 +70,7 @@ namespace BELTEZA.Game.Host
 		/// <summary>
 		/// Gets the game folder's Content folder.
 		/// </summary>
-		private string ContentPath => Path.Combine(path ?? GameAgent.Path ?? string.Empty, "Content");
+		private string ContentPath => Path.Combine(path ?? GameAgent.Path ?? string.Empty, ContentDirectories.BasePath);
 
 		#endregion
 

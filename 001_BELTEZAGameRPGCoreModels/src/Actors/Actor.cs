@@ -378,7 +378,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                 // UpdateStatusEffects later parses this index back to find orphaned animations, so
                 // both places must keep the same format.
                 int index = RPGAgent.Database.StatusEffects.Items.IndexOf(statusEffect);
-                string tag = $"SE_{index}";
+                string tag = $"{IActor.StatusEffectAnimationPrefix}{index}";
 
                 // Only one animation of a status effect should be played at a time.
                 for (int i = 0; i < this.Animations.Count; i++)
@@ -765,7 +765,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                 foreach (AnimationInstance animation in this.Animations)
                 {
                     // Add an indication for status effects.
-                    if (!string.IsNullOrEmpty(animation.Tag) && animation.Tag.StartsWith("SE_"))
+                    if (!string.IsNullOrEmpty(animation.Tag) && animation.Tag.StartsWith(IActor.StatusEffectAnimationPrefix))
                     {
                         animationsToRemove.Add(animation);
                     }
@@ -774,7 +774,7 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                 for (int i = 0; i < animationsToRemove.Count; i++)
                 {
                     // Status of the animation's index in game database.
-                    if (int.TryParse(animationsToRemove[i].Tag.Substring("SE_".Length), out int statusNum))
+                    if (int.TryParse(animationsToRemove[i].Tag.Substring(IActor.StatusEffectAnimationPrefix.Length), out int statusNum))
                     {
                         // Get the animation's asset.
                         StatusEffect statusEffect = RPGAgent.Database.StatusEffects.GetValueAtIndexOrDefault(statusNum);
@@ -940,8 +940,8 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
                     // Separate tags "TT_I{n}" and "TT_M{n}" let the idle and movement animation of
                     // one tile tag each be present at most once. The existing ones are looked up
                     // so they are not added again every frame.
-                    string idleTag = $"TT_I{tag}";
-                    string movementTag = $"TT_M{tag}";
+                    string idleTag = $"{IActor.TileTagAnimationPrefix}I{tag}";
+                    string movementTag = $"{IActor.TileTagAnimationPrefix}M{tag}";
 
                     AnimationInstance idle = null;
                     AnimationInstance movement = null;

@@ -172,9 +172,9 @@ namespace BELTEZA.Game.RPGCore.Models.Actors
             {
                 AnimationInstance animationInstance = hero.Animations[i];
 
-                if (!string.IsNullOrEmpty(animationInstance.Tag) && animationInstance.Tag.StartsWith("SE_"))
+                if (!string.IsNullOrEmpty(animationInstance.Tag) && animationInstance.Tag.StartsWith(IActor.StatusEffectAnimationPrefix))
                 {
-                    if (int.TryParse(animationInstance.Tag.Substring("SE_".Length), out int seIndex))
+                    if (int.TryParse(animationInstance.Tag.Substring(IActor.StatusEffectAnimationPrefix.Length), out int seIndex))
                     {
                         StatusEffect se = RPGAgent.Database.StatusEffects.GetValueAtIndexOrDefault(seIndex);
                         DisplayStatusEffectAnimation(se);

@@ -332,7 +332,7 @@ namespace BELTEZA.Game.RPGCore.Models.Skills
                     if (row.Rank == Statistics.Rank + 1)
                     {
                         // Takes column 1 of the next rank's row and subtracts the current growth.
-                        growthToNextRank = row.Values[1] - Statistics.Growth;
+                        growthToNextRank = row.Values[StatisticsRow.GrowthIndex] - Statistics.Growth;
                         break;
                     }
                 }

@@ -428,10 +428,10 @@ public abstract class ReferenceStatisticsProvider<T> : BaseStatisticsProvider wh
             var stats = ReferenceCollection[Index].StatisticsTable;
             while (true)
             {
-                var currentRankValue = stats.GetStatisticValue(Rank, stats.Columns[1]);
+                var currentRankValue = stats.GetStatisticValue(Rank, stats.Columns[StatisticsRow.GrowthIndex]);
                 // At maximum rank the upper bound is int.MaxValue, so growth can never push past
                 // it.
-                var nextRankValue = Rank >= stats.MaximumRank ? int.MaxValue : stats.GetStatisticValue(Rank + 1, stats.Columns[1]);
+                var nextRankValue = Rank >= stats.MaximumRank ? int.MaxValue : stats.GetStatisticValue(Rank + 1, stats.Columns[StatisticsRow.GrowthIndex]);
 
                 if (growth > nextRankValue && Rank < stats.MaximumRank)
                     Rank++;
@@ -467,8 +467,8 @@ public abstract class ReferenceStatisticsProvider<T> : BaseStatisticsProvider wh
             var stats = ReferenceCollection[Index].StatisticsTable;
             if (stats != null && stats.Columns != null && stats.Columns.Count > 1)
             {
-                var currentRankValue = stats.GetStatisticValue(Rank, stats.Columns[1]);
-                var nextRankValue = Rank >= stats.MaximumRank ? int.MaxValue : stats.GetStatisticValue(Rank + 1, stats.Columns[1]);
+                var currentRankValue = stats.GetStatisticValue(Rank, stats.Columns[StatisticsRow.GrowthIndex]);
+                var nextRankValue = Rank >= stats.MaximumRank ? int.MaxValue : stats.GetStatisticValue(Rank + 1, stats.Columns[StatisticsRow.GrowthIndex]);
 
                 if (growth < currentRankValue || growth > nextRankValue)
                     growth = currentRankValue; // Bypass

@@ -251,10 +251,10 @@ namespace BELTEZA.Game.Shared.Models.Natives
                 // rendering off and the default alpha clamping.
                 fontFamily = new FontFamily
                 {
-                    Bold = "CourierPrime-Bold.ttf",
-                    BoldItalic = "CourierPrime-BoldItalic.ttf",
-                    Italic = "CourierPrime-Italic.ttf",
-                    Normal = "CourierPrime-Regular.ttf"
+                    Bold = IResourceAgent.EmbeddedFontBold,
+                    BoldItalic = IResourceAgent.EmbeddedFontBoldItalic,
+                    Italic = IResourceAgent.EmbeddedFontItalic,
+                    Normal = IResourceAgent.EmbeddedFontRegular
                 };
             }
 

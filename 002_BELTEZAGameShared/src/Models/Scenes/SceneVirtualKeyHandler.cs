@@ -154,8 +154,8 @@ namespace BELTEZA.Game.Shared.Models.Scenes
 				// Mode Specific Game Commands are equivalent to virtual key mapping commands, but
 				// with an offset based on the number of natively supported controller commands
 
-				int modeSpecificIndex = command + 7;
-				if (modeSpecificIndex >= 7 && modeSpecificIndex < GameAgent.Database.VirtualKeyMapping.Items.Count)
+				int modeSpecificIndex = command + IInputAgent.SystemGameCommandCount;
+				if (modeSpecificIndex >= IInputAgent.SystemGameCommandCount && modeSpecificIndex < GameAgent.Database.VirtualKeyMapping.Items.Count)
 				{
 					VirtualKeyMappings.Add(command, GameAgent.Database.VirtualKeyMapping.Items[modeSpecificIndex]);
 				}

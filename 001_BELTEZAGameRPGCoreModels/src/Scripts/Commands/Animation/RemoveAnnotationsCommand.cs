@@ -83,7 +83,7 @@ public class RemoveAnnotationsCommand : AnimationCommand
           var annotation =
             actor.Annotations[index];
 
-          if (!this.IncludeScriptAnnotations && annotation.Tag == "ESP")
+          if (!this.IncludeScriptAnnotations && annotation.Tag == EntityActorScriptHandler.EntityScriptAnnotationTag)
           {
             continue;
           }

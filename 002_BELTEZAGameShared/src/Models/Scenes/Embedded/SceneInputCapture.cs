@@ -25,7 +25,7 @@ namespace BELTEZA.Game.Shared.Models.Scenes.Embedded
 		
 		public override Camera Camera { get; } = new Camera();
 		
-		public String Device { get; set; } = "Keyboard";
+		public String Device { get; set; } = IInputAgent.KeyboardSource;
 
 		public bool IsSealed => true;
 
@@ -90,7 +90,7 @@ namespace BELTEZA.Game.Shared.Models.Scenes.Embedded
 		public override void Update(TimeSpan interval, TimeSpan total)
 		{
 			base.Update(interval, total);
-			if (this.Device == "Keyboard")
+			if (this.Device == IInputAgent.KeyboardSource)
 			{
 				// Input is polled here, because an embedded scene does not go through the normal
 				// input update.
