@@ -8,6 +8,7 @@ using System.Linq;
 using System.Reflection;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Core;
+using BELTEZA.Game.Shared.Extensions;
 
 namespace BELTEZA.Game.Host
 {
@@ -147,25 +148,9 @@ namespace BELTEZA.Game.Host
 		private static List<Type> GetCandidates(Type type)
 		{
 			return AppDomain.CurrentDomain.GetAssemblies()
-				.SelectMany(GetTypes)
+				.SelectMany(assembly => assembly.GetLoadableTypes())
 				.Where(candidate => candidate.IsClass && !candidate.IsAbstract && !candidate.ContainsGenericParameters && type.IsAssignableFrom(candidate) && candidate.GetConstructor(Type.EmptyTypes) != null)
 				.ToList();
-		}
-
-		/// <summary>
-		/// Gets the types of an assembly, leaving out those that cannot be loaded.
-		/// </summary>
-		private static IEnumerable<Type> GetTypes(Assembly assembly)
-		{
-			try
-			{
-				return assembly.GetTypes();
-			}
-			catch (ReflectionTypeLoadException exception)
-			{
-				// Types whose dependencies are missing come back null.
-				return exception.Types.Where(type => type != null);
-			}
 		}
 
 		/// <summary>

@@ -51,15 +51,12 @@ namespace BELTEZA.Game.Shared.Extensions
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
             foreach (Assembly assembly in assemblies)
             {
-                // GetTypes throws ReflectionTypeLoadException if any type in an assembly fails to
-                // load; the types that did load are used, and null entries are skipped below.
-                Type[] types;
-                try { types = assembly.GetTypes(); }
-                catch (ReflectionTypeLoadException ex) { types = ex.Types; }
+                // Types that fail to load are left out, and the ones that did load are used.
+                Type[] types = assembly.GetLoadableTypes();
                 foreach (Type type in types)
                 {
                     // Types are sealed without a nested type, and not the same type as this(excluding possible recursiviness)
-                    if (type != null && type.IsSealed && !type.IsGenericType && !type.IsNested && type != typeof(ControlExtensions))
+                    if (type.IsSealed && !type.IsGenericType && !type.IsNested && type != typeof(ControlExtensions))
                     {
                         MethodInfo[] methods = type.GetMethods(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static);
                         foreach (MethodInfo methodInfo in methods)

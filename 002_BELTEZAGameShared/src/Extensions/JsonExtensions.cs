@@ -30,8 +30,7 @@ public static class JsonExtensions {
 
     foreach (var assembly in assemblies)
     {
-      try { types.AddRange(assembly.GetTypes()); }
-      catch (ReflectionTypeLoadException exception) { types.AddRange(Array.FindAll(exception.Types, type => type != null)); }
+      types.AddRange(assembly.GetLoadableTypes());
     }
 
     foreach (var type in types)
@@ -299,8 +298,7 @@ public static class JsonExtensions {
 
         foreach (var assembly in assemblies)
         {
-          try { types.AddRange(assembly.GetTypes()); }
-          catch (ReflectionTypeLoadException exception) { types.AddRange(Array.FindAll(exception.Types, type => type != null)); }
+          types.AddRange(assembly.GetLoadableTypes());
         }
 
         foreach (var type in types)

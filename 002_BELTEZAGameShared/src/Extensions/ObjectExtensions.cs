@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace BELTEZA.Game.Shared.Extensions;
 
@@ -16,11 +17,7 @@ public static class ObjectExtensions {
 
     foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
     {
-      Type[] assemblyTypes;
-      try { assemblyTypes = assembly.GetTypes(); }
-      catch (System.Reflection.ReflectionTypeLoadException exception) { assemblyTypes = Array.FindAll(exception.Types, type => type != null); }
-
-      foreach (var assemblyType in assemblyTypes)
+      foreach (var assemblyType in assembly.GetLoadableTypes())
       {
         if (type.IsAssignableFrom(assemblyType) && !assemblyType.IsInterface && !assemblyType.IsAbstract)
         {
@@ -48,6 +45,21 @@ public static class ObjectExtensions {
     }
 
     return types;
+  }
+
+  /// <summary>
+  /// Gets the types of an assembly, leaving out those that cannot be loaded.
+  /// </summary>
+  public static Type[] GetLoadableTypes(this Assembly assembly) {
+    try
+    {
+      return assembly.GetTypes();
+    }
+    catch (ReflectionTypeLoadException exception)
+    {
+      // Types whose dependencies are missing come back null.
+      return Array.FindAll(exception.Types, type => type != null);
+    }
   }
 
   /// <summary>
