@@ -7,6 +7,7 @@ using BELTEZA.Game.RPGCore.Models.Natives;
 using BELTEZA.Game.RPGCore.Models.Scenes;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Battle;
 using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Character;
+using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Inventory;
 using BELTEZA.Game.RPGCore.Models.Skills;
 using BELTEZA.Game.RPGCore.Models.Statistics;
 using BELTEZA.Game.Shared.Agents;
@@ -226,6 +227,19 @@ public class BattleTests
     /// Starts the sample formation's battle from the map, as a script does, and runs the frames
     /// until the hero chooses a command.
     /// </summary>
+    [Fact]
+    public void AUseItemSkillListsTheInventoryEntriesThatItsNegatedFilterGroupLetsThrough()
+    {
+        using var game = NewGame.Begin();
+        game.Run(new ChangeInventoryCommand { ItemIndex = 0, ItemQuantity = 1 }, new ChangeInventoryCommand { ItemIndex = 1, ItemQuantity = 1 });
+        var fire = RPGAgent.Database.Skills.Items[0];
+        fire.IsUseItem = true;
+        fire.ItemFilterGroups.Add(new FilterGroup { IsAndOperation = true, IsNotOperation = true, Filters = { new Filter { Property = "Name", Operand = Operand.Equals, Value = "Potion" } } });
+
+        var manager = Start(game);
+        Assert.Equal(["Ether"], manager.SchedulingBattlerCommands[0].Children.Select(command => command.Name));
+    }
+
     private static IBattleManager Start(GameSession game)
     {
         game.Run(new StartBattleCommand { BattleBackdropIndex = 0, EnemyFormationIndex = 0 });

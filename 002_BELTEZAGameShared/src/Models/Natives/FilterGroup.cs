@@ -72,29 +72,29 @@ namespace BELTEZA.Game.Shared.Models.Natives
             }
 
             // In AND mode the first failing filter ends the check; in OR mode the first passing
-            // filter does. IsNotOperation is not consulted here.
+            // filter does. IsNotOperation inverts the group's result.
             if (IsAndOperation)
             {
                 foreach (Filter filter in Filters)
                 {
                     if (!filter.AreConditionsMet(source))
                     {
-                        return false;
+                        return IsNotOperation;
                     }
                 }
 
-                return true;
+                return !IsNotOperation;
             }
 
             foreach (Filter filter in Filters)
             {
                 if (filter.AreConditionsMet(source))
                 {
-                    return true;
+                    return !IsNotOperation;
                 }
             }
 
-            return false;
+            return IsNotOperation;
         }
     }
 }
