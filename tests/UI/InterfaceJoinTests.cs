@@ -7,6 +7,7 @@ using BELTEZA.Game.RPGCore.Models.Scripts.Commands.Message;
 using BELTEZA.Game.RPGCore.Models.UserInterfaces;
 using BELTEZA.Game.Shared.Agents;
 using BELTEZA.Game.Shared.Extensions;
+using BELTEZA.Game.Shared.Models.Controls;
 using BELTEZA.Game.Shared.Models.Natives;
 using BELTEZA.Game.Shared.Models.Scripts;
 using BELTEZA.Game.Shared.Models.Scripts.Commands.Data;
@@ -23,7 +24,7 @@ namespace BELTEZA.Game.Tests.UI;
 
 /// <summary>
 /// User interface parts as a new game shows them: pictures, the screen's tint and flash, lists
-/// filled by context providers, item scripts, compass lists and interface transitions. Menus are
+/// filled by context providers, item scripts, compass lists, typed text and interface transitions. Menus are
 /// added to the database, as a game's data holds them, and opened with the <c>menu</c> key.
 /// </summary>
 public class InterfaceJoinTests
@@ -154,6 +155,30 @@ public class InterfaceJoinTests
 
         game.Frames(3);
         Assert.Equal(1, GameAgent.GlobalData.Variables[4].AsInteger);
+    }
+
+    [Fact]
+    public void AMenuTextWithAPlaceholderTypesAtItsCharacterDelayAndReleasesTheSoundsOfTheSpansItRebuilds()
+    {
+        using var game = NewGame.Begin("menu\n");
+        var text = new TextUserInterfaceElement { Text = "Gold <global=2>", CharacterDelay = TimeSpan.FromMilliseconds(100), CharacterSound = new Sound { Name = "Typing" }, RelativeWidth = 1f, RelativeHeight = 0.2f };
+        OpenMenu(game, new UserInterface { UserInterfaceType = new MenuType(), Elements = { text } }, 3);
+        var control = (ITextControl)Assert.Single(NewGame.Scene.UserInterfaceController.RegisteredUserInterfaces).FindControl(text.ID);
+
+        // Two characters in about 200 ms of typing, at 100 ms a character.
+        game.Frames(13);
+        Assert.Contains("Go", Graphics.Drawn.Select(draw => draw.Source));
+
+        // A new value rebuilds the spans, which type on from where the old ones were.
+        var sound = GameAgent.Resources.GetAudio("Typing");
+        GameAgent.GlobalData.Variables[2].Set("7");
+        game.Frames(6);
+        Assert.Contains("Gol", Graphics.Drawn.Select(draw => draw.Source));
+
+        // Once the text lets its sound go, no span holds it, so clearing resources forgets it.
+        control.CharacterSound = null;
+        GameAgent.Resources.CleanupResources();
+        Assert.NotSame(sound, GameAgent.Resources.GetAudio("Typing"));
     }
 
     [Fact]

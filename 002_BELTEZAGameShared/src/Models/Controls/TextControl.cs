@@ -209,10 +209,9 @@ namespace BELTEZA.Game.Shared.Models.Controls
                 Text = TemplateCallback();
             }
 
+            var spanInterval = interval;
             if (!IsTextConstant)
             {
-                // Non-constant text was rebuilt from scratch, so spans are driven with the total
-                // elapsed time rather than the interval to resume typing where it was.
                 ElapsedTime = ElapsedTime.Add(interval);
                 var generatedText = TextParser.Parse(Text, Container);
                 // Only the parsed output is compared, but the raw text is what gets rebuilt, since
@@ -221,6 +220,9 @@ namespace BELTEZA.Game.Shared.Models.Controls
                 {
                     RebuildMessageSpans(Text);
                     LastTextGenerated = generatedText;
+                    // Spans rebuilt from scratch are driven with the total elapsed time once, to
+                    // resume typing where it was; later frames give them the interval.
+                    spanInterval = ElapsedTime;
                 }
             }
 
@@ -230,7 +232,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                 // wait for earlier ones.
                 for (var i = 0; i < MessageSpans.Count; i++)
                 {
-                    MessageSpans[i].Update(IsTextConstant ? interval : ElapsedTime, total);
+                    MessageSpans[i].Update(spanInterval, total);
 
                     if (MessageSpans[i].IsFinishedDisplaying)
                     {
@@ -345,6 +347,7 @@ namespace BELTEZA.Game.Shared.Models.Controls
                 };
             }
 
+            MessageSpans?.ForEach(i => i.CharacterSound?.Dispose());
             MessageSpans = GameAgent.SceneEngine.Current.MessageSpanBuilder.GenerateMessageSpans(
                 localDataSource: Container,
                 font: Font,
