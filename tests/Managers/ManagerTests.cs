@@ -147,6 +147,13 @@ public class ManagerTests
         Assert.Null(RPGAgent.ShopManager.Shop);
         game.Frames(1, access);
         Assert.False(access.IsRunning);
+
+        // An equipment entry is bought up to the equipment's limit, not to that of the item at the
+        // same index: an instanced Sword one at a time.
+        RPGAgent.Database.Equipment.Items[0].IsInstanced = true;
+        var sword = new ShopItem { IsEquipment = true, Index = 0 };
+        sword.Quantity = 3;
+        Assert.Equal(1, sword.Quantity);
     }
 
     [Fact]

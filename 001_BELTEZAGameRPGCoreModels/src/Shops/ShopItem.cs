@@ -157,7 +157,7 @@ public class ShopItem : Observable, IUniqueID
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public CharacterModel? IconModel => Equipment?.IconModel ?? Item?.IconModel;
+    public CharacterModel? IconModel => IsEquipment ? Equipment?.IconModel : Item?.IconModel;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
@@ -177,11 +177,11 @@ public class ShopItem : Observable, IUniqueID
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public int ItemType => Item?.ItemType ?? -1;
+    public int ItemType => IsEquipment ? Equipment?.ItemType ?? -1 : Item?.ItemType ?? -1;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
-    public int Maximum => Item is not null ? Item.Maximum : Equipment is not null ? Equipment.Maximum : 1;
+    public int Maximum => IsEquipment ? Equipment?.Maximum ?? 1 : Item?.Maximum ?? 1;
 
     [JsonIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
