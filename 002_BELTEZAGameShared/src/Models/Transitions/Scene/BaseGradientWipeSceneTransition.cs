@@ -152,8 +152,8 @@ public abstract class BaseGradientWipeSceneTransition : BaseSceneTransition
                     gradientPixels[i].A = (byte)(255f - (val * 255f));
                 });
             }
-            GameAgent.Resources.WritePixelsToTexture(gradientTexture, this.gradientPixels);
         }
+        GameAgent.Resources.WritePixelsToTexture(gradientTexture, this.gradientPixels);
         ReadyToRender = true;
     }
 }
