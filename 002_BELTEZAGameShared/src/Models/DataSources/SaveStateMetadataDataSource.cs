@@ -49,8 +49,8 @@ namespace BELTEZA.Game.Shared.Models.DataSources
         public override void SetVariable(Variable variable, ILocalDataSource localDataSource = null)
         {
             // For a local source with no localDataSource, the set is null and the lookup is passed
-            // a null collection.
-            BulkObservableCollection<Variable> set = IsLocal ? localDataSource?.Variables : GameAgent.GlobalData.Variables;
+            // a null array.
+            Variable[] set = IsLocal ? localDataSource?.Variables : GameAgent.GlobalData.Variables;
             Variable variableID = GetVariable(set, SourceIndex);
             if (variableID != null)
             {
