@@ -148,13 +148,9 @@ public abstract class SaveState : ITagsContainer, IUniqueID
 	}
 
 	/// <summary>
-	/// Loads the save state but only the core game variables and switches.
-	/// Does not perform any other actions.
+	/// Loads the save state's display settings; <see cref="Load"/> loads the variables, switches,
+	/// volumes and time scalar, and a loaded game runs both.
 	/// </summary>
-	/// <remarks>
-	/// On save states that <see cref="IsEmpty"/>, this will revert the core
-	/// game variables and switches back to their default values.
-	/// </remarks>
 	public virtual void LoadCore()
 	{
 		// Each display setting is nullable, so a save taken without system settings leaves the
