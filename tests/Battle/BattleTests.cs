@@ -223,10 +223,6 @@ public class BattleTests
         Assert.InRange(other.Counter, 40, 60);
     }
 
-    /// <summary>
-    /// Starts the sample formation's battle from the map, as a script does, and runs the frames
-    /// until the hero chooses a command.
-    /// </summary>
     [Fact]
     public void AUseItemSkillListsTheInventoryEntriesThatItsNegatedFilterGroupLetsThrough()
     {
@@ -240,6 +236,10 @@ public class BattleTests
         Assert.Equal(["Ether"], manager.SchedulingBattlerCommands[0].Children.Select(command => command.Name));
     }
 
+    /// <summary>
+    /// Starts the sample formation's battle from the map, as a script does, and runs the frames
+    /// until the hero chooses a command.
+    /// </summary>
     private static IBattleManager Start(GameSession game)
     {
         game.Run(new StartBattleCommand { BattleBackdropIndex = 0, EnemyFormationIndex = 0 });

@@ -24,8 +24,9 @@ namespace BELTEZA.Game.Tests.UI;
 
 /// <summary>
 /// User interface parts as a new game shows them: pictures, the screen's tint and flash, lists
-/// filled by context providers, item scripts, compass lists, typed text and interface transitions. Menus are
-/// added to the database, as a game's data holds them, and opened with the <c>menu</c> key.
+/// filled by context providers, item scripts, compass lists, typed text and interface
+/// transitions. Menus are added to the database, as a game's data holds them, and opened with the
+/// <c>menu</c> key.
 /// </summary>
 public class InterfaceJoinTests
 {
